@@ -1,0 +1,25 @@
+using System;
+using TORTEZA.Writer;
+using TORTEZA.Writer.SysWriterCommon;
+
+namespace PrinterWriter
+{
+    class PrinterWriterFactory : IWriterFactory
+    {
+        #region Public methods
+
+        public override IWriter CreateInstance(CreateWriterParams p_objCreateParam)
+        {
+            Printer objPrinter = null;
+            try
+            {
+                objPrinter = new Printer();
+            }
+            catch (Exception)
+            {
+            }
+            return objPrinter;
+        }
+        #endregion
+    }
+}

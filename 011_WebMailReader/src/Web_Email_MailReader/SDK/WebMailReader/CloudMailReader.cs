@@ -1,0 +1,869 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Runtime.CompilerServices;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.MessagingHelper;
+using TORTEZA.Reader;
+using TORTEZA.Reader.Reader2;
+using TORTEZA.SysMessagingItems;
+using TORTEZA.Reader.Reader2.ICloudReader;
+
+
+namespace TORTEZA.WebMailReader
+{
+    public partial class CloudMailReader : ICloudReaderExtended
+    {
+        //// Description: This function checks whether the characters are printable or not.
+        //// Param name="c" character.
+        //// Returns .
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool isPrintable(char c)
+        {
+            return c >= '\x0020' && c <= '\x007e';
+        }
+
+        //// Description: Encodes the Folder Name
+        //// Param name="text" text.
+        //// Returns string value.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string encode(string text)
+        {
+            StringBuilder stringBuilder = (StringBuilder)null;
+            StringBuilder stringBuilder2 = (StringBuilder)null;
+            bool flag = true;
+            try
+            {
+                for (int index = 0; flag && index < text.Length; ++index)
+                    flag = CloudMailReader.isPrintable(text[index]) && text[index] != '&';
+                if (flag)
+                    return text;
+                stringBuilder = new StringBuilder();
+                stringBuilder2 = new StringBuilder();
+                for (int index = 0; index < text.Length; ++index)
+                {
+                    char c = text[index];
+                    if (CloudMailReader.isPrintable(c))
+                    {
+                        if (stringBuilder2.Length > 0)
+                        {
+                            stringBuilder.Append(Encoding.UTF8.GetString(Encoding.UTF7.GetBytes(stringBuilder2.ToString())).Replace('/', ',').Replace('+', '&'));
+                            stringBuilder2 = new StringBuilder();
+                        }
+                        if ((int)c == (int)'&')
+                            stringBuilder.Append("&-");
+                        else
+                            stringBuilder.Append(c);
+                    }
+                    else
+                        stringBuilder2.Append(c);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            stringBuilder2 = (StringBuilder)null;
+            return stringBuilder.ToString();
+        }
+
+        //// Description: Calculates the Mail flag which indicates Read/Unread
+        //// Param name="ResultString" Mail response string.
+        //// Returns string value.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string getMailFlag(string ResultString)
+        {
+            string str = (string)null;
+            try
+            {
+                m_objLogFile.LogInformation(CLASS_NAME + " getMailFlag In getMailFlag Method.");
+                if (!ResultString.Contains("\\Seen"))
+                    str = "read";
+                if (!ResultString.Contains("\\Seen"))
+                    str = "read";
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, " [getMailFlag] ", ex);
+            }
+            m_objLogFile.LogInformation(CLASS_NAME + " getMailFlag Out getMailFlag Method.");
+            return str;
+        }
+
+        //// Description: Generate Folder Object
+        //// Param name="FolderPath" Folder path.
+        //// Param name="sslStream" SslStream value.
+        //// Returns FolderID.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private FolderID generateFolderObject(string FolderPath, ref SslStream sslStream)
+        {
+            int num1 = 0;
+            string str1 = (string)null;
+            Folder folder = (Folder)null;
+            FolderID folderID1 = (FolderID)null;
+            FolderID folderID2 = (FolderID)null;
+            string folderName = (string)null;
+            FolderContainEntry folderContainEntry = (FolderContainEntry)null;
+            string s = (string)null;
+            try
+            {
+                m_objLogFile.LogInformation(CLASS_NAME + " generateFolderObject In generateFolderObject method.");
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    return (FolderID)null;
+                }
+                if (string.IsNullOrEmpty(FolderPath))
+                    return (FolderID)null;
+                s = this.createMD5Hash(FolderPath);
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    return (FolderID)null;
+                }
+                if (this.m_folderList.ContainsKey(s))
+                {
+                    folderContainEntry = this.m_folderList[s];
+                    if (folderContainEntry != null)
+                        return folderContainEntry.foder.m_objFolderID;
+                }
+                if (FolderPath.Contains("/"))
+                    num1 = FolderPath.LastIndexOf("/");
+                if (num1 > 0)
+                    str1 = FolderPath.Substring(0, num1);
+                if (num1 > 0)
+                    folderName = FolderPath.Substring(num1 + 1);
+                else
+                    folderName = FolderPath;
+                string str2 = (string)null;
+                if (!string.IsNullOrEmpty(str2))
+                    folderName = str2;
+                folderID1 = new FolderID(this.m_objMailbox.m_objMailboxID.m_strReaderID, this.m_objMailbox.m_objMailboxID.m_strMailboxID, s, FolderType.OTHER_FOLDERS);
+                folderID2 = this.generateFolderObject(str1, ref sslStream);
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    return (FolderID)null;
+                }
+                folder = folderID2 != null ? new Folder(folderID1, this.m_objMailbox.m_strMailboxName, folderID2.m_strFolderID, folderName) : new Folder(folderID1, this.m_objMailbox.m_strMailboxName, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderName);
+                folder.m_FolderType = FolderType.OTHER_FOLDERS;
+                if (FolderPath.Contains("/"))
+                    num1 = FolderPath.LastIndexOf("/");
+                string str3 = FolderPath;
+                if (!string.IsNullOrEmpty(str2))
+                    str3 = str2;
+                if (str3.Contains("/"))
+                    str3 = str3.Replace("/", "\\");
+                Folder folder1 = folder;
+                string str4 = @"\\" + this.m_objMailbox.m_strMailboxName + "\\" + str3 + "\\";
+                folder1.m_folderPath = str4;
+                folderContainEntry = new FolderContainEntry();
+                FolderContainEntry folderContainEntry1 = folderContainEntry;
+                Folder folder2 = folder;
+                folderContainEntry1.foder = folder2;
+                folderContainEntry.DownloadFolderName = "\"" + FolderPath + "\"";
+                if (this.m_downLoadParams.IsIncludeFolders && !string.IsNullOrEmpty(str2))
+                {
+                    if (this.m_downLoadParams.IncludeFoldrList.Contains(str2.ToUpper()))
+                        this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
+                }
+                else
+                    this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
+                if (this.z != null && !this.m_bStopProcess)
+                    this.z((object)folder);
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(this.CLASS_NAME, " [ generateFolderObject ] ", ex);
+            }
+            str1 = (string)null;
+            folder = (Folder)null;
+            folderID2 = (FolderID)null;
+            folderName = (string)null;
+            folderContainEntry = (FolderContainEntry)null;
+            s = (string)null;
+            m_objLogFile.LogInformation(this.CLASS_NAME + " generateFolderObject Out generateFolderObject method.");
+            return folderID1;
+        }
+
+        //// Description: Create MD5Hash
+        //// Param name="input" Input string.
+        //// Returns string value.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string createMD5Hash(string input)
+        {
+            StringBuilder stringBuilder = new StringBuilder();
+            try
+            {
+                using (MD5 md5 = MD5.Create())
+                {
+                    byte[] bytes = Encoding.UTF8.GetBytes(input);
+                    byte[] hash = md5.ComputeHash(bytes);
+                    for (int index = 0; index < hash.Length; ++index)
+                    {
+                        if (this.m_bStopProcess)
+                            break;
+                        stringBuilder.Append(hash[index].ToString("X2"));
+                    }
+                    bytes = (byte[])null;
+                    hash = (byte[])null;
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(this.CLASS_NAME, "createMD5Hash", ex);
+            }
+            return stringBuilder.ToString();
+        }
+
+        //// Description: Create TCPClient
+        //// Param name="numOfAttempToCreateTCPClient" Number of attempts to create TCPClient.
+        //// Returns.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateTcpClient(int numOfAttempToCreateTCPClient)
+        {
+            string str = "[ " + nameof(CreateTcpClient) + " ] ";
+            try
+            {
+                m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " In CreateTcpClient method.");
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                }
+                else
+                {
+                    if (numOfAttempToCreateTCPClient > 3)
+                        return;
+                    this.closeTCPConnection();
+                    this.m_tcpClient = new TcpClient(this.m_hostName, this.PortNumber);
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(this.CLASS_NAME, str, ex);
+            }
+            m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " out CreateTcpClient method.");
+        }
+
+        //// Description: Quotes a value as an IMAP quoted string.
+        //// Param name="value" value.
+        //// Returns string value.
+        private static string quoteImapString(string value)
+        {
+            if (value == null)
+                return "\"\"";
+            return "\"" + value.Replace("\r", "").Replace("\n", "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+        }
+
+        //// Description: Authenticate and login.
+        //// Param name="ssl" SslStream value.
+        //// Returns true/false.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool AuthenticateAndLogin(ref SslStream ssl)
+        {
+            string str = "[ " + nameof(AuthenticateAndLogin) + " ] ";
+            string replyString = (string)null;
+            bool flag = false;
+            ReceiveResponseParams responseParams = (ReceiveResponseParams)null;
+            int num = 0;
+            try
+            {
+                m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " In AuthenticateAndLogin method.");
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    return false;
+                }
+                bool b = this.AuthenticateASClient(ref ssl, 1);
+                if (!b)
+                {
+                    ++num;
+                    if (this.AuthenticateASClient(ref ssl, 1))
+                    {
+                        b = true;
+                        num = this.RETRY_DOWNLOADING_COUNT;
+                    }
+                }
+                if (b)
+                {
+                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " AuthenticateASClient authenticate host successfully");
+                    responseParams = new ReceiveResponseParams();
+                    ReceiveResponseParams receiveResponseParams1 = responseParams;
+                    SslStream ssl1 = ssl;
+                    string command1 = "";
+                    receiveResponseParams1.command = command1;
+                    receiveResponseParams1.ssl = ssl1;
+                    int num1 = 0;
+                    receiveResponseParams1.bAppendDataTofile = num1 != 0;
+                    this.receiveResponse(responseParams);
+                    responseParams = (ReceiveResponseParams)null;
+                    responseParams = new ReceiveResponseParams();
+                    ReceiveResponseParams receiveResponseParams2 = responseParams;
+                    string command2 = "$ LOGIN " + quoteImapString(this.m_sUserName) + " " + quoteImapString(this.m_sPassword) + "\r\n";
+                    receiveResponseParams2.command = command2;
+                    SslStream ssl2 = ssl;
+                    receiveResponseParams2.ssl = ssl2;
+                    int num2 = 0;
+                    receiveResponseParams2.bAppendDataTofile = num2 != 0;
+                    replyString = this.receiveResponse(responseParams);
+                    flag = this.chkForSuccessfulResponse(replyString);
+                    if (!flag)
+                    {
+                        m_objLogFile.LogInformation(str + " ::::Error Set as : :: LoginFailed");
+                        this.LastErrorCode = ErrorCode_Messages.LOGINFAILED;
+                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Login Failed ");
+                    }
+                    else
+                    {
+                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Login successfully");
+                    }
+                }
+                else
+                {
+                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " AuthenticateASClient failed");
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(this.CLASS_NAME, str, ex);
+            }
+            replyString = (string)null;
+            m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Out AuthenticateAndLogin method.");
+            return flag;
+        }
+
+        //// Description: Checks for the successful response.
+        //// Param name="response" 
+        //// Returns true/false.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool chkForSuccessfulResponse(string response)
+        {
+            if (!string.IsNullOrEmpty(response))
+            {
+                if (response.Contains("$ OK") || response.Contains("OK") || (response.Contains("Success") || response.Contains("$ OK AUTHENTICATE")) || response.ToLower().EndsWith("logged in\r\n"))
+                    return true;
+                else
+                    return false;
+            }
+            else
+                return false;
+        }
+
+        //// Description: Authentication done as client.
+        //// Param name="sslStream" SslStream value.  
+        //// Param name="AttemptToAuthenticateCnt" Number of attempts to authenticate.
+        //// Returns true/false.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool AuthenticateASClient(ref SslStream sslStream, int AttemptToAuthenticateCnt)
+        {
+            bool flag = false;
+            try
+            {
+                ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)((sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None);
+                m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- In AuthenticateASClient method.");
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    return false;
+                }
+                if (AttemptToAuthenticateCnt <= 4)
+                {
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                    this.m_tcpClient = new TcpClient(this.m_hostName, this.PortNumber) { ReceiveTimeout = 120000 };
+                    sslStream = new SslStream((Stream)this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
+                    sslStream.AuthenticateAsClient(this.m_hostName, new X509CertificateCollection(), SslProtocols.Tls12, false);
+                    flag = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                if (AttemptToAuthenticateCnt >= 4)
+                    m_objLogFile.LogError(this.CLASS_NAME, " AuthenticateASClient ", ex);
+            }
+            m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- out AuthenticateASClient method.");
+            return flag;
+        }
+
+        //// Description: Receives the response from the server.
+        //// Param name="responseParams" ReceiveResponseParams value.
+        //// Returns string value.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string receiveResponse(ReceiveResponseParams responseParams)
+        {
+            string str = "[ receiveResponse ]";
+            try
+            {
+                if (this.m_bStopProcess)
+                {
+                    LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    return (string)null;
+                }
+                if ((LastErrorCode == ErrorCode_Messages.INTERNET_NOT_AVAILABLE ||
+                 LastErrorCode == ErrorCode_Messages.EXCEEDED_DOWNLOAD_LIMIT_ERROR))
+                {
+                    return (string)null;
+                }
+                if (m_bInternetConnection == false)
+                {
+                    return (string)null;
+                }
+                if (responseParams.command != "")
+                {  
+                    if (m_tcpClient.Connected && responseParams.ssl.CanWrite)
+                    {
+                        byte[] commandBytes = Encoding.UTF8.GetBytes(responseParams.command);
+                        if (responseParams.ssl.CanWrite)
+                            responseParams.ssl.Write(commandBytes, 0, commandBytes.Length);
+                    }
+                    else
+                    {
+                        m_objLogFile.LogDebug("tcp connection is not available so set  responseParams.result  is false.");
+                        responseParams.result = false;
+                        return (string)null;
+                    }
+                }
+                responseParams.ssl.Flush();
+                if (responseParams.command != "")
+                    responseParams.chkforOK_MSG = true;
+                else
+                    responseParams.chkforOK_MSG = false;
+                bool ReadMore = false;
+                GetDownloadedString(responseParams, out ReadMore);
+            }
+            catch (Exception ex)
+            {
+                responseParams.result = false;
+                m_objLogFile.LogDebug(this.CLASS_NAME, str, ex);
+            }
+            return responseParams.DownloadingString;
+        }
+
+        //// Description: Checks the internet connection
+        //// Returns .
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void checkInternet()
+        {
+            try
+            {
+                if (!InternetConnectionCheck())
+                {
+                    int num1 = 0;
+                    int num2 = 1;
+                    bool flag = false;
+                    while (!flag && num1 < 3)
+                    {
+                        try
+                        {
+                            if (num2 == 1)
+                                LastErrorCode = ErrorCode_Messages.INTERNET_NOT_AVAILABLE;
+
+                            if (this.al != null)
+                                this.al((object)num2);
+                            Thread.Sleep(10000);
+                            if (flag = InternetConnectionCheck())
+                            {
+                                num2 = 0;
+                                if (num2 == 0)
+                                    LastErrorCode = ErrorCode_Messages.OK;
+                                if (this.al != null)
+                                    this.al((object)num2);
+                                break;
+                            }
+                            else
+                                ++num1;
+                        }
+                        catch (Exception ex)
+                        {
+                            m_objLogFile.LogError(this.CLASS_NAME, "checkInternet()  loop  ::", ex);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(this.CLASS_NAME, "checkInternet", ex);
+            }
+        }
+
+        //// Description: Get the downloaded string.
+        //// Param name="param" ReceiveResponseParams value.
+        //// Param name="ReadMore" true/false Read more.
+        //// Returns.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GetDownloadedString(ReceiveResponseParams param, out bool ReadMore)
+        {
+            string str = "[ GetDownloadedString1 ] ";
+            byte[] buffer;
+            string str2 = (string)null;
+            StreamWriter streamWriter = (StreamWriter)null;
+            int num1 = -1;
+            ReadMore = false;
+            int num2 = 0;
+            FileInfo fileInfo = (FileInfo)null;
+            StringBuilder stringBuilder = new StringBuilder();
+
+            try
+            {
+                InternetConnectionCheck();
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    return;
+                }
+                if (this.LastErrorCode == ErrorCode_Messages.INTERNET_NOT_AVAILABLE || this.LastErrorCode == ErrorCode_Messages.EXCEEDED_DOWNLOAD_LIMIT_ERROR)
+                    return;
+                if (m_bInternetConnection == false)
+                {
+                    return;
+                }
+                num2 = 1024000;
+                buffer = new byte[num2];
+                while (param.ssl.CanRead)
+                {
+                    if (this.m_bStopProcess)
+                    {
+                        this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                        break;
+                    }
+                    if (this.LastErrorCode == ErrorCode_Messages.INTERNET_NOT_AVAILABLE || this.LastErrorCode == ErrorCode_Messages.EXCEEDED_DOWNLOAD_LIMIT_ERROR)
+                        break;
+                    if (param.ssl.CanRead)
+                    {
+                        if (!InternetConnectionCheck())
+                            break;
+                        num1 = param.ssl.Read(buffer, 0, num2);
+                    }
+                    if (!param.chkforOK_MSG)
+                        break;
+                    if (num1 > 0)
+                    {
+                        str2 = Encoding.UTF8.GetString(buffer, 0, num1);
+                        stringBuilder.Append(str2);
+                        if (!str2.Contains("$ OK"))
+                        {
+                            if (param.command.Equals("$ LIST \"\" \"*\"\r\n") && (str2.Contains("$ OK LIST completed") || str2.Contains("OK LIST completed\r\n")))
+                                break;
+                            if (str2.Contains("OK Success"))
+                                break;
+                            else if (str2.Contains("$ NO[NONEXISTENT] Unknown Mailbox"))
+                            {
+                                break;
+                            }
+                            else if (str2.Contains(" OK LOGIN completed\r\n"))
+                                break;
+                            else if (str2.Contains("OK UID SEARCH completed"))
+                                break;
+                            else if (str2.Contains(" OK AUTHENTICATE completed\r\n"))
+                                break;
+                            else if (str2.Contains(" OK UID FETCH completed\r\n"))
+                                break;
+                            else if (!(!str2.Contains("$ BAD Invalid Arguments") && !str2.Contains("$ BAD ")) || str2.ToLower().Contains("$ no"))
+                            {
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                param.result = false;
+                                break;
+                            }
+                            else if (str2.Contains("BYE [OVERQUOTA] Account exceeded command or bandwidth limits"))
+                            {
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                param.isMailProper = false;
+                                break;
+                            }
+                            else if (str2.Contains("* BYE System Error") || str2.Contains("NO System Error (Failure)"))
+                            {
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                param.isForceFullyCloseConnection = true;
+                                param.isMailProper = false;
+                                break;
+                            }
+                            else if (str2.Contains(" OK Expunge completed.\r\n"))
+                            {
+                                break;
+                            }
+                        }
+                        else
+                            break;
+                    }
+                    else
+                    {
+                        if (m_tcpClient.Connected && num1 == 0)
+                        {
+                            ++m_NumberOf_Zero_Bytes_occur;
+                            if (m_NumberOf_Zero_Bytes_occur >= DETECT_BAD_DATA_ATTEMPT_COUNT)
+                            {
+                                m_NumberOf_Zero_Bytes_occur = 0;
+                                m_objLogFile.LogError(CLASS_NAME, str + "[Mail Skip because of zero bytes read::]", "");
+                                param.isMailProper = false;
+                                break;
+                            }
+                        }
+                        else
+                            break;
+                    }
+                    Array.Clear(buffer, 0, buffer.Length);
+                }
+                if (param.bAppendDataTofile && param.isMailProper && param.result)
+                {
+                    if (stringBuilder.ToString().Contains(")$ OK Success"))
+                        stringBuilder.Remove(stringBuilder.ToString().LastIndexOf(")$ OK Success"), ")$ OK Success".Length);
+                    else if (stringBuilder.ToString().Contains(")\r\n$ OK Success"))
+                        stringBuilder.Remove(stringBuilder.ToString().LastIndexOf(")\r\n$ OK Success"), ")\r\n$ OK Success".Length);
+                    else if (stringBuilder.ToString().Contains(")\r\n$ OK UID FETCH completed"))
+                        stringBuilder.Remove(stringBuilder.ToString().LastIndexOf(")\r\n$ OK UID FETCH completed"), ")\r\n$ OK UID FETCH completed".Length);
+                    if (stringBuilder.ToString().Contains("[THROTTLED]"))
+                        stringBuilder.Replace("[THROTTLED]", "");
+                    try
+                    {
+                        fileInfo = new FileInfo(param.fileName);
+                        if (!fileInfo.Directory.Exists)
+                            Directory.CreateDirectory(fileInfo.Directory.FullName);
+                    }
+                    catch (Exception ex)
+                    {
+                        m_objLogFile.LogError(this.CLASS_NAME, "[ GetDownloadedString1 ] [while creating the directory at temporary]", ex);
+                    }
+                    streamWriter = new StreamWriter(param.fileName, true);
+                    streamWriter.Write(stringBuilder.ToString());
+                    streamWriter.Flush();
+                    streamWriter.BaseStream.Flush();
+                    streamWriter.Close();
+                    streamWriter.Dispose();
+                    fileInfo = (FileInfo)null;
+                    streamWriter = (StreamWriter)null;
+                    if (GC.GetTotalMemory(false) / 1024L / 1024L > 500L)
+                        GC.Collect();
+                }
+                else
+                {
+                    param.DownloadingString = stringBuilder.ToString();
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, str, ex);
+                buffer = (byte[])null;
+                param.result = false;
+                ReadMore = false;
+                param.RetryDownloading = true;
+            }
+            finally
+            {
+                if (stringBuilder != null)
+                    stringBuilder = (StringBuilder)null;
+                buffer = (byte[])null;
+                if (str2 != null)
+                    str2 = (string)null;
+                if (streamWriter != null)
+                    streamWriter = (StreamWriter)null;
+            }
+        }
+
+        //// Description: Get the throttle value.
+        //// Returns ThrottleValue.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int GetThrottleValue()
+        {
+            int ThrottleValue = 0;
+            bool flag = false;
+            try
+            {
+                m_objLogFile.LogInformation(CLASS_NAME + " GetThrottleValue In GetThrottleValue Method.");
+                if (this.m_ThrottleValueList != null && this.m_ThrottleValueList.Count > 0)
+                {
+                    foreach (ThrottleEntry throttleValue in this.m_ThrottleValueList)
+                    {
+                        if (throttleValue.StartTime <= DateTime.Now && DateTime.Now <= throttleValue.EndTime)
+                        {
+                            ThrottleValue = throttleValue.ThrottleValue;
+                            flag = true;
+                            break;
+                        }
+                    }
+                    if (!flag)
+                        ThrottleValue = this.CalculateThrottleValue(0L, 0.0f);
+                }
+                else
+                    ThrottleValue = this.CalculateThrottleValue(0L, 0.0f);
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(this.CLASS_NAME, "GetThrottleValue", ex);
+            }
+            m_objLogFile.LogInformation(CLASS_NAME + " GetThrottleValue Out GetThrottleValue Method.");
+            return ThrottleValue;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void m_objMailManipulator_eGetAttachment(object p_obj)
+        {
+            if (this.m_bStopProcess)
+            {
+                this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+            }
+            else
+            {
+                if (this.y == null)
+                    return;
+                this.y(p_obj);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private TORTEZA.SysMessagingItems.Mail ProcessMail(string emlFileName, string folderName, TORTEZA.SysMessagingItems.MailID mailid, bool raiseEvent, TORTEZA.MailExaminerCommon.AttachFilterOptions filterOption, bool DownloadOnlyHeaders, TORTEZA.MessagingHelper.MailManipulator mailProcessing,out bool IsSuccess,bool IsProperDownloaded, string uid)
+        {
+            string indexKey = (string)null;
+            TORTEZA.SysMessagingItems.Mail mail = (TORTEZA.SysMessagingItems.Mail)null;
+            IsSuccess = false;
+            try
+            {
+                m_objLogFile.LogInformation(CLASS_NAME + " ProcessMail In ProcessMail Method.");
+                if (this.m_bStopProcess)
+                {
+                    this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                    IsSuccess = false;
+                    return (TORTEZA.SysMessagingItems.Mail)null;
+                }
+                Chilkat.Email email = new Chilkat.Email();
+                email.LoadEml(emlFileName);
+                email.SaveEml(emlFileName);
+                email.Dispose();
+                email = (Chilkat.Email)null;
+
+                mailProcessing.m_objMail.m_objMailID = mailid;
+                mailProcessing.m_objMail.m_strEMLFilePath = emlFileName;
+                mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.IPM_NOTE;
+                mailProcessing.MailHeaderPropertiesMapping(emlFileName, folderName, m_DestinationPath, filterOption);
+                mail = mailProcessing.m_objMail;
+                mailProcessing.m_objMail = (TORTEZA.SysMessagingItems.Mail)null;
+                string MD5 = mailProcessing.GetMD5Value(mail);
+                mail.MD5 = MD5;
+                mail.m_strFolderPath = folderName;
+                MD5 = (string)null;
+                indexKey = mailid.GetUniqueID();
+                                    
+                if (this.m_folderList.ContainsKey(mailid.m_objFolderID.m_strFolderID))
+                {
+                    if (this.m_folderList[mailid.m_objFolderID.m_strFolderID].MailList == null)
+                        this.m_folderList[mailid.m_objFolderID.m_strFolderID].MailList = new Dictionary<string, MailEntry>();
+                    if (!this.m_folderList[mailid.m_objFolderID.m_strFolderID].MailList.ContainsKey(indexKey))
+                    {
+                        MailEntry mailEntry = new MailEntry();
+                        mailEntry.EmlFileName = emlFileName;
+
+                        mailEntry.IsproperDownloaded = IsProperDownloaded;
+                        mailEntry.Mail_Uid = uid;
+                        this.m_folderList[mailid.m_objFolderID.m_strFolderID].MailList.Add(indexKey, mailEntry);
+                        mailEntry = (MailEntry)null;
+                    }
+                }
+                IsSuccess = true;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(this.CLASS_NAME, " [ProcessMail] ", ex);
+            }
+            finally
+            {
+                if (mailProcessing != null)
+                    mailProcessing = (TORTEZA.MessagingHelper.MailManipulator)null;
+                if (indexKey != null)
+                    indexKey = (string)null;
+            }
+            m_objLogFile.LogInformation(CLASS_NAME + " ProcessMail Out ProcessMail Method.");
+            return mail;
+        }
+
+        // Description: Turns the given modified UTF7 String into a Unicode String.
+        // Param name="str" 
+        // Returns mailbox name.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string FromModifiedUTF7String(string str)
+        {
+            if (!str.Contains("&"))
+                return str;
+            if (this.m_bStopProcess)
+            {
+                this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
+                return (string)null;
+            }
+
+            byte[] bytes = Encoding.UTF8.GetBytes(str);
+            StringBuilder stringBuilder = new StringBuilder();
+            int index = 0;
+            while (index < bytes.Length)
+            {
+                if ((int)bytes[index] != '&')
+                {
+                    stringBuilder.Append((char)bytes[index]);
+                }
+                else
+                {
+                    if (bytes.Length <= ++index)
+                        throw new FormatException("incorrect form");
+                    if ((int)bytes[index] == '-')
+                    {
+                        stringBuilder.Append('&');
+                    }
+                    else
+                    {
+                        StringBuilder stringBuilder1 = new StringBuilder();
+                        for (; index < bytes.Length; ++index)
+                        {
+                            if ((int)bytes[index] == '-')
+                                break;
+                            stringBuilder1.Append((char)bytes[index]);
+                        }
+                        stringBuilder.Append(this.FromModifiedUTF7(stringBuilder1.ToString()));
+                    }
+                }
+                ++index;
+            }
+            return stringBuilder.ToString();
+        }
+
+        // Description: Turns the given slightly changed Base64 String back into an array of bytes.
+        // Param name="str" 
+        // Returns mailbox name.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private byte[] FromModifiedBase64(string str)
+        {
+           str = str.Replace(',', '/');
+		    int num = (4 - str.Length) & 3;
+		    if (num == 4) return Convert.FromBase64String(str);
+		    if (num == 3) throw new FormatException("incorrect form");
+		    return Convert.FromBase64String(str + new string('=', num));
+        }
+
+        // Description: Turns a String form Modified UTF7 to Unicode String.
+        // Param name="str" 
+        // Returns mailbox name.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string FromModifiedUTF7(string str)
+        {
+            return Encoding.BigEndianUnicode.GetString(this.FromModifiedBase64(str));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GetAllFolders(Chilkat.Imap imap, ref List<string> mailBoxList)
+        {
+            string mailboxPattern = "*";
+            string pattern = "";
+            Chilkat.Mailboxes mailboxes = imap.ListMailboxes(pattern, mailboxPattern);
+            if (null == mailboxes)
+                return;
+            for (int index = 0; index < mailboxes.Count; ++index)
+            {
+                mailBoxList.Add(mailboxes.GetName(index));
+                int mailboxIndex = mailboxes.GetMailboxIndex(mailboxes.GetName(index));
+            }
+        }
+
+    }
+}
