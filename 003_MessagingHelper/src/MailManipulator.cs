@@ -12,10 +12,6 @@ using System.ComponentModel;
 using System.CodeDom;
 using System.Runtime.CompilerServices;
 using log4net;
-using Itenso.Rtf;
-using Itenso.Rtf.Converter.Html;
-using Itenso.Rtf.Interpreter;
-using Itenso.Rtf.Parser;
 using TORTEZA.SysMessagingItems;
 
 
@@ -128,7 +124,7 @@ namespace TORTEZA.MessagingHelper
                         string l_tempFilePath = string.Empty;
                         String l_newName = String.Empty;
                         Boolean convStatus = false;
-                        foreach (var attachment in p_emailItem.Attachments)
+                        foreach (Attachment attachment in p_emailItem.Attachments)
                         {
                             if (attachment != null)
                             {

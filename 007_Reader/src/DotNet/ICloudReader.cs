@@ -1,6 +1,5 @@
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.Reader.Reader;
 using TORTEZA.Reader.Reader2.ICloudReader;
 using System.Collections;
 

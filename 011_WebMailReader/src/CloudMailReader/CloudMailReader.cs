@@ -94,7 +94,7 @@ namespace TORTEZA.WebMailReader
             {
                 if (string.IsNullOrEmpty(p_strkey))
                     throw new ArgumentNullException(p_strkey);
-                if (!"<reader-access-key>".Equals(p_strkey))
+                if (!TORTEZA.Reader.Message.CHECK.Equals(p_strkey))
                     throw new Exception();
                 if (string.IsNullOrEmpty(p_oParams.HostName))
                     throw new ArgumentNullException(p_oParams.HostName);
@@ -125,7 +125,7 @@ namespace TORTEZA.WebMailReader
         {
             if (string.IsNullOrEmpty(p_strkey))
                 throw new ArgumentNullException(p_strkey);
-            if (!"<reader-access-key>".Equals(p_strkey))
+            if (!TORTEZA.Reader.Message.CHECK.Equals(p_strkey))
                 throw new Exception();
             if (string.IsNullOrEmpty(p_oParams.m_strDeSerialiseFilePath))
                 throw new ArgumentNullException(p_oParams.m_strDeSerialiseFilePath);

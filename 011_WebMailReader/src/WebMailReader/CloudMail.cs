@@ -310,6 +310,7 @@ namespace TORTEZA.WebMailReader
                                     Byte[] arrBytes = System.Text.Encoding.ASCII.GetBytes(MailUid);
                                     MailManipulator objMail = new MailManipulator();
                                     objMail.m_objMail.MimeContent = arrBytes;
+                                    objMail.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
                                     objMailId = null;
 
                                     objMail.MailHeaderPropertiesMapping(arrBytes, FolderPath, m_DestinationPath, null);

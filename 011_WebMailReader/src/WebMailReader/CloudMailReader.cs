@@ -18,7 +18,6 @@ using System.Windows.Forms;
 using Chilkat;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.Reader.Reader2.ICloudReader;
-using TORTEZA.Reader.Reader2.ClouReaderHelper;
 
 
 namespace TORTEZA.WebMailReader
@@ -662,7 +661,7 @@ namespace TORTEZA.WebMailReader
                 
                 mailProcessing.m_objMail.m_objMailID = mailid;
                 mailProcessing.m_objMail.m_strEMLFilePath = emlFileName;                
-                mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.IPM_NOTE;
+                mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
                 mailProcessing.MailHeaderPropertiesMapping(emlFileName, folderName, m_DestinationPath,filterOption);
                 mailObj = mailProcessing.m_objMail;
                 mailProcessing.m_objMail = null;

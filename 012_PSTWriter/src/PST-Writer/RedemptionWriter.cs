@@ -1,4 +1,3 @@
-using TORTEZA.SysMessagingItems.Utilities;
 using System;
 using System.IO;
 using Logger;

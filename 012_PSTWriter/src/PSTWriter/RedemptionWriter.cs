@@ -4,7 +4,7 @@ using TORTEZA.Writer.SysWriterCommon;
 using TORTEZA.SysMessagingItems;
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
+using CreateParams = TORTEZA.Writer.CreateParams;
 using Redemption;
 using Logger;
 using System.IO;
@@ -183,7 +183,7 @@ namespace PSTWriter
             finally
             {
                 if (objRDOFolder != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objRDOFolder);
+                    Marshal.ReleaseComObject(objRDOFolder);
                 objRDOFolder = null;
                 p_objFolder = null;
             }

@@ -358,7 +358,7 @@ namespace MailBackup.Model
                 }
 
                 using (var client = new WebClient())
-                    using (var stream = client.OpenRead("http://www.google.com"))
+                    using (var stream = client.OpenRead(Settings.GetSettingValue("InternetCheckUrl")))
                     {
                         bInternet = true;
                         return true;

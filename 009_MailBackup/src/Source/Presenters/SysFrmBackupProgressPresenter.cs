@@ -25,7 +25,7 @@ namespace MailBackup.Presenter
         /// </summary>
         internal void ReadResources()
         {
-            PelneFen.ClassResourceManager m_ObjResManager = Common.Common.GetResourceManager();
+            PelneFen.ClassResourceManager m_ObjResManager = Common.GetResourceManager();
 
             this.m_ObjSysFrmBackupProgress.LblCountsText = m_ObjResManager.GetString("BACKUPPROGRESS_COUNT", AppSettings.AppLanguage);
             this.m_ObjSysFrmBackupProgress.LblCurrentFolderNameText = m_ObjResManager.GetString("BACKUPPROGRESS_CUREENT_FOLDER_NAME", AppSettings.AppLanguage);

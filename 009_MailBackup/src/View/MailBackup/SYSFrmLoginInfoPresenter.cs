@@ -392,7 +392,7 @@ namespace MailBackup.Presenter
             try
             {
                 // Resolve a well-known host name.
-                Dns.GetHostEntry("www.google.com");
+                Dns.GetHostEntry(new Uri(Settings.GetSettingValue("InternetCheckUrl")).Host);
                 return true;
             }
             catch (Exception ex)

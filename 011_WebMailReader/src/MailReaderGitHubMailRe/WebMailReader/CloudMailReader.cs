@@ -13,7 +13,6 @@ using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.WebMailReader.imapChilkarCommon;
 using C2O = Chilkat;
 using Logger;
 using Reader2 = TORTEZA.Reader.Reader2;
@@ -72,8 +71,8 @@ namespace TORTEZA.WebMailReader
                         LastErrorCode = Reader2.ICloudReader.ErrorCode_Messages.DownloadingStopExplicitly;
                         return false;
                     }
-                    if (m_objMailbox != null && (this as IReader2).MailboxFound != null)
-                        (this as IReader2).MailboxFound(m_objMailbox);
+                    if (m_objMailbox != null && eGetMailbox != null)
+                        eGetMailbox(m_objMailbox);
                     lstFolder = new List<string>();
                     GetAllFolders(imapChilkarCommon.imap, ref lstFolder);
 
@@ -143,8 +142,8 @@ namespace TORTEZA.WebMailReader
                                 
                                 l_iPercent = l_iPercent + l_iPercentCount;
                                 m_LastPercentage = l_iPercent;
-                                if ((this as IReader2).UpdatePercentage != null)
-                                    (this as IReader2).UpdatePercentage(l_iPercent);
+                                if (eGetPercentage != null)
+                                    eGetPercentage(l_iPercent);
 
                             }
                             catch (Exception ee)
@@ -211,8 +210,8 @@ namespace TORTEZA.WebMailReader
                             m_objLogFile.LogInformation(l_sMethodName + " :::: Error Set as : :: DownloadCompleted");
                             LastErrorCode = Reader2.ICloudReader.ErrorCode_Messages.DownloadingCompleted;
 
-                            if ((this as IReader2).UpdatePercentage != null)
-                                (this as IReader2).UpdatePercentage(MAX_PERCENTAGE);
+                            if (eGetPercentage != null)
+                                eGetPercentage(MAX_PERCENTAGE);
                         }
                     }
                     else
@@ -727,9 +726,9 @@ namespace TORTEZA.WebMailReader
                     catch (Exception)
                     {
                     }
-                    if ((this as Reader2.ICloudReader.ICloudReader).GetDownloadedUIDListForFolder != null)
+                    if (eGetDownloadedUIDListForFolder != null)
                     {
-                        lremainigmaildata = (this as Reader2.ICloudReader.ICloudReader).GetDownloadedUIDListForFolder(ltrimedStr);
+                        lremainigmaildata = eGetDownloadedUIDListForFolder(ltrimedStr);
                     }
                     if (lremainigmaildata != null && lremainigmaildata.Count > 0)
                     {

@@ -526,7 +526,7 @@ namespace TORTEZA.WebMailReader
         {
             try
             {
-                System.Net.IPHostEntry GoogleDNS = System.Net.Dns.GetHostEntry("www.google.com");
+                System.Net.IPHostEntry GoogleDNS = System.Net.Dns.GetHostEntry(ConfigurationManager.AppSettings["InternetCheckHost"]);
                 m_bInternetConnection = true;
                 return true;
             }

@@ -1,5 +1,4 @@
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysWriterCommon;
 using Redemption;
 using System;
 using System.Runtime.InteropServices;
@@ -27,7 +26,7 @@ var attFullName = string.Empty;
 RDOAttachment iAtt = null;
 RDOAttachments attachments = null;
 var numInlineImages = 0;
-foreach (var attachment in noteItem.Attachments) {
+foreach (Attachment attachment in noteItem.Attachments) {
 try {
 attFullName = SaveAttachToFile(attFullName, attachment);
 attachments = rdoNoteObj.Attachments;

@@ -4,10 +4,8 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using TORTEZA.SysMessagingItems;
-using IWriter;
 using Logger;
 using Redemption;
-using SysWriterCommon;
 namespace PSTWriter
 {
     public partial class RedemptionWriter : PSTWriter

@@ -23,6 +23,7 @@ namespace LicenseModule.Classes
         public CustomerDetails Configurationsobj;
         private static readonly string JsonPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Customer.Json";
         private static readonly string AppToken = "<APP_TOKEN>"; // Developer will tell unique token for each project
+        private static readonly string LicenseServer = System.Configuration.ConfigurationManager.AppSettings["LicenseServer"]; // licence server address, a setting of the host program
         private static string _bearerToken = string.Empty;
 
         public Activate()
@@ -131,7 +132,7 @@ namespace LicenseModule.Classes
                         Common.Token = BearerToken;
                         if (Common.Token != string.Empty)
                         {
-                            string url = "https://licensing.example/cgi-bin/logic_license_check?ordernumber=";
+                            string url = LicenseServer + "/cgi-bin/logic_license_check?ordernumber=";
                             string responseInString;
                             using (var client = new WebClient())
                             {
@@ -298,7 +299,7 @@ namespace LicenseModule.Classes
         {
             try
             {
-                string url = "https://licensing.example/cgi-bin/validate_orderable_and_domain_type?order_id=" + Common.OrderId + "&order_detail_id=" + Common.OrderDetailId;
+                string url = LicenseServer + "/cgi-bin/validate_orderable_and_domain_type?order_id=" + Common.OrderId + "&order_detail_id=" + Common.OrderDetailId;
                 List<Tuple<string, string, string>> datasets = new[] { new Tuple<string, string, string>("value", "pdfeditor", "non niche") }.ToList();
                 using (var client = new WebClient())
                 {
@@ -327,7 +328,7 @@ namespace LicenseModule.Classes
                     ReadJsonFile();
                 }
                 User=User.ToLower();
-                string url = "https://licensing.example/cgi-bin/forward_to_direct";
+                string url = LicenseServer + "/cgi-bin/forward_to_direct";
                 Task task = new Task(() =>
                 {
                     using (var client = new WebClient())
@@ -364,7 +365,7 @@ namespace LicenseModule.Classes
         {
             try
             {
-                string authApi = "https://licensing.example/cgi-bin/returns_bearer_token";
+                string authApi = LicenseServer + "/cgi-bin/returns_bearer_token";
                 Task task = new Task(() =>
                     {
                         using (var client = new WebClient())
@@ -416,7 +417,7 @@ namespace LicenseModule.Classes
                 Common.IsContinue = false;
                 DomainTypeUpdate();    
                 string product_id = Common.OrderId + "/" + Common.OrderDetailId;
-                string aclapipath = "https://licensing.example/cgi-bin/productcounter?counter=activate&ordernumber=";
+                string aclapipath = LicenseServer + "/cgi-bin/productcounter?counter=activate&ordernumber=";
                 var url = aclapipath + product_id + "&module=";
                 LicenseValidity license = null;
                 using (WebClient wc = new WebClient())

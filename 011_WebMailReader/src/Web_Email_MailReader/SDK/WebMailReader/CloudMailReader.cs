@@ -738,7 +738,7 @@ namespace TORTEZA.WebMailReader
 
                 mailProcessing.m_objMail.m_objMailID = mailid;
                 mailProcessing.m_objMail.m_strEMLFilePath = emlFileName;
-                mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.IPM_NOTE;
+                mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
                 mailProcessing.MailHeaderPropertiesMapping(emlFileName, folderName, m_DestinationPath, filterOption);
                 mail = mailProcessing.m_objMail;
                 mailProcessing.m_objMail = (TORTEZA.SysMessagingItems.Mail)null;

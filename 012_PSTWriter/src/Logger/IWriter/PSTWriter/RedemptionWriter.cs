@@ -294,8 +294,8 @@ namespace PSTWriter
                 else
                     p_RDOMailObj.Body = p_EmailItemObj.BodyPrefix;
 
-                if (p_EmailItemObj.BodyFormat > Constants.NUM_ZERO && p_EmailItemObj.BodyFormat < Constants.NUM_FOUR)
-                    p_RDOMailObj.BodyFormat = p_EmailItemObj.BodyFormat;
+                if (p_EmailItemObj.BodyFormat > Constants.NUM_ZERO && (int)p_EmailItemObj.BodyFormat < Constants.NUM_FOUR)
+                    p_RDOMailObj.BodyFormat = (int)p_EmailItemObj.BodyFormat;
 
                 if (!string.IsNullOrEmpty(p_EmailItemObj.Categories))
                     p_RDOMailObj.Categories = p_EmailItemObj.Categories;
@@ -424,8 +424,8 @@ namespace PSTWriter
                 if (!string.IsNullOrEmpty(p_EmailItemObj.SenderName))
                     p_RDOMailObj.SenderName = p_EmailItemObj.SenderName;
 
-                if (p_EmailItemObj.Sensitivity >= Constants.NUM_ZERO && p_EmailItemObj.Sensitivity < Constants.NUM_FOUR)
-                    p_RDOMailObj.Sensitivity = p_EmailItemObj.Sensitivity;
+                if (p_EmailItemObj.Sensitivity >= Constants.NUM_ZERO && (int)p_EmailItemObj.Sensitivity < Constants.NUM_FOUR)
+                    p_RDOMailObj.Sensitivity = (int)p_EmailItemObj.Sensitivity;
 
                 l_strFields = "http://schemas.microsoft.com/mapi/proptag/0x0042001F";
                 if (!string.IsNullOrEmpty(p_EmailItemObj.SenderName))

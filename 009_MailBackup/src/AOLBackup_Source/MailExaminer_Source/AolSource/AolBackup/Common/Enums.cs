@@ -27,6 +27,7 @@ namespace MailBackup.Common
     internal enum Product
     {
         GmailBackup = 0,
+        GoogleBackup = GmailBackup,
         SingleUserGoogleApps = 1,
         YahooBackup = 2,
         HotMailBackup = 3,
