@@ -68,7 +68,8 @@ namespace Chilkat
         {
             return Run(() =>
             {
-                IMailFolder l_objFolder = m_objClient.GetFolder(p_strMailbox);
+                // The reader passes the folder path between slashes ("/INBOX/").
+                IMailFolder l_objFolder = m_objClient.GetFolder(p_strMailbox.Trim('/'));
                 l_objFolder.Open(FolderAccess.ReadWrite);
                 m_objFolder = l_objFolder;
             });

@@ -89,6 +89,16 @@ namespace TORTEZA.Reader.Reader2.ICloudReader
         DownloadCompleted,
         NetConnectionDisconnected,
         LoginFailed,
-        DownloadingStopExplicitly
+        DownloadingStopExplicitly,
+        ThrottleLimitExceeded,
+        // the same codes under the names the reader's pieces use
+        NoError = Other, OK = Other, Unknown = Other,
+        NetworkNotAvaliable = NetworkNorAvaliable, InternetConnectionNotFound = NetworkNorAvaliable, INTERNET_NOT_AVAILABLE = NetworkNorAvaliable,
+        NetworkDisconnect = NetworkNorAvaliable, NetWorkBusy = NetworkNorAvaliable, WM_CHANGED_INTERNET_CONNECTION_ERROR = NetworkNorAvaliable,
+        DownloadingCompleted = DownloadCompleted, DemoLimitReached = DownloadCompleted, DEMO_MODE_OVER = DownloadCompleted,
+        ServerConnectionDisconnected = NetConnectionDisconnected, DownloadingDataFromCloudError = NetConnectionDisconnected,
+        LOGINFAILED = LoginFailed, PasswordRetryAttempts = LoginFailed,
+        USER_CANCELLED = DownloadingStopExplicitly, WM_CHANGED_LOGO_PRESSED = DownloadingStopExplicitly,
+        EXCEEDED_DOWNLOAD_LIMIT_ERROR = ThrottleLimitExceeded
     }
 }

@@ -536,7 +536,7 @@ namespace TORTEZA.WebMailReader
                             catch (Exception ex)
                             {
                                 m_objLogFile.LogError(CLASS_NAME, " [iterateMailIDList] ", ex);
-                                AddUidInvalidList(p_FolderName, folderId, temp_Path, mailidObj, p_UID);
+                                AddUidInvalidList(p_FolderName, folderId, Path.Combine(m_DestinationPath, folderId.m_objMailboxId.m_strReaderID + folderId.m_strFolderID + p_UID) + ".eml", mailidObj, p_UID);
                             }
                             mailidObj = null;
                         }

@@ -28,6 +28,7 @@ namespace TORTEZA.WebMailReader
 
         // The pieces raise the interface's events under these names.
         private MailFound aa => eGetMail;
+        private MailFound mailFound => eGetMail;
         private FolderFound z => eGetFolder;
         private AttachmentFound y => eGetAttachment;
         private MailboxFound ab => eGetMailbox;

@@ -60,7 +60,8 @@ namespace PSTWriter
             try
             {
                 CloseExistingSession();
-                CreatePST(p_strNewPSTFileName, Mode.Create);
+                //CreatePST splits the path at '\\' (Path.Combine gave the platform's separator)
+                CreatePST(p_strNewPSTFileName.Replace(Path.DirectorySeparatorChar, '\\'), Mode.Create);
                 ExportFileInfo l_objFileInfo = new ExportFileInfo();
                 l_objFileInfo.OriginalFileName = m_originalPSTFileName;
                 l_objFileInfo.ChangedFileName = p_strNewPSTFileName;

@@ -3090,7 +3090,7 @@ namespace MailBackup.Model
                 {
                     isExist = true;
                 }
-                foreach (CalendarEntry calendar in resultFeed.Entries)
+                foreach (Google.GData.Calendar.CalendarEntry calendar in resultFeed.Entries)
                 {
                     if (MailBackup.Common.Constants.IsPause)
                     {

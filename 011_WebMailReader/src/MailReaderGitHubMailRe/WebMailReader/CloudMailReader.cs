@@ -17,7 +17,6 @@ using C2O = Chilkat;
 using Logger;
 using Reader2 = TORTEZA.Reader.Reader2;
 
-using TORTEZA.WebMailReader.MailCommon.DBUtility;
 
 
 namespace TORTEZA.WebMailReader

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 
 using TORTEZA.Reader;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.Logger;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.Reader.Reader2.ICloudReader;

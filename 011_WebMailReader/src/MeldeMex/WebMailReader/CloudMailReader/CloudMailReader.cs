@@ -13,7 +13,6 @@ using TORTEZA.SysMessagingItems;
 using TORTEZA.Reader.Reader2.ICloudReader;
 using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
-using TORTEZA.Logger;
 
 using TORTEZA.MessagingHelper;
 
