@@ -1,0 +1,66 @@
+using System.Linq;
+using System.Windows.Forms;
+using MailBackup.Common;
+using MailBackup.View;
+using Xunit;
+
+// The tests share the program's settings file, its database and one WinForms loop: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MailBackup.Tests
+{
+    /// <summary>
+    /// The start: the main window with its tool bar and the login view, and the login view's language list
+    /// </summary>
+    public class StartTests
+    {
+        internal static T Find<T>(Control p_objParent, string p_strName) where T : Control
+        {
+            return (T)p_objParent.Controls.Find(p_strName, true).First();
+        }
+
+        internal static Control HostedView(SysfrmMainView p_objMain)
+        {
+            return Find<Panel>(p_objMain, "pnlViewHost").Controls[0];
+        }
+
+        [Fact]
+        public void StartShowsMainWindowWithToolbarAndLoginView()
+        {
+            using (SysfrmMainView l_objMain = new SysfrmMainView("testuser@aol.com", "DEMO"))
+            {
+                l_objMain.Show();
+                Application.DoEvents();
+                Assert.IsType<SysFrmLoginInfo>(HostedView(l_objMain));
+                string[] l_strArrTexts = l_objMain.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                    .Select(i => i.Text).ToArray();
+                foreach (string l_strText in new[] { "Home", "Backup", "Preferences", "About us", "Help", "Support", "Buy", "Activate", "Logout" })
+                    Assert.Contains(l_strText, l_strArrTexts);
+            }
+        }
+
+        [Fact]
+        public void ChoosingLanguageChangesTextsAndIsSaved()
+        {
+            using (SysfrmMainView l_objMain = new SysfrmMainView("testuser@aol.com", "DEMO"))
+            {
+                l_objMain.Show();
+                Application.DoEvents();
+                ComboBox l_objLanguages = Find<ComboBox>(l_objMain, "cmbLanguage");
+                Button l_objLogin = Find<Button>(l_objMain, "btnLogin");
+                string l_strEnglish = l_objLogin.Text;
+                try
+                {
+                    l_objLanguages.SelectedIndex = 1;
+                    Assert.Equal("de-de", Settings.GetSettingValue("AppLanguage"));
+                    Assert.NotEqual(l_strEnglish, l_objLogin.Text);
+                }
+                finally
+                {
+                    l_objLanguages.SelectedIndex = 0;
+                }
+                Assert.Equal(l_strEnglish, l_objLogin.Text);
+            }
+        }
+    }
+}
