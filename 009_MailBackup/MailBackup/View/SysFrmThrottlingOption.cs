@@ -34,7 +34,8 @@ namespace MailBackup.View
                 m_ObjThrottlingDTO.m_ToTime = dtpToTime.Value;
                 m_ObjThrottlingDTO.m_decInternalBW = nudInternalBW.Value;
                 m_ObjThrottlingDTO.m_decThrottleVal = nudThrottleVal.Value;
-                m_ObjThrottlingDTO.m_DTObjTimeSlot.Rows.Add(m_ObjThrottlingDTO.m_FromTime, m_ObjThrottlingDTO.m_ToTime, m_ObjThrottlingDTO.m_decThrottleVal);
+                m_ObjThrottlingDTO.m_DTObjTimeSlot.Rows.Add(m_ObjThrottlingDTO.m_FromTime, m_ObjThrottlingDTO.m_ToTime,
+                    (long)m_ObjThrottlingDTO.m_decInternalBW, (float)m_ObjThrottlingDTO.m_decThrottleVal);
             }
             catch (Exception ex)
             {

@@ -2953,9 +2953,9 @@ namespace MailBackup.Model
                         m_ContactFolder.m_objFolderID.m_strFolderID = Guid.NewGuid().ToString();
 
                         m_ContactFolder.m_strMailboxName = "Contacts";
-                        m_ContactFolder.m_objFolderID.m_objMailboxId = objCureentFolder.m_objFolderID.m_objMailboxId;
+                        m_ContactFolder.m_objFolderID.m_objMailboxId = objCureentFolder?.m_objFolderID.m_objMailboxId;
 
-                        m_ContactFolder.m_parentFolderID = objCureentFolder.m_objFolderID.m_strFolderID;
+                        m_ContactFolder.m_parentFolderID = objCureentFolder?.m_objFolderID.m_strFolderID;
 
 
                         if (OnUpdatePstFolders != null)
@@ -3504,9 +3504,9 @@ namespace MailBackup.Model
                         m_CalendarFolder.m_objFolderID.m_strFolderID = Guid.NewGuid().ToString();
 
                         m_CalendarFolder.m_strMailboxName = "Calendar";
-                        m_CalendarFolder.m_objFolderID.m_objMailboxId = objCureentFolder.m_objFolderID.m_objMailboxId;
+                        m_CalendarFolder.m_objFolderID.m_objMailboxId = objCureentFolder?.m_objFolderID.m_objMailboxId;
 
-                        m_CalendarFolder.m_parentFolderID = objCureentFolder.m_objFolderID.m_strFolderID;
+                        m_CalendarFolder.m_parentFolderID = objCureentFolder?.m_objFolderID.m_strFolderID;
 
 
                         if (OnUpdatePstFolders != null)
@@ -3619,6 +3619,8 @@ namespace MailBackup.Model
                         str = str + "VERSION:2.0" + Environment.NewLine;
                         str = str + "PRODID:-//ddaysoftware.com//NONSGML DDay.iCal 1.0//EN)" + Environment.NewLine;
                         tempLine += sReader.ReadLine().ToUpper();
+                        if (tempLine.Equals("END:VCALENDAR"))
+                            break;
                         while (!tempLine.Equals("END:VEVENT") && !tempLine.Equals("END:VCALENDAR"))
                         {
                             str = str + tempLine + Environment.NewLine;

@@ -79,9 +79,10 @@ namespace MailBackup.Common
                 this.m_DTObjTimeSlot = new DataTable();
                 this.m_FromTime = DateTime.MinValue;
                 this.m_ToTime = DateTime.MinValue;
-                this.m_DTObjTimeSlot.Columns.Add("FromTime", typeof(DateTime));
-                this.m_DTObjTimeSlot.Columns.Add("ToTime", typeof(DateTime));
-                this.m_DTObjTimeSlot.Columns.Add("ThrottleVal", typeof(Decimal));
+                this.m_DTObjTimeSlot.Columns.Add("From Date", typeof(DateTime));
+                this.m_DTObjTimeSlot.Columns.Add("To Date", typeof(DateTime));
+                this.m_DTObjTimeSlot.Columns.Add("Internal Bandwidth", typeof(long));
+                this.m_DTObjTimeSlot.Columns.Add("Throttle Value", typeof(float));
             }
         }
 

@@ -525,7 +525,7 @@ namespace TORTEZA.WebMailReader
         {
             try
             {
-                System.Net.IPHostEntry GoogleDNS = System.Net.Dns.GetHostEntry(ConfigurationManager.AppSettings["InternetCheckHost"]);
+                System.Net.IPHostEntry GoogleDNS = System.Net.Dns.GetHostEntry(new Uri(ConfigurationManager.AppSettings["InternetCheckUrl"]).Host);
                 m_bInternetConnection = true;
                 return true;
             }

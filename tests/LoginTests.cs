@@ -1,0 +1,78 @@
+using System.Linq;
+using System.Windows.Forms;
+using MailBackup.Common;
+using MailBackup.View;
+using Xunit;
+
+namespace MailBackup.Tests
+{
+    /// <summary>
+    /// Login on the login view against the local IMAP server (tests/imap-server.sh): its error messages, the remembered
+    /// credentials and the account's folders on the backup options view
+    /// </summary>
+    public class LoginTests
+    {
+        internal static SysfrmMainView Login(string p_strUser, string p_strPassword, bool p_bRemember = false)
+        {
+            SysfrmMainView l_objMain = new SysfrmMainView(p_strUser, "DEMO");
+            l_objMain.Show();
+            Application.DoEvents();
+            StartTests.Find<TextBox>(l_objMain, "txtUserName").Text = p_strUser;
+            StartTests.Find<TextBox>(l_objMain, "txtPassword").Text = p_strPassword;
+            StartTests.Find<CheckBox>(l_objMain, "ckbRememberCredential").Checked = p_bRemember;
+            StartTests.Find<Button>(l_objMain, "btnLogin").PerformClick();
+            Application.DoEvents();
+            return l_objMain;
+        }
+
+        [Theory]
+        [InlineData("", "secret", "InternetCheckUrl", null)]
+        [InlineData("someone@example.org", "secret", "InternetCheckUrl", null)]
+        [InlineData("testuser@aol.com", "wrong", "InternetCheckUrl", null)]
+        [InlineData("testuser@aol.com", "secret", "InternetCheckUrl", "http://nohost.invalid/")]
+        public void WrongLoginGivesItsMessage(string p_strUser, string p_strPassword, string p_strKey, string p_strValue)
+        {
+            string l_strSaved = Settings.GetSettingValue(p_strKey);
+            if (p_strValue != null)
+                Settings.SetSettingValue(p_strKey, p_strValue);
+            try
+            {
+                string l_strExpected = p_strUser == "" ? Common.Common.MESSAGE_ENTER_CREDENTIALS
+                    : p_strValue != null ? Common.Common.MESSAGE_NO_INTERNET_CONNECTION
+                    : p_strUser.EndsWith("@example.org") ? Common.Common.MESSAGE_NOT_SUPPORTED_DOMAIN
+                    : Common.Common.MESSAGE_INVALID_CREDENTIALS;
+                using (SysfrmMainView l_objMain = Login(p_strUser, p_strPassword))
+                {
+                    Assert.IsType<SysFrmLoginInfo>(StartTests.HostedView(l_objMain));
+                    Assert.Equal(l_strExpected, StartTests.Find<Label>(l_objMain, "lblError").Text);
+                }
+            }
+            finally
+            {
+                Settings.SetSettingValue(p_strKey, l_strSaved);
+            }
+        }
+
+        [Fact]
+        public void LoginListsFoldersAndRemembersCredentials()
+        {
+            using (SysfrmMainView l_objMain = Login("testuser@aol.com", "secret", true))
+            {
+                Assert.IsNotType<SysFrmLoginInfo>(StartTests.HostedView(l_objMain));
+                l_objMain.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(i => i.Name == "toolStripBtnBackup").PerformClick();
+                Application.DoEvents();
+                TreeView l_objFolders = StartTests.Find<TreeView>(StartTests.HostedView(l_objMain), "tvFolders");
+                string[] l_strArrFolders = l_objFolders.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                Assert.Contains("INBOX", l_strArrFolders);
+                Assert.Contains("Work", l_strArrFolders);
+            }
+            using (SysfrmMainView l_objMain = new SysfrmMainView("testuser@aol.com", "DEMO"))
+            {
+                l_objMain.Show();
+                Application.DoEvents();
+                Assert.Equal("testuser@aol.com", StartTests.Find<TextBox>(l_objMain, "txtUserName").Text);
+                Assert.Equal("secret", StartTests.Find<TextBox>(l_objMain, "txtPassword").Text);
+            }
+        }
+    }
+}
