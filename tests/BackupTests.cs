@@ -1,48 +1,173 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Text;
 using System.Windows.Forms;
+using MailBackup.Common;
 using MailBackup.View;
+using MailKit;
+using MailKit.Net.Imap;
 using Xunit;
 
 namespace MailBackup.Tests
 {
+    /// <summary>
+    /// A backup run from the backup options view against the local IMAP server (tests/imap-server.sh): each format,
+    /// the options view's messages, pause and resume, delete after download with a date filter
+    /// </summary>
     public class BackupTests
     {
-        [Fact]
-        public void Probe()
+        private static readonly string[] m_strArrSubjects = { "Quarterly report", "Holiday photos", "Meeting notes",
+            "Lunch on Friday", "Invoice 1042", "Release schedule", "Project kickoff" };
+
+        /// <summary>
+        /// Logs in, waits for the folder list and runs the action on the backup options view; logs out at the end
+        /// </summary>
+        private static void OnBackupOptions(string p_strUser, Action<SysfrmMainView, Control> p_fnAction)
         {
-            log4net.Config.BasicConfigurator.Configure();
+            using (SysfrmMainView l_objMain = LoginTests.Login(p_strUser, "secret"))
+            {
+                try
+                {
+                    Control l_objView = StartTests.HostedView(l_objMain);
+                    Assert.IsType<SysFrmBackupOption>(l_objView);
+                    Assert.True(StartTests.WaitFor(() => StartTests.Find<TreeView>(l_objView, "tvFolders").Nodes.Count == 2, 30));
+                    p_fnAction(l_objMain, l_objView);
+                }
+                finally
+                {
+                    StartTests.Logout(l_objMain);
+                }
+            }
+        }
+
+        private static string Start(Control p_objView, string p_strFormat, bool p_bAllFolders = true)
+        {
             string l_strDest = Path.Combine(Path.GetTempPath(), "BackupTest" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(l_strDest);
-            using (SysfrmMainView l_objMain = new SysfrmMainView("testuser@aol.com", "DEMO"))
+            foreach (TreeNode l_objNode in StartTests.Find<TreeView>(p_objView, "tvFolders").Nodes)
+                l_objNode.Checked = p_bAllFolders;
+            StartTests.Find<RadioButton>(p_objView, p_strFormat).Checked = true;
+            StartTests.Find<TextBox>(p_objView, "txtDestination").Text = l_strDest;
+            StartTests.Find<Button>(p_objView, "btnStart").PerformClick();
+            return l_strDest;
+        }
+
+        private static bool WaitForCompletion(SysfrmMainView p_objMain)
+        {
+            return StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(p_objMain), "lblPercentage").Text == "100 %", 60);
+        }
+
+        /// <summary>
+        /// The text of every file written under the folder, read as UTF-8 and as UTF-16 (MSG strings)
+        /// </summary>
+        private static string WrittenText(string p_strDir)
+        {
+            return string.Concat(Directory.GetFiles(p_strDir, "*", SearchOption.AllDirectories)
+                .Select(f => File.ReadAllText(f) + Encoding.Unicode.GetString(File.ReadAllBytes(f))));
+        }
+
+        [Theory]
+        [InlineData("btnEML", "*.eml", 7)]
+        [InlineData("btnMSG", "*.msg", 7)]
+        [InlineData("btnMbox", "testuser@aol.com.mbox", 1)]
+        [InlineData("btnPst", "testuser@aol.com.pst", 1)]
+        public void BackupWritesTheServersMailsInTheChosenFormat(string p_strFormat, string p_strPattern, int p_iFiles)
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
             {
-                l_objMain.Show();
-                Application.DoEvents();
-                StartTests.Find<TextBox>(l_objMain, "txtUserName").Text = "testuser@aol.com";
-                StartTests.Find<TextBox>(l_objMain, "txtPassword").Text = "secret";
-                StartTests.Find<Button>(l_objMain, "btnLogin").PerformClick();
-                DateTime l_dtEnd = DateTime.Now.AddSeconds(30);
-                while (!(StartTests.HostedView(l_objMain) is SysFrmBackupOption) && DateTime.Now < l_dtEnd) { Application.DoEvents(); Thread.Sleep(50); }
-                Control l_objView = StartTests.HostedView(l_objMain);
-                Console.WriteLine("VIEW " + l_objView.GetType());
-                TreeView tv = StartTests.Find<TreeView>(l_objView, "tvFolders");
-                foreach (TreeNode n in tv.Nodes) { Console.WriteLine("NODE " + n.Text); n.Checked = true; }
-                foreach (Control c in l_objView.Controls.Find("btnMails", true)) Console.WriteLine("btnMails " + c.GetType());
-                dynamic mails = l_objView.Controls.Find("btnMails", true)[0]; mails.Checked = true;
-                dynamic eml = l_objView.Controls.Find("btnEML", true)[0]; eml.Checked = true;
-                StartTests.Find<TextBox>(l_objView, "txtDestination").Text = l_strDest;
-                StartTests.Find<Control>(l_objView, "btnStart").GetType().GetMethod("PerformClick")?.Invoke(StartTests.Find<Control>(l_objView, "btnStart"), null);
-                Console.WriteLine("MSG " + StartTests.Find<Control>(l_objView, "lblMessage").Text);
-                l_dtEnd = DateTime.Now.AddSeconds(40);
-                while (DateTime.Now < l_dtEnd) { Application.DoEvents(); Thread.Sleep(50); }
-                Control l_objProg = StartTests.HostedView(l_objMain);
-                Console.WriteLine("VIEW " + l_objProg.GetType());
-                foreach (string n in new[] { "lblCurrentFolderValue", "lblCountValue", "lblRateValue", "lblPercentage", "lblStatus", "lblDestPath" })
-                    foreach (Control c in l_objProg.Controls.Find(n, true)) Console.WriteLine(n + " = " + c.Text);
-                foreach (string f in Directory.GetFiles(l_strDest, "*", SearchOption.AllDirectories)) Console.WriteLine("FILE " + f);
-            }
+                string l_strDest = Start(l_objView, p_strFormat);
+                Assert.True(WaitForCompletion(l_objMain));
+                Control l_objProgress = StartTests.HostedView(l_objMain);
+                Assert.IsType<SysFrmBackupProgress>(l_objProgress);
+                Assert.Equal("Work", StartTests.Find<Label>(l_objProgress, "lblCurrentFolderValue").Text);
+                string l_strUserDir = Path.Combine(l_strDest, "testuser@aol.com");
+                Assert.True(StartTests.WaitFor(() => StartTests.Find<Label>(l_objProgress, "lblCountValue").Text == "7"
+                    && Directory.GetFiles(l_strUserDir, p_strPattern, SearchOption.AllDirectories).Length == p_iFiles
+                    && m_strArrSubjects.All(WrittenText(l_strUserDir).Contains), 30));
+            });
+        }
+
+        [Fact]
+        public void EachWrongChoiceGivesItsMessage()
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
+            {
+                Label l_objMessage = StartTests.Find<Label>(l_objView, "lblMessage");
+                TextBox l_objDest = StartTests.Find<TextBox>(l_objView, "txtDestination");
+                CheckBox l_objMails = StartTests.Find<CheckBox>(l_objView, "btnMails");
+                Action<string> l_fnExpect = p_strKey =>
+                {
+                    StartTests.Find<Button>(l_objView, "btnStart").PerformClick();
+                    Assert.Equal(Common.Common.m_ResourcesManager.GetString(p_strKey, AppSettings.AppLanguage), l_objMessage.Text);
+                    Assert.Same(l_objView, StartTests.HostedView(l_objMain));
+                };
+                l_objMails.Checked = false;
+                l_fnExpect("MESSAGE_SELECT_ATLEAST_ONE_CATEGORY");
+                l_objMails.Checked = true;
+                l_fnExpect("MESSAGE_DESTINATION_PATH_NOT_SELECTED");
+                l_objDest.Text = "/no/such/folder";
+                l_fnExpect("MESSAGE_DESTINATION_PATH_NOT_VALID");
+                l_objDest.Text = Path.GetTempPath();
+                l_fnExpect("MESSAGE_SELECT_ATLEAST_ONE_FOLDER");
+                StartTests.Find<TreeView>(l_objView, "tvFolders").Nodes[0].Checked = true;
+                StartTests.Find<CheckBox>(l_objView, "btnApplyFilter").Checked = true;
+                StartTests.Find<CheckBox>(l_objView, "btnTimeInterval").Checked = true;
+                StartTests.Find<DateTimePicker>(l_objView, "dtpFrom").Value = DateTime.Today.AddDays(-1);
+                StartTests.Find<DateTimePicker>(l_objView, "dtpTo").Value = DateTime.Today.AddDays(-10);
+                l_fnExpect("MESSAGE_SELECTED_DATE_IS_NOT_PROPER");
+            });
+        }
+
+        [Fact]
+        public void PauseThenResumeFinishesTheRun()
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
+            {
+                string l_strDest = Start(l_objView, "btnEML");
+                Control l_objProgress = StartTests.HostedView(l_objMain);
+                Button l_objPause = StartTests.Find<Button>(l_objProgress, "btnPause");
+                Label l_objFolder = StartTests.Find<Label>(l_objProgress, "lblCurrentFolderValue");
+                // pause as soon as the first folder shows, while its mails are read
+                EventHandler l_fnPause = null;
+                l_fnPause = (s, e) => { l_objFolder.TextChanged -= l_fnPause; l_objPause.PerformClick(); };
+                l_objFolder.TextChanged += l_fnPause;
+                Assert.True(StartTests.WaitFor(() => l_objFolder.Text != "", 30));
+                Assert.True(Constants.IsPause);
+                StartTests.WaitFor(() => false, 2);
+                Assert.NotEqual("100 %", StartTests.Find<Label>(l_objProgress, "lblPercentage").Text);
+                l_objPause.PerformClick();
+                Assert.True(WaitForCompletion(l_objMain));
+                Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+            });
+        }
+
+        [Fact]
+        public void DeleteAfterDownloadWithDateFilter()
+        {
+            OnBackupOptions("deleteuser@aol.com", (l_objMain, l_objView) =>
+            {
+                StartTests.Find<CheckBox>(l_objView, "btnDeleteAfterDownload").Checked = true;
+                StartTests.Find<CheckBox>(l_objView, "btnApplyFilter").Checked = true;
+                StartTests.Find<CheckBox>(l_objView, "btnTimeInterval").Checked = true;
+                StartTests.Find<DateTimePicker>(l_objView, "dtpFrom").Value = new DateTime(2026, 3, 1);
+                StartTests.Find<DateTimePicker>(l_objView, "dtpTo").Value = new DateTime(2026, 4, 30);
+                string l_strDest = Start(l_objView, "btnEML");
+                Assert.True(WaitForCompletion(l_objMain));
+                StartTests.WaitFor(() => false, 2);
+                string[] l_strArrFiles = Directory.GetFiles(l_strDest, "*.eml", SearchOption.AllDirectories);
+                Assert.Equal(new[] { "Holiday photos.eml", "Lunch on Friday.eml", "Quarterly report.eml" },
+                    l_strArrFiles.Select(Path.GetFileName).OrderBy(n => n));
+                using (ImapClient l_objImap = new ImapClient())
+                {
+                    l_objImap.Connect("localhost", 993, true);
+                    l_objImap.Authenticate("deleteuser@aol.com", "secret");
+                    l_objImap.Inbox.Open(FolderAccess.ReadOnly);
+                    string[] l_strArrLeft = l_objImap.Inbox.Fetch(0, -1, MessageSummaryItems.Envelope).Select(m => m.Envelope.Subject).ToArray();
+                    Assert.DoesNotContain("Lunch on Friday", l_strArrLeft);
+                    Assert.DoesNotContain("Holiday photos", l_strArrLeft);
+                }
+            });
         }
     }
 }

@@ -58,18 +58,12 @@ namespace MailBackup.Tests
         {
             using (SysfrmMainView l_objMain = Login("testuser@aol.com", "secret", true))
             {
-                Assert.IsNotType<SysFrmLoginInfo>(StartTests.HostedView(l_objMain));
-                l_objMain.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(i => i.Name == "toolStripBtnBackup").PerformClick();
-                Application.DoEvents();
-                TreeView l_objFolders = StartTests.Find<TreeView>(StartTests.HostedView(l_objMain), "tvFolders");
-                string[] l_strArrFolders = l_objFolders.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
-                Assert.Contains("INBOX", l_strArrFolders);
-                Assert.Contains("Work", l_strArrFolders);
-            }
-            using (SysfrmMainView l_objMain = new SysfrmMainView("testuser@aol.com", "DEMO"))
-            {
-                l_objMain.Show();
-                Application.DoEvents();
+                Control l_objView = StartTests.HostedView(l_objMain);
+                Assert.IsType<SysFrmBackupOption>(l_objView);
+                TreeView l_objFolders = StartTests.Find<TreeView>(l_objView, "tvFolders");
+                Assert.True(StartTests.WaitFor(() => l_objFolders.Nodes.Count == 2, 30));
+                Assert.Equal(new[] { "INBOX", "Work" }, l_objFolders.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(t => t));
+                StartTests.Logout(l_objMain);
                 Assert.Equal("testuser@aol.com", StartTests.Find<TextBox>(l_objMain, "txtUserName").Text);
                 Assert.Equal("secret", StartTests.Find<TextBox>(l_objMain, "txtPassword").Text);
             }

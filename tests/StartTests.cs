@@ -19,6 +19,27 @@ namespace MailBackup.Tests
             return (T)p_objParent.Controls.Find(p_strName, true).First();
         }
 
+        /// <summary>
+        /// Pumps the window's messages until the condition holds, at most the seconds given
+        /// </summary>
+        internal static bool WaitFor(System.Func<bool> p_fnDone, int p_iSeconds)
+        {
+            System.DateTime l_dtEnd = System.DateTime.Now.AddSeconds(p_iSeconds);
+            while (!p_fnDone() && System.DateTime.Now < l_dtEnd)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return p_fnDone();
+        }
+
+        internal static void Logout(SysfrmMainView p_objMain)
+        {
+            p_objMain.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                .First(i => i.Name == "toolStripBtnLogout").PerformClick();
+            Application.DoEvents();
+        }
+
         internal static Control HostedView(SysfrmMainView p_objMain)
         {
             return Find<Panel>(p_objMain, "pnlViewHost").Controls[0];

@@ -79,6 +79,8 @@ namespace inbox {
   inbox = yes
   separator = /
 }
+# each login of a test run keeps its connections until the process ends
+mail_max_userip_connections = 100
 service imap-login {
   inet_listener imap {
     port = 0

@@ -131,6 +131,7 @@ namespace TORTEZA.WebMailReader
                 throw new ArgumentNullException(p_oParams.m_strDeSerialiseFilePath);
 
             DeSerialize(p_oParams.m_strDeSerialiseFilePath);
+            LastErrorCode = ErrorCode_Messages.DownloadCompleted;
             p_oParams.m_strDestinationPath = m_DestinationPath;
             p_oParams.UserName = m_sUserName;
             m_strDestFolderPath = m_DestinationPath;

@@ -375,6 +375,7 @@ namespace MailBackup.Model
                     objHistoryDetails.m_LastContactId = (string)objDataReader["LastContactID"];
                     objHistoryDetails.m_LastDocumentId = (string)objDataReader["LastDocumentID"];
                     objHistoryDetails.m_ExportType = (int)objDataReader["ExportType"];
+                    objHistoryDetails.m_IsDeleteAfterDownload = (bool)objDataReader["IsDeleteAfterDownload"];
                 }
 
             }
@@ -424,5 +425,6 @@ namespace MailBackup.Model
         internal string m_LastContactId;
         internal string m_LastDocumentId;
         internal int m_ExportType;
+        internal bool m_IsDeleteAfterDownload;
     }
 }

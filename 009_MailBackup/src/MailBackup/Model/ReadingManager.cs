@@ -70,7 +70,7 @@ namespace MailBackup.Model
         string m_strDownloadFolder = string.Empty;
         DocumentsService m_objDocumentService;
         SpreadsheetsService m_objSpredSheetService;
-        CloudGetParams m_ObjCloudGetParams = null;
+        CloudGetParams m_ObjCloudGetParams = new CloudGetParams() { IsCalculateMD5 = MailBackup.Common.Constants.IsDemoVersion };
         private int CurrentUserID;
         int m_objiDocCount = 0;
         int m_objiContactCount = 0;
@@ -1247,6 +1247,7 @@ namespace MailBackup.Model
             {
                 objParams = new CloudGetParams();
                 objParams.IsDeleteTheServerMails = p_ObjFilter.f_bIsDeleteAfterDownload;
+                objParams.IsCalculateMD5 = MailBackup.Common.Constants.IsDemoVersion;
 
                 if (m_ObjViewDTO.m_ObjSysFrmBackupOptionDTO.m_bIsTimeIntervals)
                 {

@@ -590,7 +590,7 @@ namespace TORTEZA.WebMailReader
 
             try
             {
-                System.Configuration.Configuration exeConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
+                System.Configuration.Configuration exeConfiguration = System.Configuration.ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                 ConfigurationSection section = exeConfiguration.GetSection("appSettings");
                 KeyValueConfigurationCollection appSetting = null;
                 appSetting = exeConfiguration.AppSettings.Settings;

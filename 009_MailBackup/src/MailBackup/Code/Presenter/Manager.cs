@@ -577,11 +577,11 @@ namespace MailBackup.Presenter
         {
             try
             {
+                Constants.IsPause = p_IsPause;
                 if (!p_IsPause)
                 {
                     StartWriterThread();
                 }
-                Constants.IsPause = p_IsPause;
                 Thread _thread = new Thread(m_ObjReaderMang.PauseDownloading);
                 _thread.Start(p_IsPause);
             }

@@ -57,6 +57,7 @@ namespace MailBackup.Presenter
             {
                 //Record starting time in dto
                 m_ObjViewDTO.m_ObjSysFrmBackupOptionDTO.m_DtStartDownloadTime = DateTime.Now;
+                m_ObjViewDTO.m_ObjCurrentRecord.DateTime = m_ObjViewDTO.m_ObjSysFrmBackupOptionDTO.m_DtStartDownloadTime;
 
                 //resetting document id to null before processing any selected item
                 m_ObjViewDTO.m_ObjCurrentRecord.LastDocumentID = "";
