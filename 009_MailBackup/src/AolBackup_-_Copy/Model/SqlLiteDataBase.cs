@@ -233,6 +233,7 @@ namespace MailBackup.Model
                     strUserDetails.Add((string)objDataReader["Username"]);
                     strUserDetails.Add((string)objDataReader["Password"]);
                 }
+                objDataReader.Close();
 
             }
             catch (Exception)
