@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using MailBackup.Common;
@@ -139,6 +140,33 @@ namespace MailBackup.Tests
                 l_objPause.PerformClick();
                 Assert.True(WaitForCompletion(l_objMain));
                 Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+            });
+        }
+
+        [Fact]
+        public void ThrottlingTimeSlotReachesTheReader()
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
+            {
+                ToolStripItem[] l_objArrTools = l_objMain.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
+                l_objArrTools.First(i => i.Name == "toolStripBtnPref").PerformClick();
+                Control l_objPref = StartTests.HostedView(l_objMain);
+                StartTests.Find<DateTimePicker>(l_objPref, "dtpFromTime").Value = DateTime.Now.AddHours(-1);
+                StartTests.Find<DateTimePicker>(l_objPref, "dtpToTime").Value = DateTime.Now.AddHours(1);
+                StartTests.Find<NumericUpDown>(l_objPref, "nudInternalBW").Value = 512;
+                StartTests.Find<NumericUpDown>(l_objPref, "nudThrottleVal").Value = 50;
+                StartTests.Find<Button>(l_objPref, "btnAdd").PerformClick();
+                l_objArrTools.First(i => i.Name == "toolStripBtnBackup").PerformClick();
+                Start(StartTests.HostedView(l_objMain), "btnEML");
+                Assert.True(WaitForCompletion(l_objMain));
+                BindingFlags l_Flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                object l_objManager = typeof(SysfrmMainView).GetField("m_ObjManager", l_Flags).GetValue(l_objMain);
+                object l_objReading = l_objManager.GetType().GetField("m_ObjReaderMang", l_Flags).GetValue(l_objManager);
+                TORTEZA.MailExaminerCommon.CloudGetParams l_objParams = (TORTEZA.MailExaminerCommon.CloudGetParams)
+                    l_objReading.GetType().GetField("m_ObjCloudGetParams", l_Flags).GetValue(l_objReading);
+                Assert.True(l_objParams.IsUseTimeSloatThrottleList);
+                Assert.Equal(512, l_objParams.ThrottleValueList.Single().Throttlingkbps);
+                Assert.Equal(50f, l_objParams.ThrottleValueList.Single().ThrottlingPercentage);
             });
         }
 
