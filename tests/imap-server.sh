@@ -92,7 +92,8 @@ service imap-login {
 }
 EOF
     mkdir -p "$run/base" "$run/state"
-    dovecot -c "$run/dovecot.conf"
+    # the daemon keeps no handle on the caller's output (it logs to log_path), so a pipe reading this script ends
+    dovecot -c "$run/dovecot.conf" </dev/null >/dev/null 2>&1
     for _ in $(seq 1 50); do
         (exec 3<>/dev/tcp/127.0.0.1/993) 2>/dev/null && return 0
         sleep 0.1
