@@ -42,7 +42,7 @@ namespace MailBackup.Tests
             }
         }
 
-        private static string Start(Control p_objView, string p_strFormat, bool p_bAllFolders = true)
+        internal static string Start(Control p_objView, string p_strFormat, bool p_bAllFolders = true)
         {
             string l_strDest = Path.Combine(Path.GetTempPath(), "BackupTest" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(l_strDest);

@@ -22,8 +22,7 @@ namespace MailBackup.Tests
         [Fact]
         public void StoppedBackupIsListedAndResumedToTheEnd()
         {
-            string l_strDest = Path.Combine(Path.GetTempPath(), "HistoryTest" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(l_strDest);
+            string l_strDest;
             ManualResetEvent l_objFolderDone = new ManualResetEvent(false), l_objLoggedOut = new ManualResetEvent(false);
 
             SqlLiteDataBase l_objDb = SqlLiteDataBase.GetInstance();
@@ -36,12 +35,7 @@ namespace MailBackup.Tests
                 // the first folder done, the user logs out while the backup runs
                 Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
                 l_objManager.OnDownloadFolder += () => { l_objFolderDone.Set(); l_objLoggedOut.WaitOne(30000); };
-                StartTests.Find<CheckBox>(l_objMain, "btnMails").Checked = true;
-                StartTests.Find<RadioButton>(l_objMain, "btnEML").Checked = true;
-                StartTests.Find<TextBox>(l_objMain, "txtDestination").Text = l_strDest;
-                foreach (TreeNode l_objNode in StartTests.Find<TreeView>(l_objMain, "tvFolders").Nodes)
-                    l_objNode.Checked = true;
-                StartTests.Find<Button>(l_objMain, "btnStart").PerformClick();
+                l_strDest = BackupTests.Start(StartTests.HostedView(l_objMain), "btnEML");
                 Assert.True(StartTests.WaitFor(() => l_objFolderDone.WaitOne(0), 60));
                 StartTests.Logout(l_objMain);
                 l_objLoggedOut.Set();

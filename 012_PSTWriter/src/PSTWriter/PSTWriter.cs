@@ -1,6 +1,7 @@
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
 using System;
+using System.Windows.Forms;
 using CreateParams = TORTEZA.Writer.CreateParams;
 using Redemption;
 

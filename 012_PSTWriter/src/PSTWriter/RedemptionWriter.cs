@@ -4,6 +4,7 @@ using TORTEZA.Writer.SysWriterCommon;
 using TORTEZA.SysMessagingItems;
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using CreateParams = TORTEZA.Writer.CreateParams;
 using Redemption;
 using Logger;
