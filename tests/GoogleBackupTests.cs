@@ -1,41 +1,53 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using MailBackup.Common;
-using MailBackup.Model;
+using MailBackup.View;
 using Xunit;
 
 namespace MailBackup.Tests
 {
     /// <summary>
-    /// A Google backup through ReadingManager, called as Manager does, against the sample store (tests/data/google, copied by
-    /// the build to GoogleStore beside the exe, where the setting GoogleStorePath points)
+    /// A Gmail Backup run from the backup options view: the mails from the local IMAP server, the contacts, calendars and
+    /// documents from the sample store (tests/data/google, copied by the build to GoogleStore, where GoogleStorePath points)
     /// </summary>
     public class GoogleBackupTests
     {
         [Fact]
-        public void GoogleBackupWritesContactsAsVcfAndCalendarsAsIcs()
+        public void GoogleBackupStartedFromFiltersTabWritesMailsContactsCalendarsAndDocuments()
         {
-            string l_strDest = Path.Combine(Path.GetTempPath(), "GoogleBackupTests" + Guid.NewGuid().ToString("N"));
-            ViewDTO l_objViewDTO = new ViewDTO();
-            l_objViewDTO.m_ObjCurrentRecord = new History();
-            l_objViewDTO.m_ObjSysFrmLoginInfoDTO.m_strUserName = "testuser@gmail.com";
+            string l_strProduct = Settings.GetSettingValue("Product");
+            Settings.SetSettingValue("Product", "Gmail Backup");
             try
             {
-                ReadingManager l_objReader = new ReadingManager(l_objViewDTO);
-                l_objReader.CreateICSFile("testuser@gmail.com", "secret", l_strDest, false);
-                l_objReader.CreateVCard("testuser@gmail.com", "secret", l_strDest, false);
-
-                Assert.Contains("FN;ENCODING=QUOTED-PRINTABLE:Alice Martin", File.ReadAllText(Path.Combine(l_strDest, "Contacts", "alice@example.com.vcf")));
-                Assert.Equal(3, Directory.GetFiles(Path.Combine(l_strDest, "Contacts"), "*.vcf").Length);
-                Assert.Contains("SUMMARY:Project kickoff", File.ReadAllText(Path.Combine(l_strDest, "Calendars", "Work.ics")));
-                Assert.Contains("SUMMARY:Dentist", File.ReadAllText(Path.Combine(l_strDest, "Calendars", "Family.ics")));
+                using (SysfrmMainView l_objMain = LoginTests.Login("testuser@gmail.com", "secret"))
+                {
+                    try
+                    {
+                        Control l_objView = StartTests.HostedView(l_objMain);
+                        Assert.True(StartTests.WaitFor(() => StartTests.Find<TreeView>(l_objView, "tvFolders").Nodes.Count == 2, 30));
+                        foreach (string l_strBox in new[] { "btnCalendars", "btnContacts", "btnDocument" })
+                            StartTests.Find<CheckBox>(l_objView, l_strBox).Checked = true;
+                        TabControl l_objTabs = StartTests.Find<TabControl>(l_objView, "tabBackup");
+                        l_objTabs.SelectedTab = (TabPage)l_objTabs.Controls.Find("tabItemFilter", false)[0];
+                        string l_strUserDir = Path.Combine(BackupTests.Start(l_objView, "btnEML"), "testuser@gmail.com");
+                        Func<string, string, int> l_fnCount = (p_strDir, p_strPattern) => Directory.Exists(Path.Combine(l_strUserDir, p_strDir))
+                            ? Directory.GetFiles(Path.Combine(l_strUserDir, p_strDir), p_strPattern, SearchOption.AllDirectories).Length : 0;
+                        Assert.True(StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(l_objMain), "lblPercentage").Text == "100 %"
+                            && l_fnCount("", "*.eml") == 7 && l_fnCount("Contacts", "*.vcf") == 3 && l_fnCount("Calendars", "*.ics") == 2
+                            && l_fnCount("Documents", "*") == 4, 60));
+                        Assert.Contains("FN;ENCODING=QUOTED-PRINTABLE:Alice Martin", File.ReadAllText(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")));
+                        Assert.Contains("SUMMARY:Project kickoff", File.ReadAllText(Path.Combine(l_strUserDir, "Calendars", "Work.ics")));
+                    }
+                    finally
+                    {
+                        StartTests.Logout(l_objMain);
+                    }
+                }
             }
             finally
             {
-                if (Directory.Exists(l_strDest))
-                {
-                    Directory.Delete(l_strDest, true);
-                }
+                Settings.SetSettingValue("Product", l_strProduct);
             }
         }
     }

@@ -138,9 +138,9 @@ namespace MailBackup.View
                 lblMessage.Text = string.Empty;
                 ViewDTO.SysFrmBackupOptionDTO l_ObjOptionDTO = m_ObjViewDTO.m_ObjSysFrmBackupOptionDTO;
                 l_ObjOptionDTO.m_bisEmailSelect = btnMails.Checked;
-                l_ObjOptionDTO.m_bisCalendarSelect = btnCalendars.Visible && btnCalendars.Checked;
-                l_ObjOptionDTO.m_bisContactSelect = btnContacts.Visible && btnContacts.Checked;
-                l_ObjOptionDTO.m_bisDocSelect = btnDocument.Visible && btnDocument.Checked;
+                l_ObjOptionDTO.m_bisCalendarSelect = btnCalendars.Checked;
+                l_ObjOptionDTO.m_bisContactSelect = btnContacts.Checked;
+                l_ObjOptionDTO.m_bisDocSelect = btnDocument.Checked;
                 l_ObjOptionDTO.m_bisRBEML = btnEML.Checked;
                 l_ObjOptionDTO.m_bisRBMSG = btnMSG.Checked;
                 l_ObjOptionDTO.m_bisRBPST = btnPst.Checked;
