@@ -24,7 +24,7 @@ namespace MailBackup.Tests
         /// <summary>
         /// Logs in, waits for the folder list and runs the action on the backup options view; logs out at the end
         /// </summary>
-        private static void OnBackupOptions(string p_strUser, Action<SysfrmMainView, Control> p_fnAction)
+        internal static void OnBackupOptions(string p_strUser, Action<SysfrmMainView, Control> p_fnAction)
         {
             using (SysfrmMainView l_objMain = LoginTests.Login(p_strUser, "secret"))
             {
@@ -54,7 +54,7 @@ namespace MailBackup.Tests
             return l_strDest;
         }
 
-        private static bool WaitForCompletion(SysfrmMainView p_objMain)
+        internal static bool WaitForCompletion(SysfrmMainView p_objMain)
         {
             return StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(p_objMain), "lblPercentage").Text == "100 %", 60);
         }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using MailBackup.Common;
-using MailBackup.View;
 using Xunit;
 
 namespace MailBackup.Tests
@@ -20,30 +19,21 @@ namespace MailBackup.Tests
             Settings.SetSettingValue("Product", "Gmail Backup");
             try
             {
-                using (SysfrmMainView l_objMain = LoginTests.Login("testuser@gmail.com", "secret"))
+                BackupTests.OnBackupOptions("testuser@gmail.com", (l_objMain, l_objView) =>
                 {
-                    try
-                    {
-                        Control l_objView = StartTests.HostedView(l_objMain);
-                        Assert.True(StartTests.WaitFor(() => StartTests.Find<TreeView>(l_objView, "tvFolders").Nodes.Count == 2, 30));
-                        foreach (string l_strBox in new[] { "btnCalendars", "btnContacts", "btnDocument" })
-                            StartTests.Find<CheckBox>(l_objView, l_strBox).Checked = true;
-                        TabControl l_objTabs = StartTests.Find<TabControl>(l_objView, "tabBackup");
-                        l_objTabs.SelectedTab = (TabPage)l_objTabs.Controls.Find("tabItemFilter", false)[0];
-                        string l_strUserDir = Path.Combine(BackupTests.Start(l_objView, "btnEML"), "testuser@gmail.com");
-                        Func<string, string, int> l_fnCount = (p_strDir, p_strPattern) => Directory.Exists(Path.Combine(l_strUserDir, p_strDir))
-                            ? Directory.GetFiles(Path.Combine(l_strUserDir, p_strDir), p_strPattern, SearchOption.AllDirectories).Length : 0;
-                        Assert.True(StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(l_objMain), "lblPercentage").Text == "100 %"
-                            && l_fnCount("", "*.eml") == 7 && l_fnCount("Contacts", "*.vcf") == 3 && l_fnCount("Calendars", "*.ics") == 2
-                            && l_fnCount("Documents", "*") == 4, 60));
-                        Assert.Contains("FN;ENCODING=QUOTED-PRINTABLE:Alice Martin", File.ReadAllText(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")));
-                        Assert.Contains("SUMMARY:Project kickoff", File.ReadAllText(Path.Combine(l_strUserDir, "Calendars", "Work.ics")));
-                    }
-                    finally
-                    {
-                        StartTests.Logout(l_objMain);
-                    }
-                }
+                    foreach (string l_strBox in new[] { "btnCalendars", "btnContacts", "btnDocument" })
+                        StartTests.Find<CheckBox>(l_objView, l_strBox).Checked = true;
+                    TabControl l_objTabs = StartTests.Find<TabControl>(l_objView, "tabBackup");
+                    l_objTabs.SelectedTab = (TabPage)l_objTabs.Controls.Find("tabItemFilter", false)[0];
+                    string l_strUserDir = Path.Combine(BackupTests.Start(l_objView, "btnEML"), "testuser@gmail.com");
+                    Func<string, string, int> l_fnCount = (p_strDir, p_strPattern) => Directory.Exists(Path.Combine(l_strUserDir, p_strDir))
+                        ? Directory.GetFiles(Path.Combine(l_strUserDir, p_strDir), p_strPattern, SearchOption.AllDirectories).Length : 0;
+                    Assert.True(BackupTests.WaitForCompletion(l_objMain));
+                    Assert.True(StartTests.WaitFor(() => l_fnCount("", "*.eml") == 7 && l_fnCount("Contacts", "*.vcf") == 3
+                        && l_fnCount("Calendars", "*.ics") == 2 && l_fnCount("Documents", "*") == 4, 30));
+                    Assert.Contains("FN;ENCODING=QUOTED-PRINTABLE:Alice Martin", File.ReadAllText(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")));
+                    Assert.Contains("SUMMARY:Project kickoff", File.ReadAllText(Path.Combine(l_strUserDir, "Calendars", "Work.ics")));
+                });
             }
             finally
             {
