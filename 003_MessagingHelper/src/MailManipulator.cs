@@ -802,6 +802,7 @@ namespace TORTEZA.MessagingHelper
                     }
                     catch (Exception ex)
                     {
+                        throw;
                     }
 
                     //=============================Setting Other MapiMessageProperties=================
@@ -866,6 +867,13 @@ namespace TORTEZA.MessagingHelper
                             l_mailMsg.Date = DateTime.MinValue;
                             l_mapiMsg = Aspose.Email.Mapi.MapiMessage.FromMailMessage(l_mailMsg, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
                         }
+                    }
+                    else
+                    {
+                        m_objLogFile.Error("ConverEmailItemToMsg()-> " + ex.Message + "\n" + ex.StackTrace);
+                        if (l_mapiMsg != null)
+                            l_mapiMsg.Dispose();
+                        l_mapiMsg = null;
                     }
                 }
 

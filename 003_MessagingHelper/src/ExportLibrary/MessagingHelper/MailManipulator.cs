@@ -807,6 +807,7 @@ namespace TORTEZA.MessagingHelper
 							string[] emlLines = File.ReadAllLines(p_emlFilePath);
 							p_emailItem.BCC = p_emailItem.BCC.Replace(" ", string.Empty);
 							emlLines[0] = "Bcc : " + p_emailItem.BCC.Trim() + Environment.NewLine + emlLines[0];
+							File.WriteAllLines(p_emlFilePath, emlLines);
 							isConverted = true;
 						}
 						else
