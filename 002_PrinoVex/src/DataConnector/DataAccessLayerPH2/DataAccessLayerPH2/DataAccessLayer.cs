@@ -20,6 +20,7 @@ namespace PrinoVex.Archiving.Engine
 
         private DataAccessLayer.StoreType m_DatabaseType = DataAccessLayer.StoreType.SQLite;
         private string m_ConnectionString = null;
+        private const int m_iMaxOpenRetry = 100;
 
         #region Public Section
 
@@ -689,11 +690,12 @@ namespace PrinoVex.Archiving.Engine
             ListDictionary _objListDictionary = null;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     _objListDictionary = getDataTypes(tableName, out p_ErrorMsg);
 
-                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file"))
+                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file") && ++_iRetry < m_iMaxOpenRetry)
                     {
                         ManualResetEvent evt = new ManualResetEvent(false);
                         evt.WaitOne(5);
@@ -998,7 +1000,8 @@ namespace PrinoVex.Archiving.Engine
 
                 conn.Open();
 
-                if (command.ExecuteNonQuery() > 0)
+                // a CREATE TABLE or CREATE INDEX statement changes no rows
+                if (command.ExecuteNonQuery() > 0 || query.ToString().TrimStart().StartsWith("CREATE", StringComparison.OrdinalIgnoreCase))
                     bret = true;
                 else
                     bret = false;
@@ -1053,10 +1056,11 @@ namespace PrinoVex.Archiving.Engine
             bool bret = false;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     bret = ExecuteQuery(query, out p_ErrorMsg);
-                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file"))
+                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file") && ++_iRetry < m_iMaxOpenRetry)
                     {
                         ManualResetEvent evt = new ManualResetEvent(false);
                         evt.WaitOne(5);
@@ -1149,10 +1153,11 @@ namespace PrinoVex.Archiving.Engine
             id = 0;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     bret = ExecuteQuery(query, out id, out p_ErrorMsg);
-                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file"))
+                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file") && ++_iRetry < m_iMaxOpenRetry)
                     {
                         ManualResetEvent evt = new ManualResetEvent(false);
                         evt.WaitOne(5);
@@ -1224,7 +1229,8 @@ namespace PrinoVex.Archiving.Engine
                 command = getCommand(query.ToString(), conn);
 
                 conn.Open();
-                id = Convert.ToInt32(command.ExecuteNonQuery());
+                id = Convert.ToInt32(command.ExecuteScalar());
+                retValue = true;
             }
             catch (Exception exp)
             {
@@ -1292,7 +1298,7 @@ namespace PrinoVex.Archiving.Engine
                 p_ErrorMsg = exp.Message;
                 if (exp.Message.Contains("database schema has changed"))
                 {
-                    ExecuteRead(selectQuery, out p_ErrorMsg);
+                    return ExecuteRead(selectQuery, out p_ErrorMsg);
                 }
                 if (DatabaseType == StoreType.SQLite && (exp.Message.Contains("unable to open database file") || exp.Message.Contains("database is locked")))
                 {
@@ -1341,12 +1347,13 @@ namespace PrinoVex.Archiving.Engine
             DataSet retValue = null;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     retValue = ExecuteRead(selectQuery, out p_ErrorMsg);
                     if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("database is locked"))))
                     {
-                        if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("unable to open database file"))))
+                        if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("unable to open database file")) && ++_iRetry < m_iMaxOpenRetry))
                         {
                             break;
 
@@ -1389,7 +1396,7 @@ namespace PrinoVex.Archiving.Engine
                 conn = getConnection();
                 conn.Open();
                 command = getCommand(selectQuery.ToString(), conn);
-                retValue = command.ExecuteReader(CommandBehavior.SingleRow);
+                retValue = command.ExecuteReader(CommandBehavior.SingleRow | CommandBehavior.CloseConnection);
             }
             catch (Exception exp)
             {
@@ -1405,13 +1412,14 @@ namespace PrinoVex.Archiving.Engine
             {
                 try
                 {
-                    if (conn != null && conn.State == ConnectionState.Open)
+                    // the reader returned keeps its command and connection open
+                    if (retValue == null && conn != null && conn.State == ConnectionState.Open)
                     {
                         conn.Close();
                         conn.Dispose();
                         conn = null;
                     }
-                    if (command != null)
+                    if (retValue == null && command != null)
                     {
                         command.Dispose();
                         command = null;
@@ -1428,6 +1436,7 @@ namespace PrinoVex.Archiving.Engine
 
         /// <summary>
         /// This function will execute function for select query which gets single row only
+        /// The caller closes the returned reader, which closes its connection
         /// </summary>
         /// <param name="selectQuery"></param>
         /// <returns></returns>
@@ -1437,12 +1446,13 @@ namespace PrinoVex.Archiving.Engine
             object retValue = null;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     retValue = ExecuteReader(selectQuery, out p_ErrorMsg);
                     if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("database is locked"))))
                     {
-                        if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("unable to open database file"))))
+                        if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("unable to open database file")) && ++_iRetry < m_iMaxOpenRetry))
                         {
                             break;
                         }
@@ -1536,12 +1546,13 @@ namespace PrinoVex.Archiving.Engine
             p_obj = null;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     Values = ExecuteScalar(selectQuery, out p_obj, out p_ErrorMsg);
                     if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("database is locked"))))
                     {
-                        if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("unable to open database file"))))
+                        if (!((DatabaseType == StoreType.SQLite) && (p_ErrorMsg.Contains("unable to open database file")) && ++_iRetry < m_iMaxOpenRetry))
                         {
                             break;
                         }
@@ -1640,10 +1651,11 @@ namespace PrinoVex.Archiving.Engine
             bool bret = false;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     bret = ExecuteParamQuery(p_objParamProp, out p_ErrorMsg);
-                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file"))
+                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file") && ++_iRetry < m_iMaxOpenRetry)
                     {
                         ManualResetEvent evt = new ManualResetEvent(false);
                         evt.WaitOne(5);
@@ -1735,6 +1747,8 @@ namespace PrinoVex.Archiving.Engine
                         }
                         m_objLogFile.Error(" DataAccessLayer -> Run_TransAction() :: [For Loop]-> " + exp.StackTrace);
                         m_objLogFile.Error(exp.Message);
+                        _objtrans.Rollback();
+                        return bret;
                     }
                 }
 
@@ -1783,10 +1797,11 @@ namespace PrinoVex.Archiving.Engine
             string p_ErrorMsg = string.Empty;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     bRet = Run_TransAction(p_objList, out p_ErrorMsg);
-                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file"))
+                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file") && ++_iRetry < m_iMaxOpenRetry)
                     {
                         ManualResetEvent evt = new ManualResetEvent(false);
                         evt.WaitOne(5);
@@ -1850,6 +1865,8 @@ namespace PrinoVex.Archiving.Engine
                         }
                         m_objLogFile.Error(" DataAccessLayer -> Run_TransAction() :: [For Loop]-> " + exp.StackTrace);
                         m_objLogFile.Error(exp.Message);
+                        _objtrans.Rollback();
+                        return bret;
                     }
                 }
 
@@ -1898,10 +1915,11 @@ namespace PrinoVex.Archiving.Engine
             bool bRet = false;
             try
             {
+                int _iRetry = 0;
                 while (true)
                 {
                     bRet = Run_TransAction(p_objList, out p_ErrorMsg);
-                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file"))
+                    if (DatabaseType == StoreType.SQLite && p_ErrorMsg.Contains("unable to open database file") && ++_iRetry < m_iMaxOpenRetry)
                     {
                         ManualResetEvent evt = new ManualResetEvent(false);
                         evt.WaitOne(5);
