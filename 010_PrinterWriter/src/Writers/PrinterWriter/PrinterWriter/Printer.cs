@@ -261,6 +261,7 @@ namespace PrinterWriter
                             else
                                 IsSuccessful = false;
                         }
+                        DeleteFile(Filename + ".pdf");
                     }
                     else
                     {
@@ -305,6 +306,8 @@ namespace PrinterWriter
                         int NoOfCopies = 1;
                         if (param != null)
                             NoOfCopies = param.NumberOfCopies;
+                        if (NoOfCopies == 0)
+                            NoOfCopies = 1;
                         for (int index = 0; index < NoOfCopies; index++)
                         {
                             if (PrintFile(Filename + ".pdf"))
@@ -318,6 +321,7 @@ namespace PrinterWriter
                             else
                                 IsSuccessful = false;
                         }
+                        DeleteFile(Filename + ".pdf");
                     }
                     else
                     {
@@ -456,7 +460,17 @@ namespace PrinterWriter
                 if (!File.Exists(attachFile))
                     File.WriteAllBytes(attachFile, attachment.AsArray);
 
-                PrintFile(attachFile);
+                if (Path.GetExtension(attachFile).Equals(".pdf", StringComparison.OrdinalIgnoreCase))
+                {
+                    PrintFile(attachFile);
+                    DeleteFile(attachFile);
+                }
+                else
+                {
+                    // the PDF viewer loads only PDF files: the shell's print verb prints the others
+                    m_PrintProcess.StartInfo.FileName = attachFile;
+                    m_PrintProcess.Start();
+                }
             }
             catch (Exception e)
             {
@@ -520,7 +534,7 @@ namespace PrinterWriter
                     System.Drawing.Printing.PageSettings pgset = new System.Drawing.Printing.PageSettings();
                     PrintDocument objPD = new PrintDocument();
 
-                    prtSetting.PrinterName = objPD.PrinterSettings.PrinterName;
+                    prtSetting.PrinterName = (param != null && !string.IsNullOrEmpty(param.PrinterName)) ? param.PrinterName : objPD.PrinterSettings.PrinterName;
                     pgset.PaperSize = new System.Drawing.Printing.PaperSize("A4", 827, 1169);
                     pgset.Margins = new System.Drawing.Printing.Margins(0, 0, 0, 0);
 
@@ -528,16 +542,11 @@ namespace PrinterWriter
 
                     // close the stream
                     viewer.Close();
+                    IsSuccessful = true;
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                }
-
-                m_objLogFile.LogDebug("In File" + FileToPrint);
-                if (File.Exists(FileToPrint))
-                {
-                    m_objLogFile.LogDebug("In File Delete Function if block");
-                    File.Delete(FileToPrint);
+                    m_objLogFile.LogError("Printer", "--PrintFile--", e);
                 }
             }
             
@@ -546,7 +555,6 @@ namespace PrinterWriter
                 m_objLogFile.LogDebug("In File Delete Function Exception.");
                 m_objLogFile.LogError("Printer", "--File Exist--", e);
             }
-            IsSuccessful = true;
             m_objLogFile.LogInformation("Printer----Out PrintFile");
 
             return IsSuccessful;
