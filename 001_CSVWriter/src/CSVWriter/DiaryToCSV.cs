@@ -178,7 +178,7 @@ namespace CSVWriter
                     {
                         if (!string.IsNullOrEmpty(p_objParams.DestinationFolderPath))
 
-                            field_value = DestinationFolderPath + "\\" + p_objFolder.m_folderPath + "_Contacts.csv";
+                            field_value = DestinationFolderPath + "\\" + p_objFolder.m_folderPath + "_Journals.csv";
 
                         if (field_value.ToString().Contains(@"\\"))
 
@@ -239,11 +239,11 @@ namespace CSVWriter
                 }
             }
 
-            if (p_diskFullInfo = true)
+            if (p_diskFullInfo == true)
             {
 
                 m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
+                isSavedSuccess = m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
 
                 f_InfoObj.SavedFilePath = m_add_item_csv_export.m_DestinationFilePath;
                 f_InfoObj.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;

@@ -519,12 +519,12 @@ namespace CSVWriter
                 }
             }
 
-            if (p_diskFullInfo = true)
+            if (p_diskFullInfo == true)
             {
                 m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
+                isSavedSuccess = m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
 
-                f_InfoObj.SavedFilePath = m_add_item_csv_export.m_DestinationFilePath;
+                f_InfoObj.SavedFilePath = m_Saved_file_path = m_add_item_csv_export.m_DestinationFilePath;
                 f_InfoObj.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;
 
                 if (f_DicMailProperties != null)

@@ -239,9 +239,9 @@ namespace CSVWriter
                     exportInstance.Add(pString_key, export_instance);
                 }
             }
-            catch (Exception)
+            catch (Exception excep)
             {
-
+                m_objLogFile.LogError("CSVWriter", "createCSVFiles", "Exception : " + excep);
             }
         }
         #endregion
@@ -441,7 +441,7 @@ namespace CSVWriter
                 }
                 else if (p_objParams.objGenericItem != null)
                 {
-                    m_item_bool = ExportGenericEntities(p_objParams, ref f_InfoObj);
+                    itemCreated = ExportGenericEntities(p_objParams, ref f_InfoObj);
                 }
 
             }
@@ -637,6 +637,7 @@ namespace CSVWriter
             {
                 bool ADriveFull = true;
                 int errorCode = System.Runtime.InteropServices.Marshal.GetHRForException(IOexp) & 0xFFFF;
+                m_objLogFile.LogError("CSVWriter->", "CreateFolder :: ", IOexp);
             }
             catch (Exception e)
             {
@@ -678,7 +679,7 @@ namespace CSVWriter
                             string[] str = m_DestinationFolderPath.Split('\\');
                             if (str.Length == 1) //If drive letter
                                 rootPath = rootPath + System.IO.Path.DirectorySeparatorChar;
-                            for (int i = 0; i < strFolderhierarchy.Length; i++)
+                            for (int i = 0; i < strFolderhierarchy.Length && rootPath != null; i++)
                             {
                                 try
                                 {
@@ -789,9 +790,9 @@ namespace CSVWriter
                     Directory.Delete(temp_storage, true);
                 }
             }
-            catch (Exception)
+            catch (Exception excep)
             {
-                throw;
+                m_objLogFile.LogError("CSVWriter", "Release", "Exception : " + excep);
             }
             if (m_add_item_csv_export != null)
             {

@@ -87,8 +87,10 @@ namespace CSVWriter
                     exportInstance.Add(pString_key, m_Add_Item_CSVExport);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.LogError(CLASS_NAME, "->createCSVFiles :: ", ex);
+                m_objLogFile.LogError(CLASS_NAME, "->createCSVFiles", " StackTrace:: " + ex.StackTrace);
             }
         }
 
@@ -185,6 +187,8 @@ namespace CSVWriter
                     {
                         m_objLogFile.LogError(CLASS_NAME, "->SaveAllAttachmentsToDestFolder :: ", oEx);
                         m_objLogFile.LogError(CLASS_NAME, "->SaveAllAttachmentsToDestFolder", " StackTrace:: " + oEx.StackTrace);
+                        m_bRet = false;
+                        break;
                     }
                 }
             }

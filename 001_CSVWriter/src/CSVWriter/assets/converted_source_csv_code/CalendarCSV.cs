@@ -132,8 +132,12 @@ namespace CSVWriter
                     }
                     else if (wKey == "BusyStatus")
                     {
-                        if (objCalendarItem.BusyStatus == 1)
+                        if (objCalendarItem.BusyStatus == 2)
                             temp_data = "Busy";
+                        else if (objCalendarItem.BusyStatus == 1)
+                            temp_data = "Tentative";
+                        else if (objCalendarItem.BusyStatus == 3)
+                            temp_data = "Out of Office";
                         else
                             temp_data = "Free";
                     }
@@ -141,10 +145,12 @@ namespace CSVWriter
                     {
                         if (objCalendarItem.Importance == 2)
                             temp_data = "High";
+                        else if (objCalendarItem.Importance == 1)
+                            temp_data = "Normal";
                         else
                             temp_data = "Low";
                     }
-                    else if (wKey == "FolderPath ")
+                    else if (wKey == "FolderPath")
                     {
                         if (!string.IsNullOrEmpty(p_objParams.DestinationFolderPath))
                             temp_data = p_objParams.DestinationFolderPath;
@@ -240,6 +246,7 @@ namespace CSVWriter
                     {
                         temp_data = "";
                     }
+                    f_DicMailProperties.Add(wKey, Convert.ToString(temp_data.ToString()));
                 }
             }
 
@@ -247,7 +254,7 @@ namespace CSVWriter
             if (p_diskFullInfo == true)
             {
                 m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
+                m_bReturn = m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
                 f_InfoObj.SavedFilePath = m_add_item_csv_export.m_DestinationFilePath;
                 f_InfoObj.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;
 
