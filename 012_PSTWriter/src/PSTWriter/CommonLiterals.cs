@@ -242,7 +242,7 @@ namespace TORTEZA.PSTWriter
         /// <summary>
         /// The string constant used for Group Form fields 
         /// </summary>
-        internal static string Group = "Zip";
+        internal static string Group = "Group";
         internal static string GroupForm = "Group";
         internal static string ListName = "ListName";
         internal static string DisplayName = "DisplayName";

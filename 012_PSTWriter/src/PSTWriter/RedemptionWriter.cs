@@ -36,9 +36,9 @@ namespace PSTWriter
         /// <param name="p_PSTMaxFileSize"></param>
         public RedemptionWriter(Mode p_PSTFileMode, string p_filePath, long p_PSTMaxFileSize)
         {
+            m_pstFileName = p_filePath;
             CreatePST(p_filePath, p_PSTFileMode);
 
-            m_pstFileName = p_filePath;
             m_originalPSTFileName = p_filePath;
             m_PSTMaxFileSize = p_PSTMaxFileSize;
 
@@ -77,6 +77,7 @@ namespace PSTWriter
                         ///Logon the PST And Add Folder And Items to the PST.
                         m_RDOSessionForDest = new RDOSessionClass();
                         m_RDOPstStoreDest = m_RDOSessionForDest.LogonPstStore(p_fileName, 2);
+                        m_pstFileName = p_fileName;
                         m_RDOFolderDest = m_RDOPstStoreDest.IPMRootFolder;
                         if (m_RDOSessionForDest == null)
                         {
@@ -114,6 +115,7 @@ namespace PSTWriter
                             DisplayName = DisplayName.Remove(DisplayName.IndexOf(".pst"), 4);
 
                         m_RDOPstStoreDest = m_RDOSessionForDest.LogonPstStore(Path, 2, DisplayName);
+                        m_pstFileName = Path;
                         m_RDOPstStoreDest.ValidateIPMTree(); // this is needed to avoid issue when subsequent folder renames are not literally applied
                         m_RDOFolderDest = m_RDOPstStoreDest.IPMRootFolder;
                     }
@@ -306,6 +308,7 @@ namespace PSTWriter
                 foreach (GenericMessageItem objProcessingArgs in p_objItems)
                 {
                     ItemInfo Info = new ItemInfo();
+                    success = false;
                     readerId = p_objFolder.m_objFolderID.m_objMailboxId.m_strReaderID;
                     Info.FolderPath = folderPath;
                     Info.ReaderID = readerId;
@@ -366,6 +369,7 @@ namespace PSTWriter
                     for (int paramCount = 0; paramCount < p_objParams.Length; ++paramCount)
                     {
                         ItemInfo Info = new ItemInfo();
+                        success = false;
                         readerId = p_objFolder.m_objFolderID.m_objMailboxId.m_strReaderID;
                         Info.FolderPath = folderPath;
                         Info.ReaderID = readerId;

@@ -330,7 +330,7 @@ namespace PSTWriter
                                        }
                                        else if (objRecurrent.DailyRecurrence.NoEndDate)
                                        {
-                                           rdoRecurPattern.PatternEndKind = rdoRecurrenceEndKind.rdoEndAfterEndDate;
+                                           rdoRecurPattern.NoEndDate = true;
                                        }
                                        else if (objRecurrent.DailyRecurrence.EndAfter)
                                        {
@@ -394,7 +394,7 @@ namespace PSTWriter
                                    }
                                    else if (objRecurrent.WeeklyRecurrence.NoEndDate)
                                    {
-                                       rdoRecurPattern.PatternEndKind = rdoRecurrenceEndKind.rdoEndAfterEndDate;
+                                       rdoRecurPattern.NoEndDate = true;
                                    }
                                    else if (objRecurrent.WeeklyRecurrence.EndAfter)
                                    {
@@ -479,7 +479,7 @@ namespace PSTWriter
                                            string[] daysOfMonthList = objRecurrent.MonthlyRecurrence.DayOfMonth.Split(';');
                                            foreach (string aDay in daysOfMonthList)
                                            {
-                                               rdoRecurPattern.DayOfMonth |= Convert.ToInt32(aDay);
+                                               rdoRecurPattern.DayOfMonth = Convert.ToInt32(aDay);
                                            }
                                        }
 
@@ -552,7 +552,7 @@ namespace PSTWriter
                                            }
                                            else if (objRecurrent.MonthlyRecurrence.NoEndDate)
                                            {
-                                               rdoRecurPattern.PatternEndKind = rdoRecurrenceEndKind.rdoEndAfterEndDate;
+                                               rdoRecurPattern.NoEndDate = true;
                                            }
                                            else if (objRecurrent.MonthlyRecurrence.EndAfter)
                                            {
@@ -660,7 +660,7 @@ namespace PSTWriter
                                    }
                                    else if (objRecurrent.YearlyRecurrence.NoEndDate)
                                    {
-                                       rdoRecurPattern.PatternEndKind = rdoRecurrenceEndKind.rdoEndAfterEndDate;
+                                       rdoRecurPattern.NoEndDate = true;
                                    }
                                    else if (objRecurrent.YearlyRecurrence.EndAfter)
                                    {

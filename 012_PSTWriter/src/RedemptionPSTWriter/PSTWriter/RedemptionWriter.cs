@@ -296,10 +296,10 @@ namespace PSTWriter
 
                 f_objRDOContact.ReferredBy = f_contactItem.ReferredBy;
                 //In Contact items, Days are added to the date to avoid mismatch of dates due the time zone offset.
-                if (f_contactItem.ExpiryTime > DateTime.MinValue)
+                if (f_contactItem.ExpiryTime > DateTime.MinValue && f_contactItem.ExpiryTime != DateTime.MaxValue)
                     f_objRDOContact.ExpiryTime = f_contactItem.ExpiryTime.AddDays(1);
 
-                if (f_contactItem.TaskStartTime > DateTime.MinValue)
+                if (f_contactItem.TaskStartTime > DateTime.MinValue && f_contactItem.TaskStartTime != DateTime.MaxValue)
                     f_objRDOContact.Fields["http://schemas.microsoft.com/mapi/id/{00062003-0000-0000-C000-000000000046}/81040040"] = f_contactItem.TaskStartTime.AddDays(1);
 
                 // In Journal Items Contacts has to be stored in the Contact Field.
@@ -395,78 +395,84 @@ namespace PSTWriter
                     {
                         f_objRDOContact.Fields["http://schemas.microsoft.com/mapi/id/{00062008-0000-0000-C000-000000000046}/850F0102"] = f_contactItem.CustomFormDiscription;
                         f_objRDOContact.Fields["http://schemas.microsoft.com/mapi/id/{00062008-0000-0000-C000-000000000046}/85420003"] = 50331648;
-                        f_objRDOContact.Fields[" http://schemas.microsoft.com/mapi/id/{00062008-0000-0000-C000-000000000046}/85130102"] = f_contactItem.PageDirective;
+                        f_objRDOContact.Fields["http://schemas.microsoft.com/mapi/id/{00062008-0000-0000-C000-000000000046}/85130102"] = f_contactItem.PageDirective;
                         RDOUserProperty objUserProperty = null;
                         //set custom fields
                         foreach (string strName in f_contactItem.m_objCustomPropertiesHash.Keys)
                         {
                             if (string.IsNullOrEmpty(strName) == false)
                             {
-
-                                if (f_contactItem.m_objCustomPropertiesDataType != null)
+                                try
                                 {
-                                    int nValue = 0;
-                                    f_contactItem.m_objCustomPropertiesDataType.TryGetValue(strName, out nValue);
-
-                                    switch (nValue)
+                                    if (f_contactItem.m_objCustomPropertiesDataType != null)
                                     {
-                                        case 2:
-                                        case 14:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olNumber, true, 8);
-                                            break;
+                                        int nValue = 0;
+                                        f_contactItem.m_objCustomPropertiesDataType.TryGetValue(strName, out nValue);
 
-                                        case 3:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olDuration, true, 8);
-                                            break;
+                                        switch (nValue)
+                                        {
+                                            case 2:
+                                            case 14:
+                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olNumber, true, 8);
+                                                break;
 
-                                        case 4:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olInteger, true, 8);
-                                            break;
+                                            case 3:
+                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olDuration, true, 8);
+                                                break;
 
-                                        case 5:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olNumber, true, 8);
-                                            break;
+                                            case 4:
+                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olInteger, true, 8);
+                                                break;
 
-                                        case 6:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olCurrency, true, 8);
-                                            break;
+                                            case 5:
+                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olNumber, true, 8);
+                                                break;
 
-                                        case 7:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olDateTime, true, 8);
-                                            break;
+                                            case 6:
+                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olCurrency, true, 8);
+                                                break;
 
-                                        case 9:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olText, true, 8);
-                                            break;
+                                            case 7:
+                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olDateTime, true, 8);
+                                                break;
 
-                                        case 11:
-                                            objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olYesNo, true, 8);
-                                            break;
-
-                                        default:
-                                            //if its a message key word, assign it a keywords type
-                                            if (strName.Contains("Keyword"))
-                                            {
-                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olKeywords, true, 8);
-                                            }
-                                            else
-                                            {
+                                            case 9:
                                                 objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olText, true, 8);
-                                            }
-                                            break;
+                                                break;
+
+                                            case 11:
+                                                objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olYesNo, true, 8);
+                                                break;
+
+                                            default:
+                                                //if its a message key word, assign it a keywords type
+                                                if (strName.Contains("Keyword"))
+                                                {
+                                                    objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olKeywords, true, 8);
+                                                }
+                                                else
+                                                {
+                                                    objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olText, true, 8);
+                                                }
+                                                break;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olKeywords, true, 8);
+                                    }
+
+                                    if (f_contactItem.m_objCustomPropertiesHash[strName] != null)
+                                    {
+                                        if (!string.IsNullOrEmpty(f_contactItem.m_objCustomPropertiesHash[strName].ToString()))
+                                            objUserProperty.Value = f_contactItem.m_objCustomPropertiesHash[strName];
+                                        else
+                                            objUserProperty.Value = "";
                                     }
                                 }
-                                else
+                                catch (Exception exp)
                                 {
-                                    objUserProperty = f_objRDOContact.UserProperties.Add(strName, rdoUserPropertyType.olKeywords, true, 8);
-                                }
-
-                                if (f_contactItem.m_objCustomPropertiesHash[strName] != null)
-                                {
-                                    if (!string.IsNullOrEmpty(f_contactItem.m_objCustomPropertiesHash[strName].ToString()))
-                                        objUserProperty.Value = f_contactItem.m_objCustomPropertiesHash[strName];
-                                    else
-                                        objUserProperty.Value = "";
+                                    m_objLogFile.LogError(CLASS_NAME, "SetContactProperties", "While adding custom property " + strName + " :: ", exp);
                                 }
                             }
                         }
@@ -474,6 +480,7 @@ namespace PSTWriter
                 }
                 catch (Exception exp)
                 {
+                    m_objLogFile.LogError(CLASS_NAME, "SetContactProperties", "While setting custom properties :: ", exp);
                 }
 
                 if (f_contactItem.Attachments != null && f_contactItem.Attachments.Count > 0)

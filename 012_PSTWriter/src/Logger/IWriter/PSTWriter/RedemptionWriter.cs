@@ -52,7 +52,7 @@ namespace PSTWriter
                                     if (l_arrstrSourceFolderPath[l_intFolderCounter].Length == 0)
                                         continue;
                                     l_strSubFodlerRet = null;
-                                    _strFolderName = l_arrstrSourceFolderPath[l_intFolderCounter];
+                                    _strFolderName = l_arrstrSourceFolderPath[l_intFolderCounter].Replace("%2F", "/").Replace("%5C", "\\").Replace("%25", "%");
                                     l_objSubFolders = l_objDestFolder.Folders;
                                     l_objFolder = l_objSubFolders.Add(_strFolderName, 6);
                                 }
@@ -137,7 +137,9 @@ namespace PSTWriter
                     if (intStartIndex != Constants.MINUS_ONE)
                     {
                         intStartIndex = intStartIndex + strCharSetTag.Length;
-                        intEndIndex = p_strHtmlBody.IndexOf("\"", intStartIndex + 1);
+                        if (intStartIndex < p_strHtmlBody.Length && p_strHtmlBody[intStartIndex] == '"')
+                            intStartIndex++;
+                        intEndIndex = p_strHtmlBody.IndexOfAny(new char[] { '"', ';', ' ', '>' }, intStartIndex + 1);
 
                         if (intEndIndex == Constants.MINUS_ONE)
                             intEndIndex = p_strHtmlBody.IndexOf(";", intStartIndex + 1);

@@ -77,6 +77,7 @@ namespace PSTWriter
                 catch (Exception exp)
                 {
                     m_objLogFile.LogError(CLASS_NAME, FUNCTION_NAME, " Exception :" + exp);
+                    return false;
                 }
 
                 while (DiskFullContinue)
