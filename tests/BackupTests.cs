@@ -194,6 +194,7 @@ namespace MailBackup.Tests
                     string[] l_strArrLeft = l_objImap.Inbox.Fetch(0, -1, MessageSummaryItems.Envelope).Select(m => m.Envelope.Subject).ToArray();
                     Assert.DoesNotContain("Lunch on Friday", l_strArrLeft);
                     Assert.DoesNotContain("Holiday photos", l_strArrLeft);
+                    Assert.Contains("Meeting notes", l_strArrLeft);
                 }
             });
         }

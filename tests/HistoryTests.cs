@@ -44,6 +44,9 @@ namespace MailBackup.Tests
             }
             int l_iFirstRun = Directory.GetFiles(l_strDest, "*.eml", SearchOption.AllDirectories).Length;
             Assert.InRange(l_iFirstRun, 1, 6);
+            // the saved state keeps the account's password protected, not in plain text
+            string l_strState = ((HistoryDetails)l_objDb.GetSerialisePath("select * from History where Username='" + USER + "'")).m_strDeserializePath;
+            Assert.DoesNotContain("secret", File.ReadAllText(l_strState));
 
             using (SysfrmMainView l_objMain = LoginTests.Login(USER, "secret"))
             {

@@ -118,6 +118,7 @@ namespace TORTEZA.WebMailReader
             catch (Exception ex)
             {
                 m_objLogFile.LogError("--Error", "", ex);
+                throw;
             }
         }
 

@@ -255,6 +255,7 @@ namespace TORTEZA.WebMailReader
                         m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkarCommon.imap.NumMessages.ToString());
                         int strTotalCount = imapChilkarCommon.imap.NumMessages;
                         int strTotalDeleteCount = strTotalCount;
+                        List<string> l_lstSavedUids = new List<string>();
                         if (strTotalCount > 0)
                         {
                             for (int j = 1; j <= strTotalCount; j++)
@@ -286,7 +287,7 @@ namespace TORTEZA.WebMailReader
                                         unselect = imapChilkarCommon.imap.Disconnect();
                                         imapChilkarCommon.imap = null;
 
-                                        if (unselect)
+                                        if (imapChilkarCommon.imap == null)
                                         {
                                             bool loginstatus = LoginChilkat();
                                             if (!loginstatus)
@@ -332,7 +333,7 @@ namespace TORTEZA.WebMailReader
 
                                     mail.SaveEml(objMail.m_objMail.m_strEMLFilePath);
 
-                                if ((m_downLoadParams.FromFilterDate != "" )|| ( m_downLoadParams.ToFilterDate != "" ))
+                                if (!string.IsNullOrEmpty(m_downLoadParams.FromFilterDate) && !string.IsNullOrEmpty(m_downLoadParams.ToFilterDate))
                                 {
                                     DateTime fromParse = DateTime.Parse(m_downLoadParams.FromFilterDate);
                                     DateTime toParse = DateTime.Parse(m_downLoadParams.ToFilterDate);
@@ -342,6 +343,7 @@ namespace TORTEZA.WebMailReader
                                         {
                                             aa(objMail.m_objMail);
                                             nCnt++;
+                                            l_lstSavedUids.Add(strUID);
                                         }
                                     }
                                 }
@@ -351,6 +353,7 @@ namespace TORTEZA.WebMailReader
                                     {
                                         aa(objMail.m_objMail);
                                         nCnt++;
+                                        l_lstSavedUids.Add(strUID);
                                         m_DemoMailCount = (int)nCnt;
                                     }
                                    
@@ -363,17 +366,18 @@ namespace TORTEZA.WebMailReader
                             }
                         if (m_downLoadParams.IsDeleteTheServerMails)
                         {
+                            strTotalDeleteCount = l_lstSavedUids.Count;
                             while (strTotalDeleteCount != 0)
                             {
 
-                                mail = imapChilkarCommon.imap.FetchSingle(1, setFlags);
+                                mail = imapChilkarCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
                                 if (mail == null)
                                 {
                                     bool unselect = imapChilkarCommon.imap.Logout();
                                     unselect = imapChilkarCommon.imap.Disconnect();
                                     imapChilkarCommon.imap = null;
 
-                                    if (unselect)
+                                    if (imapChilkarCommon.imap == null)
                                     {
                                         bool loginstatus = LoginChilkat();
                                         if (!loginstatus)
@@ -384,7 +388,7 @@ namespace TORTEZA.WebMailReader
                                         }
                                     }
                                     folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
-                                    mail = imapChilkarCommon.imap.FetchSingle(1, setFlags);
+                                    mail = imapChilkarCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
 
                                 }
                                 bool blnStatus = imapChilkarCommon.imap.SetMailFlag(mail, "Deleted", 1);
@@ -582,7 +586,7 @@ namespace TORTEZA.WebMailReader
                     m_objLogFile.LogInformation("disconnected");
                     bExecutionStatus = true;
                 }
-                if ((!(LastErrorCode == ErrorCode_Messages.ThrottleLimitExceeded && LastErrorCode == ErrorCode_Messages.NetworkNorAvaliable)) || m_bInternetConnection)
+                if ((!(LastErrorCode == ErrorCode_Messages.ThrottleLimitExceeded || LastErrorCode == ErrorCode_Messages.NetworkNorAvaliable)) || m_bInternetConnection)
                 {
                     if (bExecutionStatus)
                         checkForConnection(ref m_tcpClient, ref sslStream, false);

@@ -375,10 +375,11 @@ namespace TORTEZA.WebMailReader
                                             if (!f_RespParams.result)// if false
                                                 if (m_folderList != null && m_folderList[folderId.m_strFolderID].SkippedUids != null)
                                                 {
-                                                    m_folderList[folderId.m_strFolderID].SkippedUids.Add(p_UID);
-                                                    break;
+                                                    lock (m_folderList)
+                                                        m_folderList[folderId.m_strFolderID].SkippedUids.Add(p_UID);
 
                                                 }
+                                            break;
                                         }
                                         f_RespParams_temp = retryDownloading(p_UID, p_FolderName, temp_Path, ref p_tcpClient, ref p_SslStream);
                                         if (f_RespParams_temp != null)
@@ -422,6 +423,7 @@ namespace TORTEZA.WebMailReader
                                 if (!unreadFlag)
                                 {
                                     objMailManipulator.m_objMail.UnRead = true;
+                                    ReceiveResponseParams f_FetchParams = f_RespParams;
                                     f_RespParams = null;
                                     f_RespParams = new ReceiveResponseParams();
                                     f_RespParams.command = "$ UID STORE " + p_UID + " -FLAGS (\\Seen)\r\n";
@@ -435,6 +437,7 @@ namespace TORTEZA.WebMailReader
                                         return;
                                     }
                                     receiveResponseForEmail(ref p_tcpClient, f_RespParams);                                    
+                                    f_RespParams = f_FetchParams;
                                 }
                                 else
                                     objMailManipulator.m_objMail.UnRead = false;
@@ -470,6 +473,7 @@ namespace TORTEZA.WebMailReader
                                         aa(aMail);
                                     }
 
+                                    lock (m_folderList)
                                     if (m_folderList.ContainsKey(mailidObj.m_objFolderID.m_strFolderID))
                                     {
                                         if (m_folderList[mailidObj.m_objFolderID.m_strFolderID].MailList == null)

@@ -3,6 +3,8 @@ using System.Runtime.CompilerServices;
 using TORTEZA.Reader.Reader2.ICloudReader;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 namespace TORTEZA.WebMailReader
 {
     public partial class CloudMailReader : ICloudReaderExtended
@@ -72,7 +74,7 @@ namespace TORTEZA.WebMailReader
 
                 if (m_sPassword == null)
                     m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "Serialize m_sPassword is null.");
-                objBinaryFormatter.Serialize(objStream, m_sPassword);
+                objBinaryFormatter.Serialize(objStream, ProtectedData.Protect(Encoding.UTF8.GetBytes(m_sPassword ?? string.Empty), null, DataProtectionScope.CurrentUser));
                 m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "Serialize m_sPassword.");
 
                 objBinaryFormatter.Serialize(objStream, m_bIsApplyThrottling);

@@ -6,6 +6,8 @@ using System.Threading;
 using System.Net.NetworkInformation;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Text;
 using System.Collections.Generic;
 
 using TORTEZA.Reader;
@@ -163,7 +165,8 @@ namespace TORTEZA.WebMailReader
                 m_objLogFile.LogError(CLASS_NAME, strMethodName, "DeSerialize PortNumber.");
                 m_sUserName = (string)binaryformatter.Deserialize(fileStream);
                 m_objLogFile.LogError(CLASS_NAME, strMethodName, "DeSerialize m_sUserName.");
-                m_sPassword = (string)binaryformatter.Deserialize(fileStream);
+                object l_objPassword = binaryformatter.Deserialize(fileStream);
+                m_sPassword = l_objPassword as string ?? Encoding.UTF8.GetString(ProtectedData.Unprotect((byte[])l_objPassword, null, DataProtectionScope.CurrentUser));
                 m_objLogFile.LogError(CLASS_NAME, strMethodName, "DeSerialize m_sPassword.");
                 m_bIsApplyThrottling = (bool)binaryformatter.Deserialize(fileStream);
                 m_objLogFile.LogError(CLASS_NAME, strMethodName, "DeSerialize m_bIsApplyThrottling.");
@@ -331,7 +334,7 @@ namespace TORTEZA.WebMailReader
                     break;
                 }
 
-                ProcessMAIL(null, mailid);
+                objMail = ProcessMAIL(null, mailid);
                 if (aa != null && objMail != null && !m_bStopProcess)
                 {
                     u32TotalMails++;

@@ -96,6 +96,8 @@ namespace TORTEZA.WebMailReader
                 #region Try Block
                 bufferSize = 1024000;
                 buffer = new byte[bufferSize];
+                Decoder l_objDecoder = Encoding.UTF8.GetDecoder();
+                char[] l_arrChars = new char[Encoding.UTF8.GetMaxCharCount(bufferSize)];
                 while (p_param.ssl.CanRead)
                 {
                     bIsReadFromStart = true;
@@ -144,14 +146,16 @@ namespace TORTEZA.WebMailReader
                     if (numberOfBytesRead > 0)
                     {
                         totalBytesRead = totalBytesRead + numberOfBytesRead;
-                        replyString = Encoding.UTF8.GetString(buffer, 0, numberOfBytesRead);
+                        int l_iChars = l_objDecoder.GetChars(buffer, 0, numberOfBytesRead, l_arrChars, 0);
+                        replyString = new string(l_arrChars, 0, l_iChars);
 
                         if (replyString.Contains("charset=UTF-8") || replyString.Contains("charset=\"utf-8\"") || (bFillHeader && bIsReadFromStart))
                         {
                             bFillHeader = true;
-                            replyString = Encoding.UTF8.GetString(buffer, 0, numberOfBytesRead);
+                            replyString = new string(l_arrChars, 0, l_iChars);
                         }
                         sb.Append(replyString);
+                        replyString = sb.ToString();
 
                         if (bFindNumberOfBytes)
                         {
@@ -269,24 +273,24 @@ namespace TORTEZA.WebMailReader
                     }
                     try
                     {
-                        if (replyString.Contains("$ OK Completed"))
-                            sb.Remove(replyString.LastIndexOf("$ OK Completed"), "$ OK Completed".Length);
-                        if (replyString.Contains(")$ OK Success"))
-                            sb.Remove(replyString.LastIndexOf(")$ OK Success"), ")$ OK Success".Length);
-                        else if (replyString.Contains(")\r\n$ OK Success"))
-                            sb.Remove(replyString.LastIndexOf(")\r\n$ OK Success"), ")\r\n$ OK Success".Length);
-                        else if (replyString.Contains(")\r\n$ OK UID FETCH completed"))
-                            sb.Remove(replyString.LastIndexOf(")\r\n$ OK UID FETCH completed"), ")\r\n$ OK UID FETCH completed".Length);
+                        if (sb.ToString().Contains("$ OK Completed"))
+                            sb.Remove(sb.ToString().LastIndexOf("$ OK Completed"), "$ OK Completed".Length);
+                        if (sb.ToString().Contains(")$ OK Success"))
+                            sb.Remove(sb.ToString().LastIndexOf(")$ OK Success"), ")$ OK Success".Length);
+                        else if (sb.ToString().Contains(")\r\n$ OK Success"))
+                            sb.Remove(sb.ToString().LastIndexOf(")\r\n$ OK Success"), ")\r\n$ OK Success".Length);
+                        else if (sb.ToString().Contains(")\r\n$ OK UID FETCH completed"))
+                            sb.Remove(sb.ToString().LastIndexOf(")\r\n$ OK UID FETCH completed"), ")\r\n$ OK UID FETCH completed".Length);
 
 
                         if (replyString.Contains("[THROTTLED]"))
                             sb.Replace("[THROTTLED]", "");
-                        if (replyString.Contains("$ OK FETCH Completed"))
-                            sb.Remove(replyString.LastIndexOf("$ OK FETCH Completed"), "$ OK FETCH Completed".Length);
-                        if (replyString.Contains("$ OK Fetch completed"))
-                            sb.Remove(replyString.LastIndexOf("$ OK Fetch completed"), "$ OK Fetch completed".Length);
-                        if (replyString.Contains("$ OK Fetch completed.\r\n"))
-                            sb.Remove(replyString.LastIndexOf("$ OK Fetch completed.\r\n"), ("$ OK Fetch completed.\r\n").Length);
+                        if (sb.ToString().Contains("$ OK FETCH Completed"))
+                            sb.Remove(sb.ToString().LastIndexOf("$ OK FETCH Completed"), "$ OK FETCH Completed".Length);
+                        if (sb.ToString().Contains("$ OK Fetch completed"))
+                            sb.Remove(sb.ToString().LastIndexOf("$ OK Fetch completed"), "$ OK Fetch completed".Length);
+                        if (sb.ToString().Contains("$ OK Fetch completed.\r\n"))
+                            sb.Remove(sb.ToString().LastIndexOf("$ OK Fetch completed.\r\n"), ("$ OK Fetch completed.\r\n").Length);
                         if (replyString.EndsWith("$ OK FETCH completed.\r\n"))
                             sb.Replace("$ OK FETCH completed.\r\n", "");
                         if (replyString.Contains("$ OK Fetch completed "))
@@ -408,6 +412,8 @@ namespace TORTEZA.WebMailReader
                 String LastString = "";
                 bufferSize = 1024000;
                 buffer = new byte[bufferSize];
+                Decoder l_objDecoder = Encoding.UTF8.GetDecoder();
+                char[] l_arrChars = new char[Encoding.UTF8.GetMaxCharCount(bufferSize)];
 
                 while (p_param.ssl.CanRead)
                 {
@@ -445,14 +451,16 @@ namespace TORTEZA.WebMailReader
 
                     if (numberOfBytesRead > 0)
                     {
-                        replyString = System.Text.Encoding.UTF8.GetString(buffer, 0, numberOfBytesRead);
+                        int l_iChars = l_objDecoder.GetChars(buffer, 0, numberOfBytesRead, l_arrChars, 0);
+                        replyString = new string(l_arrChars, 0, l_iChars);
 
                         if (replyString.Contains("charset=UTF-8") || replyString.Contains("charset=\"utf-8\"") || (bFillHeader && bIsReadFromStart))
                         {
                             bFillHeader = true;
-                            replyString = System.Text.Encoding.UTF8.GetString(buffer, 0, numberOfBytesRead);
+                            replyString = new string(l_arrChars, 0, l_iChars);
                         }
                         sb.Append(replyString);
+                        replyString = sb.ToString();
 
                         if (LastString + replyString == "$ OK Success\r\n" || LastString == "$ OK")
                         {
@@ -544,27 +552,27 @@ namespace TORTEZA.WebMailReader
                         sb.Clear();
                         sb.Append(replyString);
                     }
-                    if (replyString.Contains("$ OK Completed"))
-                        sb.Remove(replyString.LastIndexOf("$ OK Completed"), ("$ OK Completed").Length);
+                    if (sb.ToString().Contains("$ OK Completed"))
+                        sb.Remove(sb.ToString().LastIndexOf("$ OK Completed"), ("$ OK Completed").Length);
 
 
-                    if (replyString.Contains(")$ OK Success"))
-                        sb.Remove(replyString.LastIndexOf(")$ OK Success"), (")$ OK Success").Length);
-                    else if (replyString.Contains(")\r\n$ OK Success"))
-                        sb.Remove(replyString.LastIndexOf(")\r\n$ OK Success"), (")\r\n$ OK Success").Length);
-                    else if (replyString.Contains(")\r\n$ OK UID FETCH completed"))
-                        sb.Remove(replyString.LastIndexOf(")\r\n$ OK UID FETCH completed"), (")\r\n$ OK UID FETCH completed").Length);
+                    if (sb.ToString().Contains(")$ OK Success"))
+                        sb.Remove(sb.ToString().LastIndexOf(")$ OK Success"), (")$ OK Success").Length);
+                    else if (sb.ToString().Contains(")\r\n$ OK Success"))
+                        sb.Remove(sb.ToString().LastIndexOf(")\r\n$ OK Success"), (")\r\n$ OK Success").Length);
+                    else if (sb.ToString().Contains(")\r\n$ OK UID FETCH completed"))
+                        sb.Remove(sb.ToString().LastIndexOf(")\r\n$ OK UID FETCH completed"), (")\r\n$ OK UID FETCH completed").Length);
 
 
                     if (replyString.Contains("[THROTTLED]"))
                         sb.Replace("[THROTTLED]", "");
-                    if (replyString.Contains("$ OK FETCH Completed"))
-                        sb.Remove(replyString.LastIndexOf("$ OK FETCH Completed"), ("$ OK FETCH Completed").Length);
-                    if (replyString.Contains("$ OK Fetch completed"))
-                        sb.Remove(replyString.LastIndexOf("$ OK Fetch completed"), ("$ OK Fetch completed").Length);
+                    if (sb.ToString().Contains("$ OK FETCH Completed"))
+                        sb.Remove(sb.ToString().LastIndexOf("$ OK FETCH Completed"), ("$ OK FETCH Completed").Length);
+                    if (sb.ToString().Contains("$ OK Fetch completed"))
+                        sb.Remove(sb.ToString().LastIndexOf("$ OK Fetch completed"), ("$ OK Fetch completed").Length);
 
-                    if (replyString.Contains("$ OK Fetch completed.\r\n"))
-                        sb.Remove(replyString.LastIndexOf("$ OK Fetch completed.\r\n"), ("$ OK Fetch completed.\r\n").Length);
+                    if (sb.ToString().Contains("$ OK Fetch completed.\r\n"))
+                        sb.Remove(sb.ToString().LastIndexOf("$ OK Fetch completed.\r\n"), ("$ OK Fetch completed.\r\n").Length);
 
                     try
                     {

@@ -66,6 +66,8 @@ namespace TORTEZA.WebMailReader
                     else
                         stringBuilder2.Append(c);
                 }
+                if (stringBuilder2.Length > 0)
+                    stringBuilder.Append(Encoding.UTF8.GetString(Encoding.UTF7.GetBytes(stringBuilder2.ToString())).Replace('/', ',').Replace('+', '&'));
             }
             catch (Exception)
             {
@@ -84,10 +86,10 @@ namespace TORTEZA.WebMailReader
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " getMailFlag In getMailFlag Method.");
-                if (!ResultString.Contains("\\Seen"))
+                if (ResultString.Contains("\\Seen"))
                     str = "read";
                 if (!ResultString.Contains("\\Seen"))
-                    str = "read";
+                    str = "unread";
             }
             catch (Exception ex)
             {
@@ -544,8 +546,8 @@ namespace TORTEZA.WebMailReader
                         break;
                     if (num1 > 0)
                     {
-                        str2 = Encoding.UTF8.GetString(buffer, 0, num1);
-                        stringBuilder.Append(str2);
+                        stringBuilder.Append(Encoding.UTF8.GetString(buffer, 0, num1));
+                        str2 = stringBuilder.ToString();
                         if (!str2.Contains("$ OK"))
                         {
                             if (param.command.Equals("$ LIST \"\" \"*\"\r\n") && (str2.Contains("$ OK LIST completed") || str2.Contains("OK LIST completed\r\n")))
