@@ -92,9 +92,8 @@ service imap-login {
 }
 EOF
     mkdir -p "$run/base" "$run/state"
-    # the daemon keeps no handle on the caller's output (it logs to log_path), so a pipe reading this script ends,
-    # nor on the caller's other files: a run under `flock` hands its lock down (fd 3), and dovecot would hold it on
-    dovecot -c "$run/dovecot.conf" </dev/null >/dev/null 2>&1 3>&- 4>&- 5>&- 6>&- 7>&- 8>&- 9>&-
+    # the daemon keeps no handle on the caller's output (it logs to log_path), so a pipe reading this script ends
+    dovecot -c "$run/dovecot.conf" </dev/null >/dev/null 2>&1
     for _ in $(seq 1 50); do
         (exec 3<>/dev/tcp/127.0.0.1/993) 2>/dev/null && return 0
         sleep 0.1
