@@ -52,7 +52,7 @@ namespace MailBackup.Presenter
             {
                 SetGmailProductWebsite();
             }
-            else if (Constants.ProductName == Product.GmailBackup)
+            else if (Constants.ProductName == Product.SingleUserGoogleApps)
             {
                 SetSingleUserGAppsProductWebsite();
             }
