@@ -3,8 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using MailBackup.Common;
+using MailBackup.Presenter;
 using MailBackup.View;
 using MailKit;
 using MailKit.Net.Imap;
@@ -42,9 +44,9 @@ namespace MailBackup.Tests
             }
         }
 
-        internal static string Start(Control p_objView, string p_strFormat, bool p_bAllFolders = true)
+        internal static string Start(Control p_objView, string p_strFormat, bool p_bAllFolders = true, int p_iDestLength = 0)
         {
-            string l_strDest = Path.Combine(Path.GetTempPath(), "BackupTest" + Guid.NewGuid().ToString("N"));
+            string l_strDest = Path.Combine(Path.GetTempPath(), "BackupTest" + Guid.NewGuid().ToString("N")).PadRight(p_iDestLength, 'd');
             Directory.CreateDirectory(l_strDest);
             foreach (TreeNode l_objNode in StartTests.Find<TreeView>(p_objView, "tvFolders").Nodes)
                 l_objNode.Checked = p_bAllFolders;
@@ -140,6 +142,58 @@ namespace MailBackup.Tests
                 l_objPause.PerformClick();
                 Assert.True(WaitForCompletion(l_objMain));
                 Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+            });
+        }
+
+        [Fact]
+        public void EmlPathLongerThanItsSubjectCanShortenIsWritten()
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
+            {
+                // <destination>\testuser@aol.com has 238 characters: <folder>\<subject>.eml passes 248 by more than its subject
+                string l_strDest = Start(l_objView, "btnEML", true, 238 - "\\testuser@aol.com".Length);
+                Assert.True(WaitForCompletion(l_objMain));
+                Assert.True(StartTests.WaitFor(() => Directory.GetFiles(l_strDest, "*.eml", SearchOption.AllDirectories).Length == 7
+                    && m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+            });
+        }
+
+        [Fact]
+        public void ResumeWhileAMailIsWrittenKeepsOneWriter()
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
+            {
+                Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
+                ManualResetEvent l_objWriting = new ManualResetEvent(false), l_objGoOn = new ManualResetEvent(false);
+                int l_iWriters = 0, l_iMost = 0;
+                // the first written mail holds its writer while the run is paused and resumed
+                Manager.ItemFound l_fnFound = p_objEntry =>
+                {
+                    l_iMost = Math.Max(l_iMost, Interlocked.Increment(ref l_iWriters));
+                    l_objWriting.Set();
+                    l_objGoOn.WaitOne(30000);
+                    Interlocked.Decrement(ref l_iWriters);
+                };
+                l_objManager.OnItemFound += l_fnFound;
+                try
+                {
+                    string l_strDest = Start(l_objView, "btnEML");
+                    Button l_objPause = StartTests.Find<Button>(StartTests.HostedView(l_objMain), "btnPause");
+                    Assert.True(StartTests.WaitFor(() => l_objWriting.WaitOne(0), 30));
+                    l_objPause.PerformClick();
+                    StartTests.WaitFor(() => false, 2);
+                    l_objPause.PerformClick();
+                    StartTests.WaitFor(() => false, 3);
+                    l_objGoOn.Set();
+                    Assert.True(WaitForCompletion(l_objMain));
+                    Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+                    Assert.Equal(1, l_iMost);
+                }
+                finally
+                {
+                    l_objGoOn.Set();
+                    l_objManager.OnItemFound -= l_fnFound;
+                }
             });
         }
 

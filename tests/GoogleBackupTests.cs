@@ -32,6 +32,7 @@ namespace MailBackup.Tests
                     Assert.True(StartTests.WaitFor(() => l_fnCount("", "*.eml") == 7 && l_fnCount("Contacts", "*.vcf") == 3
                         && l_fnCount("Calendars", "*.ics") == 2 && l_fnCount("Documents", "*") == 4, 30));
                     Assert.Contains("FN;ENCODING=QUOTED-PRINTABLE:Alice Martin", File.ReadAllText(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")));
+                    Assert.Single(File.ReadAllLines(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")), l => l.Contains("alice.martin@work.example"));
                     Assert.Contains("SUMMARY:Project kickoff", File.ReadAllText(Path.Combine(l_strUserDir, "Calendars", "Work.ics")));
                 });
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -62,6 +63,41 @@ namespace MailBackup.Tests
             string[] l_strArrSubjects = l_strArrFiles.Select(f => File.ReadLines(f).First(l => l.StartsWith("Subject:"))).ToArray();
             Assert.Equal(7, l_strArrFiles.Length);
             Assert.Equal(7, l_strArrSubjects.Distinct().Count());
+        }
+
+        [Fact]
+        public void StoppedBackupIsStoredUnderACommaDecimalLocale()
+        {
+            const string l_strUser = "testuser@gmail.com";
+            string l_strProduct = Settings.GetSettingValue("Product");
+            CultureInfo l_objCulture = Thread.CurrentThread.CurrentCulture;
+            ManualResetEvent l_objFolderDone = new ManualResetEvent(false), l_objLoggedOut = new ManualResetEvent(false);
+            SqlLiteDataBase l_objDb = SqlLiteDataBase.GetInstance();
+            l_objDb.ExecuteQuery("delete from History where Username='" + l_strUser + "'", l_objDb.m_oSQLiteConnection);
+            Settings.SetSettingValue("Product", "Gmail Backup");
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                BackupTests.OnBackupOptions(l_strUser, (l_objMain, l_objView) =>
+                {
+                    // two folders and the contacts: each a third of the run
+                    StartTests.Find<CheckBox>(l_objView, "btnContacts").Checked = true;
+                    Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
+                    l_objManager.OnDownloadFolder += () => { l_objFolderDone.Set(); l_objLoggedOut.WaitOne(30000); };
+                    BackupTests.Start(l_objView, "btnEML");
+                    Assert.True(StartTests.WaitFor(() => l_objFolderDone.WaitOne(0), 60));
+                });
+                l_objLoggedOut.Set();
+                Thread.Sleep(2000);
+                Assert.Single(l_objDb.GetRecentHistory("select * from History where Username='" + l_strUser + "'"));
+            }
+            finally
+            {
+                l_objLoggedOut.Set();
+                Thread.CurrentThread.CurrentCulture = l_objCulture;
+                Settings.SetSettingValue("Product", l_strProduct);
+                l_objDb.ExecuteQuery("delete from History where Username='" + l_strUser + "'", l_objDb.m_oSQLiteConnection);
+            }
         }
     }
 }

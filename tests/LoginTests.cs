@@ -1,6 +1,10 @@
+using System;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 using MailBackup.Common;
+using MailBackup.Model;
 using MailBackup.View;
 using Xunit;
 
@@ -66,6 +70,9 @@ namespace MailBackup.Tests
                 StartTests.Logout(l_objMain);
                 Assert.Equal("testuser@aol.com", StartTests.Find<TextBox>(l_objMain, "txtUserName").Text);
                 Assert.Equal("secret", StartTests.Find<TextBox>(l_objMain, "txtPassword").Text);
+                // the stored password is kept with a key of the user who logged in
+                string l_strStored = SqlLiteDataBase.GetInstance().GetUserNamePass("select * from Login")[1];
+                Assert.Equal("secret", Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(l_strStored), null, DataProtectionScope.CurrentUser)));
             }
         }
     }

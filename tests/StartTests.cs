@@ -83,5 +83,27 @@ namespace MailBackup.Tests
                 Assert.Equal(l_strEnglish, l_objLogin.Text);
             }
         }
+
+        [Fact]
+        public void AboutUsOfGoogleAppsBackupShowsTheProductLink()
+        {
+            string l_strProduct = Settings.GetSettingValue("Product");
+            Settings.SetSettingValue("Product", "Google Apps Backup");
+            try
+            {
+                using (SysfrmMainView l_objMain = new SysfrmMainView("testuser@gmail.com", "DEMO"))
+                {
+                    l_objMain.Show();
+                    Application.DoEvents();
+                    l_objMain.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                        .First(i => i.Name == "toolStripBtnAboutUs").PerformClick();
+                    Assert.Equal(Settings.GetSettingValue("ProductWebsite"), Find<LinkLabel>(HostedView(l_objMain), "lnklblAppName").Text);
+                }
+            }
+            finally
+            {
+                Settings.SetSettingValue("Product", l_strProduct);
+            }
+        }
     }
 }

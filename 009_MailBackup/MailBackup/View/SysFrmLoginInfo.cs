@@ -83,8 +83,8 @@ namespace MailBackup.View
                 List<string> l_lstCredentials = m_ObjPresenter.GetUserNamePass();
                 if (l_lstCredentials != null && l_lstCredentials.Count == 2)
                 {
-                    txtUserName.Text = StringCipher.Decrypt(l_lstCredentials[0], "Password");
-                    txtPassword.Text = StringCipher.Decrypt(l_lstCredentials[1], "Password");
+                    txtUserName.Text = StringCipher.Decrypt(l_lstCredentials[0]);
+                    txtPassword.Text = StringCipher.Decrypt(l_lstCredentials[1]);
                     ckbRememberCredential.Checked = true;
                 }
                 cmbLanguage.SelectedItem = m_ObjPresenter.GetComboBoxText();

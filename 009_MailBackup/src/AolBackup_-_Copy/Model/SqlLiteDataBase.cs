@@ -161,7 +161,7 @@ namespace MailBackup.Model
 
         }
 
-        public bool ExecuteQuery(string Query, SQLiteConnection p_conn)
+        public bool ExecuteQuery(string Query, SQLiteConnection p_conn, params object[] p_objArrValues)
         {
             bool blnRet = false;
             SQLiteCommand oCmd = null;
@@ -170,16 +170,20 @@ namespace MailBackup.Model
             {
                 oCmd = p_conn.CreateCommand();
                 oCmd.CommandText = Query;
+                for (int i = 0; i < p_objArrValues.Length; i++)
+                {
+                    oCmd.Parameters.AddWithValue("@p" + i, p_objArrValues[i]);
+                }
 
                 try
                 {
                     oCmd.ExecuteReader();
+                    blnRet = true;
                 }
                 catch (SQLiteException soe)
                 {
                     MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "ExecuteQuery", soe);
                 }
-                blnRet = true;
             }
             catch (Exception Ex)
             {

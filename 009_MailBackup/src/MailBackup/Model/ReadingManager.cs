@@ -485,7 +485,7 @@ namespace MailBackup.Model
                         feed = m_objDocumentService.Query(Query);
                     }
                 }
-                else
+                if (feed != null)
                 {
                     bool flag = true;
                     while (feed.NextChunk != null || flag)
@@ -1036,6 +1036,10 @@ namespace MailBackup.Model
                                     }
                                     catch (Exception)
                                     {
+                                        strmDownloadFile.Close();
+                                        fout.Close();
+                                        File.Delete(destinationpath);
+                                        throw;
                                     }
                                     strmDownloadFile.Close();
                                     fout.Close();
@@ -1767,6 +1771,10 @@ namespace MailBackup.Model
                         OnStatus(Common.DOWNLOAD_DISCONNECT);
                     }
                     if ((m_bStopExplicitly && m_iErrorCode == (int)ErrorCode.E_INTERNAL))
+                    {
+                        break;
+                    }
+                    if (m_iErrorCode != (int)ErrorCode.E_CONNECT && m_iErrorCode != (int)ErrorCode.E_SERVERERROR && m_iErrorCode != (int)ErrorCode.E_UNKNOWN)
                     {
                         break;
                     }
@@ -2764,7 +2772,6 @@ namespace MailBackup.Model
                                     p_Data += Environment.NewLine + "EMAIL;INTERNET;ENCODING=QUOTED-PRINTABLE:" + b[count].TrimEnd(new char[] { '\0' });
                                 }
                             }
-                            p_Data += Environment.NewLine + "EMAIL;INTERNET;ENCODING=QUOTED-PRINTABLE:" + d;
                         }
                         if (dr["IM Address"].ToString() != "")
                         {
@@ -3136,9 +3143,9 @@ namespace MailBackup.Model
                             {
                                 if (eventFeed == null)
                                 {
-                                    MailBackup.Common.Constants.IsPause = true;
                                     if (!CheckForInternetConnection())
                                     {
+                                        MailBackup.Common.Constants.IsPause = true;
                                         if (OnStatus != null)
                                         {
                                             OnStatus(Common.DOWNLOAD_DISCONNECT);

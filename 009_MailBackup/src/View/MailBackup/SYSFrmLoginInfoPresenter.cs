@@ -316,8 +316,8 @@ namespace MailBackup.Presenter
                             m_SqlLiteDataBase = SqlLiteDataBase.GetInstance();
                             m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_CreateLoginTable, m_SqlLiteDataBase.m_oSQLiteConnection);
                             m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_DeleteFromLogin, m_SqlLiteDataBase.m_oSQLiteConnection);
-                            string useremail = StringCipher.Encrypt(p_strUserName, "Password");
-                            string pass = StringCipher.Encrypt(p_strPassword, "Password");
+                            string useremail = StringCipher.Encrypt(p_strUserName);
+                            string pass = StringCipher.Encrypt(p_strPassword);
                             m_SqlLiteDataBase.ExecuteQuery("insert into Login(Username,Password) values('" + useremail.Replace("'", "''") + "','" + pass.Replace("'", "''") + "')", m_SqlLiteDataBase.m_oSQLiteConnection);
                         }
                     }

@@ -216,32 +216,22 @@ namespace MailBackup.Presenter
                 {
                     l_strSerializePath = m_ObjManager.getSerializePath(l_objHistory.UserName, ref l_objHistory);
                     Model.SqlLiteDataBase l_objSqlLiteDataBase = Model.SqlLiteDataBase.GetInstance();
-                    string l_strInsetQuery = "insert into History values('" + EscapeSql(l_objHistory.UserName.ToLower()) + "','" + EscapeSql(l_objHistory.DestinationPath)
-                                             + "','" + l_objHistory.DateTime.ToString("yyyy-MM-dd HH:mm:ss") + "'," + l_objHistory.Percentage
-                                             + "," + l_objHistory.EmailCount + "," + l_objHistory.CalendarCount + "," + l_objHistory.ContactCount
-                                             + "," + l_objHistory.DocumentCount + ",'" + EscapeSql(l_strSerializePath) + "'," + l_objHistory.ExportType
-                                             + ",'" + EscapeSql(l_objHistory.LastCalendarID) + "','" + EscapeSql(l_objHistory.LastContactID) + "','" + EscapeSql(l_objHistory.LastDocumentID)
-                                             + "'," + Convert.ToInt32(l_objHistory.IsEmailSelect) + "," + Convert.ToInt32(l_objHistory.IsCalendarSelect)
-                                             + "," + Convert.ToInt32(l_objHistory.IsContactSelect) + "," + Convert.ToInt32(l_objHistory.IsDocumentSelect)
-                                             + "," + l_objHistory.IncrementVal + "," + (Convert.ToInt32(l_objHistory.IsDeleteAfterDownload)) + ")";
+                    string l_strInsetQuery = "insert into History values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16,@p17,@p18)";
 
-                    l_objSqlLiteDataBase.ExecuteQuery(l_strInsetQuery, l_objSqlLiteDataBase.m_oSQLiteConnection);
+                    l_objSqlLiteDataBase.ExecuteQuery(l_strInsetQuery, l_objSqlLiteDataBase.m_oSQLiteConnection, l_objHistory.UserName.ToLower(), Convert.ToString(l_objHistory.DestinationPath)
+                                             , l_objHistory.DateTime.ToString("yyyy-MM-dd HH:mm:ss"), l_objHistory.Percentage
+                                             , l_objHistory.EmailCount, l_objHistory.CalendarCount, l_objHistory.ContactCount
+                                             , l_objHistory.DocumentCount, Convert.ToString(l_strSerializePath), l_objHistory.ExportType
+                                             , Convert.ToString(l_objHistory.LastCalendarID), Convert.ToString(l_objHistory.LastContactID), Convert.ToString(l_objHistory.LastDocumentID)
+                                             , Convert.ToInt32(l_objHistory.IsEmailSelect), Convert.ToInt32(l_objHistory.IsCalendarSelect)
+                                             , Convert.ToInt32(l_objHistory.IsContactSelect), Convert.ToInt32(l_objHistory.IsDocumentSelect)
+                                             , l_objHistory.IncrementVal, Convert.ToInt32(l_objHistory.IsDeleteAfterDownload));
                 }
             }
             catch (Exception ex)
             {
                 MessageConst.m_ExceptionLogger.LogError("SysFrmMainViewPresenter", "SaveRecentHisoryDetails", ex);
             }
-        }
-
-        /// <summary>
-        /// Escapes a value for use inside a quoted SQL string literal
-        /// </summary>
-        /// <param name="p_objValue"></param>
-        /// <returns></returns>
-        private static string EscapeSql(object p_objValue)
-        {
-            return Convert.ToString(p_objValue).Replace("'", "''");
         }
     }
 }

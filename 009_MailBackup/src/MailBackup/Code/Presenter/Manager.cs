@@ -22,6 +22,7 @@ namespace MailBackup.Presenter
         private MailBackup.Model.ReadingManager m_ObjReaderMang = null;
         private MailBackup.Model.WritingManager m_ObjWriterMang = null;
         private Hashtable m_HTUserIdNQue = null;
+        private Thread m_objWriterThread = null;
 
         private ViewDTO m_ObjViewDTO = null;
 
@@ -557,10 +558,14 @@ namespace MailBackup.Presenter
                 MessageConst.m_ExceptionLogger.LogError("Manager", "CreateWriterObject", exp);
             }
         }
+        /// <summary>
+        /// Starts the writer thread; it writes once the one before it has left the queue
+        /// </summary>
         private void StartWriterThread()
         {
-            Thread _thread = new Thread(this.DeQueItems);
-            _thread.Start();
+            Thread l_objPrevThread = m_objWriterThread;
+            m_objWriterThread = new Thread(() => { if (l_objPrevThread != null) l_objPrevThread.Join(); DeQueItems(); });
+            m_objWriterThread.Start();
         }
         private void CalendarDownload(string f_strUserName, string f_strPassword, string f_strDestPathUser, bool p_bIsPst)
         {
@@ -880,7 +885,7 @@ namespace MailBackup.Presenter
                         {
                             m_ObjWriterMang.AddItem(p_objItem, p_strDestPathUser);
                         }
-                        if (Constants.IsComplete || Constants.IsPause)
+                        if (Constants.IsComplete || Constants.IsPause || m_objWriterThread != Thread.CurrentThread)
                         {
                             if (0 == p_Que.Count)
                             {

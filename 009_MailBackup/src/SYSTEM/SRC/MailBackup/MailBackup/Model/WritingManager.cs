@@ -868,7 +868,7 @@ namespace MailBackup.Model
                 {
                     if (strTempSub.Length > DestinationFolderPath.Length - 248)
                     {
-                        strTempSub = strTempSub.Substring(0, (DestinationFolderPath.Length - 240));
+                        strTempSub = strTempSub.Substring(0, Math.Min(strTempSub.Length, DestinationFolderPath.Length - 240));
                         DestinationFolderPath = p_strDestPath + "\\" + p_ObjMail.m_strFolderPath.Trim('\\') + "\\" + strTempSub + ".eml";
                     }
                     else
@@ -877,14 +877,14 @@ namespace MailBackup.Model
                         {
                             ExportFileInfo objFileInfo = new ExportFileInfo();
                             objFileInfo.OriginalFileName = DestinationFolderPath;
-                            DestinationFolderPath = p_strDestPath;
+                            DestinationFolderPath = p_strDestPath + "\\" + strTempSub + ".eml";
                             objFileInfo.ChangedFileName = DestinationFolderPath;
                             if (eFileNameChanged != null)
                                 eFileNameChanged(objFileInfo);
                         }
                         else
                         {
-                            DestinationFolderPath = p_strDestPath;
+                            DestinationFolderPath = p_strDestPath + "\\" + strTempSub + ".eml";
                         }
                     }
 
