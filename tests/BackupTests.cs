@@ -127,21 +127,48 @@ namespace MailBackup.Tests
         {
             OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
             {
-                string l_strDest = Start(l_objView, "btnEML");
-                Control l_objProgress = StartTests.HostedView(l_objMain);
-                Button l_objPause = StartTests.Find<Button>(l_objProgress, "btnPause");
-                Label l_objFolder = StartTests.Find<Label>(l_objProgress, "lblCurrentFolderValue");
-                // pause as soon as the first folder shows, while its mails are read
-                EventHandler l_fnPause = null;
-                l_fnPause = (s, e) => { l_objFolder.TextChanged -= l_fnPause; l_objPause.PerformClick(); };
-                l_objFolder.TextChanged += l_fnPause;
-                Assert.True(StartTests.WaitFor(() => l_objFolder.Text != "", 30));
-                Assert.True(Constants.IsPause);
-                StartTests.WaitFor(() => false, 2);
-                Assert.NotEqual("100 %", StartTests.Find<Label>(l_objProgress, "lblPercentage").Text);
-                l_objPause.PerformClick();
-                Assert.True(WaitForCompletion(l_objMain));
-                Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+                Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
+                ManualResetEvent l_objWriting = new ManualResetEvent(false), l_objFolderDone = new ManualResetEvent(false);
+                ManualResetEvent l_objWriterGoOn = new ManualResetEvent(false), l_objReaderGoOn = new ManualResetEvent(false);
+                int l_iWriters = 0, l_iMost = 0;
+                // the first written mail holds its writer, the end of the first folder holds the reader: the run is
+                // paused there, while the first folder's mails are written
+                Manager.ItemFound l_fnFound = p_objEntry =>
+                {
+                    l_iMost = Math.Max(l_iMost, Interlocked.Increment(ref l_iWriters));
+                    l_objWriting.Set();
+                    l_objWriterGoOn.WaitOne(30000);
+                    Interlocked.Decrement(ref l_iWriters);
+                };
+                Manager.DownloadFolder l_fnFolderDone = () => { l_objFolderDone.Set(); l_objReaderGoOn.WaitOne(30000); };
+                l_objManager.OnItemFound += l_fnFound;
+                l_objManager.OnDownloadFolder += l_fnFolderDone;
+                try
+                {
+                    string l_strDest = Start(l_objView, "btnEML");
+                    Control l_objProgress = StartTests.HostedView(l_objMain);
+                    Button l_objPause = StartTests.Find<Button>(l_objProgress, "btnPause");
+                    Assert.True(StartTests.WaitFor(() => l_objWriting.WaitOne(0) && l_objFolderDone.WaitOne(0), 30));
+                    l_objPause.PerformClick();
+                    l_objReaderGoOn.Set();
+                    Assert.True(Constants.IsPause);
+                    StartTests.WaitFor(() => false, 2);
+                    Assert.NotEqual("100 %", StartTests.Find<Label>(l_objProgress, "lblPercentage").Text);
+                    l_objPause.PerformClick();
+                    // the first folder's other mails wait in the queue: a second writer would take them now
+                    StartTests.WaitFor(() => l_iMost > 1, 10);
+                    l_objWriterGoOn.Set();
+                    Assert.True(WaitForCompletion(l_objMain));
+                    Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+                    Assert.Equal(1, l_iMost);
+                }
+                finally
+                {
+                    l_objWriterGoOn.Set();
+                    l_objReaderGoOn.Set();
+                    l_objManager.OnItemFound -= l_fnFound;
+                    l_objManager.OnDownloadFolder -= l_fnFolderDone;
+                }
             });
         }
 
@@ -155,45 +182,6 @@ namespace MailBackup.Tests
                 Assert.True(WaitForCompletion(l_objMain));
                 Assert.True(StartTests.WaitFor(() => Directory.GetFiles(l_strDest, "*.eml", SearchOption.AllDirectories).Length == 7
                     && m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
-            });
-        }
-
-        [Fact]
-        public void ResumeWhileAMailIsWrittenKeepsOneWriter()
-        {
-            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
-            {
-                Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
-                ManualResetEvent l_objWriting = new ManualResetEvent(false), l_objGoOn = new ManualResetEvent(false);
-                int l_iWriters = 0, l_iMost = 0;
-                // the first written mail holds its writer while the run is paused and resumed
-                Manager.ItemFound l_fnFound = p_objEntry =>
-                {
-                    l_iMost = Math.Max(l_iMost, Interlocked.Increment(ref l_iWriters));
-                    l_objWriting.Set();
-                    l_objGoOn.WaitOne(30000);
-                    Interlocked.Decrement(ref l_iWriters);
-                };
-                l_objManager.OnItemFound += l_fnFound;
-                try
-                {
-                    string l_strDest = Start(l_objView, "btnEML");
-                    Button l_objPause = StartTests.Find<Button>(StartTests.HostedView(l_objMain), "btnPause");
-                    Assert.True(StartTests.WaitFor(() => l_objWriting.WaitOne(0), 30));
-                    l_objPause.PerformClick();
-                    StartTests.WaitFor(() => false, 2);
-                    l_objPause.PerformClick();
-                    StartTests.WaitFor(() => false, 3);
-                    l_objGoOn.Set();
-                    Assert.True(WaitForCompletion(l_objMain));
-                    Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
-                    Assert.Equal(1, l_iMost);
-                }
-                finally
-                {
-                    l_objGoOn.Set();
-                    l_objManager.OnItemFound -= l_fnFound;
-                }
             });
         }
 
