@@ -56,9 +56,15 @@ namespace MailBackup.Tests
             return l_strDest;
         }
 
+        /// <summary>
+        /// Waits for "100 %" and then for the writer thread, which writes what is still queued at the end
+        /// </summary>
         internal static bool WaitForCompletion(SysfrmMainView p_objMain)
         {
-            return StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(p_objMain), "lblPercentage").Text == "100 %", 60);
+            BindingFlags l_Flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", l_Flags).GetValue(p_objMain);
+            return StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(p_objMain), "lblPercentage").Text == "100 %", 60)
+                && StartTests.WaitFor(() => !(typeof(Manager).GetField("m_objWriterThread", l_Flags).GetValue(l_objManager) is Thread t && t.IsAlive), 30);
         }
 
         /// <summary>
