@@ -3,8 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using MailBackup.Common;
+using MailBackup.Presenter;
 using MailBackup.View;
 using MailKit;
 using MailKit.Net.Imap;
@@ -42,9 +44,9 @@ namespace MailBackup.Tests
             }
         }
 
-        internal static string Start(Control p_objView, string p_strFormat, bool p_bAllFolders = true)
+        internal static string Start(Control p_objView, string p_strFormat, bool p_bAllFolders = true, int p_iDestLength = 0)
         {
-            string l_strDest = Path.Combine(Path.GetTempPath(), "BackupTest" + Guid.NewGuid().ToString("N"));
+            string l_strDest = Path.Combine(Path.GetTempPath(), "BackupTest" + Guid.NewGuid().ToString("N")).PadRight(p_iDestLength, 'd');
             Directory.CreateDirectory(l_strDest);
             foreach (TreeNode l_objNode in StartTests.Find<TreeView>(p_objView, "tvFolders").Nodes)
                 l_objNode.Checked = p_bAllFolders;
@@ -54,9 +56,15 @@ namespace MailBackup.Tests
             return l_strDest;
         }
 
+        /// <summary>
+        /// Waits for "100 %" and then for the writer thread, which writes what is still queued at the end
+        /// </summary>
         internal static bool WaitForCompletion(SysfrmMainView p_objMain)
         {
-            return StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(p_objMain), "lblPercentage").Text == "100 %", 60);
+            BindingFlags l_Flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", l_Flags).GetValue(p_objMain);
+            return StartTests.WaitFor(() => StartTests.Find<Label>(StartTests.HostedView(p_objMain), "lblPercentage").Text == "100 %", 60)
+                && StartTests.WaitFor(() => !(typeof(Manager).GetField("m_objWriterThread", l_Flags).GetValue(l_objManager) is Thread t && t.IsAlive), 30);
         }
 
         /// <summary>
@@ -125,21 +133,61 @@ namespace MailBackup.Tests
         {
             OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
             {
-                string l_strDest = Start(l_objView, "btnEML");
-                Control l_objProgress = StartTests.HostedView(l_objMain);
-                Button l_objPause = StartTests.Find<Button>(l_objProgress, "btnPause");
-                Label l_objFolder = StartTests.Find<Label>(l_objProgress, "lblCurrentFolderValue");
-                // pause as soon as the first folder shows, while its mails are read
-                EventHandler l_fnPause = null;
-                l_fnPause = (s, e) => { l_objFolder.TextChanged -= l_fnPause; l_objPause.PerformClick(); };
-                l_objFolder.TextChanged += l_fnPause;
-                Assert.True(StartTests.WaitFor(() => l_objFolder.Text != "", 30));
-                Assert.True(Constants.IsPause);
-                StartTests.WaitFor(() => false, 2);
-                Assert.NotEqual("100 %", StartTests.Find<Label>(l_objProgress, "lblPercentage").Text);
-                l_objPause.PerformClick();
+                Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
+                ManualResetEvent l_objWriting = new ManualResetEvent(false), l_objFolderDone = new ManualResetEvent(false);
+                ManualResetEvent l_objWriterGoOn = new ManualResetEvent(false), l_objReaderGoOn = new ManualResetEvent(false);
+                int l_iWriters = 0, l_iMost = 0;
+                // the first written mail holds its writer, the end of the first folder holds the reader: the run is
+                // paused there, while the first folder's mails are written
+                Manager.ItemFound l_fnFound = p_objEntry =>
+                {
+                    l_iMost = Math.Max(l_iMost, Interlocked.Increment(ref l_iWriters));
+                    l_objWriting.Set();
+                    l_objWriterGoOn.WaitOne(30000);
+                    Interlocked.Decrement(ref l_iWriters);
+                };
+                Manager.DownloadFolder l_fnFolderDone = () => { l_objFolderDone.Set(); l_objReaderGoOn.WaitOne(30000); };
+                l_objManager.OnItemFound += l_fnFound;
+                l_objManager.OnDownloadFolder += l_fnFolderDone;
+                try
+                {
+                    string l_strDest = Start(l_objView, "btnEML");
+                    Control l_objProgress = StartTests.HostedView(l_objMain);
+                    Button l_objPause = StartTests.Find<Button>(l_objProgress, "btnPause");
+                    Assert.True(StartTests.WaitFor(() => l_objWriting.WaitOne(0) && l_objFolderDone.WaitOne(0), 30));
+                    l_objPause.PerformClick();
+                    l_objReaderGoOn.Set();
+                    Assert.True(Constants.IsPause);
+                    StartTests.WaitFor(() => false, 2);
+                    Assert.NotEqual("100 %", StartTests.Find<Label>(l_objProgress, "lblPercentage").Text);
+                    l_objPause.PerformClick();
+                    // the first folder's other mails wait in the queue: a second writer would take them now
+                    StartTests.WaitFor(() => l_iMost > 1, 10);
+                    l_objWriterGoOn.Set();
+                    Assert.True(WaitForCompletion(l_objMain));
+                    Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+                    Assert.Equal(1, l_iMost);
+                }
+                finally
+                {
+                    l_objWriterGoOn.Set();
+                    l_objReaderGoOn.Set();
+                    l_objManager.OnItemFound -= l_fnFound;
+                    l_objManager.OnDownloadFolder -= l_fnFolderDone;
+                }
+            });
+        }
+
+        [Fact]
+        public void EmlPathLongerThanItsSubjectCanShortenIsWritten()
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
+            {
+                // <destination>\testuser@aol.com has 238 characters: <folder>\<subject>.eml passes 248 by more than its subject
+                string l_strDest = Start(l_objView, "btnEML", true, 238 - "\\testuser@aol.com".Length);
                 Assert.True(WaitForCompletion(l_objMain));
-                Assert.True(StartTests.WaitFor(() => m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
+                Assert.True(StartTests.WaitFor(() => Directory.GetFiles(l_strDest, "*.eml", SearchOption.AllDirectories).Length == 7
+                    && m_strArrSubjects.All(WrittenText(l_strDest).Contains), 30));
             });
         }
 
