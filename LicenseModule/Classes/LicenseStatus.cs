@@ -5,7 +5,7 @@ namespace LicenseModule.Classes
     /// <summary>
     /// Object containing all necessary informations about license validity
     /// </summary>
-    public class LicenseValidity_old
+    public class LicenseStatus
     {
         /// <summary>
         /// ActivationId of license - 0 for trial license
