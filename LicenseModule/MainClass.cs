@@ -9,8 +9,8 @@ namespace LicenseModule
         public MainClass()
         {
             ProtectionRuntime.Bootstrap.Initialize();
-            var ins = new ActivationWindow();
-            ins.ShowDialog();
+            var activationWindow = new ActivationWindow();
+            activationWindow.ShowDialog();
         }
     }
 }
