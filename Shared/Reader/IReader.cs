@@ -25,10 +25,10 @@ namespace TORTEZA.Reader
     /// <param name="p_obj">Parameter required to call the callback function</param>
     public delegate void AttachmentFound(object p_obj);
     /// <summary>
-    /// Delegate to trigger a callback for updating the status bar percentace
+    /// Delegate to trigger a callback for updating the status bar percentage
     /// </summary>
-    /// <param name="p_iPercentatge">Parameter required to call the callback function</param>
-    public delegate void UpdatePercentage(int p_iPercentatge);
+    /// <param name="p_iPercentage">Parameter required to call the callback function</param>
+    public delegate void UpdatePercentage(int p_iPercentage);
     /// <summary>
     /// Delegate signalling the completion of files and folders in FolderIDs
     /// </summary>
@@ -159,7 +159,7 @@ namespace TORTEZA.Reader
         uint GetFolderItems(FolderID p_objFolderIds);
 
         /// <summary>
-        /// Call this to get attachment in the attachment Object for the passed attaxhment id
+        /// Call this to get attachment in the attachment Object for the passed attachment id
         /// Output will be sent by the Attachment Object object itself.
         /// If no match found the method will output a nothing and will return 0
         /// </summary>
@@ -197,7 +197,7 @@ namespace TORTEZA.Reader
         uint GetAllFolders(MailboxID p_objMailBoxId);
 
         /// <summary>
-        /// Call to get the subtype forthe current reader object
+        /// Call to get the subtype for the current reader object
         /// </summary>
         /// <returns></returns>
         string GetReaderSubType();

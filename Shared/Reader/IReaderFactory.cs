@@ -7,7 +7,7 @@ namespace TORTEZA.Reader
     /// Virtual Factory method implemented in all the logical files to create mboxReader Object.
     /// Any logical file exposing a reader object will implement this abstract virtual method.
     /// Any new logical file exposing a reader has to implement this method.
-    /// The main reason for this is to contain the instantiantion inside the Logical File.
+    /// The main reason for this is to contain the instantiation inside the Logical File.
     /// </summary>
     public abstract class IReaderFactory
     {
