@@ -40,7 +40,7 @@ namespace TORTEZA.Reader.Reader2
     public delegate void JournalFound(JournalItem p_objJournal);
 
     /// <summary>
-    /// any reader implementing IReader2 shuld implement these methods
+    /// any reader implementing IReader2 should implement these methods
     /// </summary>
     public interface IReader2 : IReader
     {
@@ -78,7 +78,7 @@ namespace TORTEZA.Reader.Reader2
         //Methods
 
         /// <summary>
-        /// this method returns list of conatctIDs from the file.
+        /// this method returns list of contactIDs from the file.
         /// </summary>
         /// <param name="p_objGetParams">parameters required to get contacts</param>
         /// <param name="p_objContactIDs">output set of ContactID</param>
@@ -129,9 +129,9 @@ namespace TORTEZA.Reader.Reader2
         /// this method returns list of DistributionListIDs from the file.
         /// </summary>
         /// <param name="p_objGetParams">parameters required to get DistributionList</param>
-        /// <param name="p_objMailId">output set of DistributionListIDs</param>
+        /// <param name="p_objDistributionListIDs">output set of DistributionListIDs</param>
         /// <returns>count of total number of distribution lists being returned</returns>
-        uint GetDistributionItemsList(GetParams p_objGetParams, DistributionListID[] p_objMailId);
+        uint GetDistributionItemsList(GetParams p_objGetParams, DistributionListID[] p_objDistributionListIDs);
 
         /// <summary>
         /// this method returns list of Folder PstIDs from the file.
