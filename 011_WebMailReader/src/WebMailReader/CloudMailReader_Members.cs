@@ -76,7 +76,7 @@ namespace TORTEZA.WebMailReader
         public uint GetNoteList(GetParams p_objGetParams, NoteID[] p_objNotesIDs) { return 0; }
         public uint GetTaskList(GetParams p_objGetParams, TaskID[] p_objTaskIDs) { return 0; }
         public uint GetJournalList(GetParams p_objGetParams, JournalID[] p_objJournalIDs) { return 0; }
-        public uint GetDistributionItemsList(GetParams p_objGetParams, DistributionListID[] p_objMailId) { return 0; }
+        public uint GetDistributionItemsList(GetParams p_objGetParams, DistributionListID[] p_objDistributionListIDs) { return 0; }
         public JournalItem GetJournal(GetParams p_objGetParams, JournalID p_objJournalID) { return null; }
         public NoteItem GetNote(GetParams p_objGetParams, NoteID p_objNoteID) { return null; }
         public TaskItem GetTask(GetParams p_objGetParams, TaskID p_objTaskID) { return null; }
