@@ -45,7 +45,7 @@ namespace TORTEZA.Reader.Reader2.ICloudReader
     public delegate void MailboxCompletion(ClsMailboxCompletion p_MailboxComplParams);
 
     /// <summary>
-    /// delegate to set lasrt error code events
+    /// delegate to set last error code events
     /// </summary>
     /// <param name="p_errorCode">p_errorCode</param>
     public delegate void SetLastErrorCode(int p_errorCode);
@@ -69,9 +69,9 @@ namespace TORTEZA.Reader.Reader2.ICloudReader
     /// <summary>
     /// delegate network failure events 
     /// </summary>
-    /// <param name="p_uerName">p_uerName</param>
+    /// <param name="p_userName">p_userName</param>
     /// <param name="p_ErrorMess">p_ErrorMess</param>
-    public delegate void NetworkFailure(string p_uerName, string p_ErrorMess);
+    public delegate void NetworkFailure(string p_userName, string p_ErrorMess);
 
     public delegate Dictionary<string, List<string>> GetDownloadedUIDListForFolder(string p_FolderPath);
 

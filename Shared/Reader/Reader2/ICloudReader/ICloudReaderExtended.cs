@@ -10,7 +10,7 @@ namespace TORTEZA.Reader.Reader2.ICloudReader
     public interface ICloudReaderExtended : ICloudReader
     {
         /// <summary>
-        /// deleagte GetDownloadedUIDListForFolder
+        /// delegate GetDownloadedUIDListForFolder
         /// </summary>
         event GetDownloadedUIDListForFolder eGetDownloadedUIDListForFolder;
     }
