@@ -73,7 +73,7 @@ namespace TORTEZA.WebMailReader
                     if (m_objMailbox != null && eGetMailbox != null)
                         eGetMailbox(m_objMailbox);
                     lstFolder = new List<string>();
-                    GetAllFolders(imapChilkarCommon.imap, ref lstFolder);
+                    GetAllFolders(imapChilkatCommon.imap, ref lstFolder);
 
                     foreach (string persentObjfolder in lstFolder)
                     {

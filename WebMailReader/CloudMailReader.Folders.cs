@@ -231,7 +231,7 @@ namespace TORTEZA.WebMailReader
                     FolderPath_local = FolderPath_local.Replace("\\\\","");
                     FolderPath_local = FolderPath_local.Remove(0, folderlen);
                     FolderPath_local = FolderPath_local.Replace("\\", "/");
-                    bool folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
+                    bool folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
                     if (!folderselect)
                     {
                         bool loginstatus = LoginChilkat();
@@ -241,19 +241,19 @@ namespace TORTEZA.WebMailReader
                             if (!loginstatus)
                                 loginstatus = LoginChilkat();
                         }
-                        folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
+                        folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
                     }
 
                     if (!folderselect)
                     {
-                        m_objLogFile.LogError(CLASS_NAME, " [processFolderItems] ", imapChilkarCommon.imap.LastErrorText);
+                        m_objLogFile.LogError(CLASS_NAME, " [processFolderItems] ", imapChilkatCommon.imap.LastErrorText);
                         return nCnt;
                     }
 
 
                         m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "start time is " + DateTime.Now.ToString());
-                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkarCommon.imap.NumMessages.ToString());
-                        int strTotalCount = imapChilkarCommon.imap.NumMessages;
+                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkatCommon.imap.NumMessages.ToString());
+                        int strTotalCount = imapChilkatCommon.imap.NumMessages;
                         int strTotalDeleteCount = strTotalCount;
                         List<string> l_lstSavedUids = new List<string>();
                         if (strTotalCount > 0)
@@ -280,14 +280,14 @@ namespace TORTEZA.WebMailReader
                                         }
                                     }
 
-                                    mail = imapChilkarCommon.imap.FetchSingle(j, setFlags);
+                                    mail = imapChilkatCommon.imap.FetchSingle(j, setFlags);
                                     if(mail == null)
                                     {
-                                        bool unselect = imapChilkarCommon.imap.Logout();
-                                        unselect = imapChilkarCommon.imap.Disconnect();
-                                        imapChilkarCommon.imap = null;
+                                        bool unselect = imapChilkatCommon.imap.Logout();
+                                        unselect = imapChilkatCommon.imap.Disconnect();
+                                        imapChilkatCommon.imap = null;
 
-                                        if (imapChilkarCommon.imap == null)
+                                        if (imapChilkatCommon.imap == null)
                                         {
                                             bool loginstatus = LoginChilkat();
                                             if (!loginstatus)
@@ -297,11 +297,11 @@ namespace TORTEZA.WebMailReader
                                                     loginstatus = LoginChilkat();
                                             }
                                         }
-                                        folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
+                                        folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
                                        
                                         m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Retry time is " + DateTime.Now.ToString());
-                                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkarCommon.imap.NumMessages.ToString());
-                                        mail = imapChilkarCommon.imap.FetchSingle(j, setFlags);
+                                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkatCommon.imap.NumMessages.ToString());
+                                        mail = imapChilkatCommon.imap.FetchSingle(j, setFlags);
 
                                     }
 
@@ -370,14 +370,14 @@ namespace TORTEZA.WebMailReader
                             while (strTotalDeleteCount != 0)
                             {
 
-                                mail = imapChilkarCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
+                                mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
                                 if (mail == null)
                                 {
-                                    bool unselect = imapChilkarCommon.imap.Logout();
-                                    unselect = imapChilkarCommon.imap.Disconnect();
-                                    imapChilkarCommon.imap = null;
+                                    bool unselect = imapChilkatCommon.imap.Logout();
+                                    unselect = imapChilkatCommon.imap.Disconnect();
+                                    imapChilkatCommon.imap = null;
 
-                                    if (imapChilkarCommon.imap == null)
+                                    if (imapChilkatCommon.imap == null)
                                     {
                                         bool loginstatus = LoginChilkat();
                                         if (!loginstatus)
@@ -387,11 +387,11 @@ namespace TORTEZA.WebMailReader
                                                 loginstatus = LoginChilkat();
                                         }
                                     }
-                                    folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
-                                    mail = imapChilkarCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
+                                    folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
+                                    mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
 
                                 }
-                                bool blnStatus = imapChilkarCommon.imap.SetMailFlag(mail, "Deleted", 1);
+                                bool blnStatus = imapChilkatCommon.imap.SetMailFlag(mail, "Deleted", 1);
                                 strTotalDeleteCount = strTotalDeleteCount - 1;
                             }
                         }

@@ -570,7 +570,7 @@ namespace TORTEZA.WebMailReader
                     success = objImap.Login(m_sUserName, m_sPassword);
                     if (success)
                     {
-                        imapChilkarCommon.imap = objImap;
+                        imapChilkatCommon.imap = objImap;
                     }
                 }
             }

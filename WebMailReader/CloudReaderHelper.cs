@@ -17,11 +17,11 @@ namespace TORTEZA.WebMailReader
     }
     #endregion
 
-    #region imapChilkarCommon
+    #region imapChilkatCommon
     /// <summary>
     /// The Chilkat IMAP session shared by the reader's folder downloads
     /// </summary>
-    internal static class imapChilkarCommon
+    internal static class imapChilkatCommon
     {
         internal static Chilkat.Imap imap;
     }
