@@ -178,8 +178,8 @@ namespace TORTEZA.WebMailReader
                 }
                 else
                     this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
-                if (this.z != null && !this.m_bStopProcess)
-                    this.z((object)folder);
+                if (this.eGetFolder != null && !this.m_bStopProcess)
+                    this.eGetFolder((object)folder);
             }
             catch (Exception ex)
             {
@@ -711,9 +711,9 @@ namespace TORTEZA.WebMailReader
             }
             else
             {
-                if (this.y == null)
+                if (this.eGetAttachment == null)
                     return;
-                this.y(p_obj);
+                this.eGetAttachment(p_obj);
             }
         }
 

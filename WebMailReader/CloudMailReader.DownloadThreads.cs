@@ -446,7 +446,7 @@ namespace TORTEZA.WebMailReader
                                       f_RespParams.isMailProper = false;                                   
                                   }
                                 aMail = ProcessMail(temp_Path, folderPath, mailidObj, true, null, m_downLoadParams.DownloadOnlyHeaders, objMailManipulator, out bMailFound);
-                                if (aa != null && bMailFound && aMail != null && f_RespParams.isMailProper && f_RespParams.result)
+                                if (eGetMail != null && bMailFound && aMail != null && f_RespParams.isMailProper && f_RespParams.result)
                                 {
                                     MailEntry mailEntry = new MailEntry();
                                     mailEntry.Mail_Uid = p_UID;
@@ -461,7 +461,7 @@ namespace TORTEZA.WebMailReader
                                             LastErrorCode = ErrorCode_Messages.DemoLimitReached;
                                             break;
                                         }
-                                    if (aa != null)
+                                    if (eGetMail != null)
                                     {
                                         m_DemoMailCount++;
                                         if (m_IsDemo)
@@ -470,7 +470,7 @@ namespace TORTEZA.WebMailReader
                                                 LastErrorCode = ErrorCode_Messages.DemoLimitReached;
                                                 break;
                                             }
-                                        aa(aMail);
+                                        eGetMail(aMail);
                                     }
 
                                     lock (m_folderList)

@@ -742,8 +742,8 @@ namespace TORTEZA.WebMailReader
                     }
                 }
 
-                if (aa != null)
-                    aa(p_objMail);
+                if (eGetMail != null)
+                    eGetMail(p_objMail);
                 m_DemoMailCount++;
 
                 l_Key = p_MailID.GetUniqueID();

@@ -339,9 +339,9 @@ namespace TORTEZA.WebMailReader
                                     DateTime toParse = DateTime.Parse(m_downLoadParams.ToFilterDate);
                                     if (objMail.m_objMail.SentOn.Date >= fromParse.Date && objMail.m_objMail.SentOn.Date <= toParse.Date)
                                     {
-                                        if (objMail.m_objMail != null && aa != null)
+                                        if (objMail.m_objMail != null && eGetMail != null)
                                         {
-                                            aa(objMail.m_objMail);
+                                            eGetMail(objMail.m_objMail);
                                             nCnt++;
                                             l_lstSavedUids.Add(strUID);
                                         }
@@ -349,9 +349,9 @@ namespace TORTEZA.WebMailReader
                                 }
                                 else
                                 {
-                                    if (objMail.m_objMail != null && aa != null)
+                                    if (objMail.m_objMail != null && eGetMail != null)
                                     {
-                                        aa(objMail.m_objMail);
+                                        eGetMail(objMail.m_objMail);
                                         nCnt++;
                                         l_lstSavedUids.Add(strUID);
                                         m_DemoMailCount = (int)nCnt;
@@ -423,9 +423,9 @@ namespace TORTEZA.WebMailReader
                             objMailItem = ProcessMAIL(p_objGetParams, objMailId);
                             if (objMailItem != null)
                             {
-                                if (aa != null)
+                                if (eGetMail != null)
                                 {
-                                    aa(objMailItem);
+                                    eGetMail(objMailItem);
                                     nCnt++;
                                 }
                             }
@@ -459,8 +459,8 @@ namespace TORTEZA.WebMailReader
             {
                 if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
                 {
-                    if (w != null)
-                        w(objFolderCompletion);
+                    if (eFolderItemsCompletion != null)
+                        eFolderItemsCompletion(objFolderCompletion);
 
                     if(m_downLoadParams.IsDeleteTheServerMails == false)
                         if (m_folderList[p_objFolderIds.m_strFolderID].MailList != null)
@@ -473,8 +473,8 @@ namespace TORTEZA.WebMailReader
             {
                 if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
                 {
-                    if (w != null)
-                        w(objFolderCompletion);
+                    if (eFolderItemsCompletion != null)
+                        eFolderItemsCompletion(objFolderCompletion);
                 }
             }
             return nCnt;
@@ -721,12 +721,12 @@ namespace TORTEZA.WebMailReader
                     break;
                 }
                 mailItem = ProcessMAIL(p_objGetParams, mailID);
-                if (aa != null)
+                if (eGetMail != null)
                 {
                     if (mailItem != null)
                     {
                         count++;
-                        aa(mailItem);
+                        eGetMail(mailItem);
                     }
 
                 }

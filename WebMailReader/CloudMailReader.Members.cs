@@ -26,13 +26,8 @@ namespace TORTEZA.WebMailReader
             m_objLogFile = new ExceptionLogger("CloudMailReader");
         }
 
-        // The pieces raise the interface's events under these names.
-        private MailFound aa => eGetMail;
+        // Two more names the interface's events are raised under.
         private MailFound mailFound => eGetMail;
-        private FolderFound z => eGetFolder;
-        private AttachmentFound y => eGetAttachment;
-        private MailboxFound ab => eGetMailbox;
-        private FolderItemsCompletion w => eFolderItemsCompletion;
         private UpdatePercentage MailboxDownloadingCompletionPercentageUpdate => eGetPercentage;
         // Network lost (1) / back (0): nothing outside the reader listens.
         private Action<object> al;

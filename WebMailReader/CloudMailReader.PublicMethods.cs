@@ -204,8 +204,8 @@ namespace TORTEZA.WebMailReader
                 foreach (string key in m_folderList.Keys)
                 {
                     u32NoOfFoldersFound++;
-                    if (m_folderList[key] != null && z != null)
-                        z(m_folderList[key].foder); //< Folder as parameter into the event.
+                    if (m_folderList[key] != null && eGetFolder != null)
+                        eGetFolder(m_folderList[key].foder); //< Folder as parameter into the event.
                 }
                 return u32NoOfFoldersFound;
             }
@@ -219,8 +219,8 @@ namespace TORTEZA.WebMailReader
         {
             uint u32NoOfFoldersFound = 0;
             u32NoOfFoldersFound++;
-            if (ab != null)
-                ab(m_objMailbox);
+            if (eGetMailbox != null)
+                eGetMailbox(m_objMailbox);
             return u32NoOfFoldersFound;
         }
 
@@ -284,9 +284,9 @@ namespace TORTEZA.WebMailReader
                 }
 
                 objattachment = GetAttachment(objattachmentID);
-                if (y != null && objattachment != null)
+                if (eGetAttachment != null && objattachment != null)
                 {
-                    y(objattachment);  //< Attachment as parameter into the event.
+                    eGetAttachment(objattachment);  //< Attachment as parameter into the event.
                     u32TotalAttachments++; //< Increment total attachments.
                 }
             }
@@ -335,10 +335,10 @@ namespace TORTEZA.WebMailReader
                 }
 
                 objMail = ProcessMAIL(null, mailid);
-                if (aa != null && objMail != null && !m_bStopProcess)
+                if (eGetMail != null && objMail != null && !m_bStopProcess)
                 {
                     u32TotalMails++;
-                    aa(objMail);  //< Mail as parameter into the event.                    
+                    eGetMail(objMail);  //< Mail as parameter into the event.                    
                 }
             }
             if (m_bPauseProcess)
