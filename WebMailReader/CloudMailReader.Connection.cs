@@ -466,16 +466,16 @@ namespace TORTEZA.WebMailReader
                             if (num2 == 1)
                                 LastErrorCode = ErrorCode_Messages.INTERNET_NOT_AVAILABLE;
 
-                            if (this.al != null)
-                                this.al((object)num2);
+                            if (this.networkStateChanged != null)
+                                this.networkStateChanged((object)num2);
                             Thread.Sleep(10000);
                             if (flag = InternetConnectionCheck())
                             {
                                 num2 = 0;
                                 if (num2 == 0)
                                     LastErrorCode = ErrorCode_Messages.OK;
-                                if (this.al != null)
-                                    this.al((object)num2);
+                                if (this.networkStateChanged != null)
+                                    this.networkStateChanged((object)num2);
                                 break;
                             }
                             else

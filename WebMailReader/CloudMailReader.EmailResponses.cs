@@ -670,8 +670,8 @@ namespace TORTEZA.WebMailReader
                 if (p_ErrorCode == 0)
                     LastErrorCode = ErrorCode_Messages.WM_CHANGED_INTERNET_CONNECTION_ERROR;
 
-                if (al != null)
-                    al(p_ErrorCode);
+                if (networkStateChanged != null)
+                    networkStateChanged(p_ErrorCode);
             }
             catch (Exception ex)
             {

@@ -30,14 +30,14 @@ namespace TORTEZA.WebMailReader
         private MailFound mailFound => eGetMail;
         private UpdatePercentage MailboxDownloadingCompletionPercentageUpdate => eGetPercentage;
         // Network lost (1) / back (0): nothing outside the reader listens.
-        private Action<object> al;
+        private Action<object> networkStateChanged;
 
-        private CalendarFound n;
-        private ContactFound p;
-        private DistributionListFound r;
-        private JournalFound t;
-        private NoteFound u;
-        private TaskFound v;
+        private CalendarFound calendarFound;
+        private ContactFound contactFound;
+        private DistributionListFound distListFound;
+        private JournalFound journalFound;
+        private NoteFound noteFound;
+        private TaskFound taskFound;
 
         public event GetDownloadedUIDListForFolder eGetDownloadedUIDListForFolder;
 

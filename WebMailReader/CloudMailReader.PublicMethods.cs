@@ -37,8 +37,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event CalendarFound eventCalendarFound
         {
-            add { n = (CalendarFound)Delegate.Combine(n, value); }
-            remove { n = (CalendarFound)Delegate.Remove(n, value); }
+            add { calendarFound = (CalendarFound)Delegate.Combine(calendarFound, value); }
+            remove { calendarFound = (CalendarFound)Delegate.Remove(calendarFound, value); }
         }
 
         #endregion eventCalendarFound
@@ -50,8 +50,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event ContactFound eventContactFound
         {
-            add { p = (ContactFound)Delegate.Combine(p, value); }
-            remove { p = (ContactFound)Delegate.Remove(p, value); }
+            add { contactFound = (ContactFound)Delegate.Combine(contactFound, value); }
+            remove { contactFound = (ContactFound)Delegate.Remove(contactFound, value); }
         }
 
         #endregion eventContactFound
@@ -63,8 +63,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event DistributionListFound eventDistListFound
         {
-            add { r = (DistributionListFound)Delegate.Combine(r, value); }
-            remove { r = (DistributionListFound)Delegate.Remove(r, value); }
+            add { distListFound = (DistributionListFound)Delegate.Combine(distListFound, value); }
+            remove { distListFound = (DistributionListFound)Delegate.Remove(distListFound, value); }
         }
 
         #endregion eventDistListFound
@@ -76,8 +76,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event JournalFound eventJournalFound
         {
-            add { t = (JournalFound)Delegate.Combine(t, value); }
-            remove { t = (JournalFound)Delegate.Remove(t, value); }
+            add { journalFound = (JournalFound)Delegate.Combine(journalFound, value); }
+            remove { journalFound = (JournalFound)Delegate.Remove(journalFound, value); }
         }
 
         #endregion eventJournalFound
@@ -89,8 +89,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event NoteFound eventNoteFound
         {
-            add { u = (NoteFound)Delegate.Combine(u, value); }
-            remove { u = (NoteFound)Delegate.Remove(u, value); }
+            add { noteFound = (NoteFound)Delegate.Combine(noteFound, value); }
+            remove { noteFound = (NoteFound)Delegate.Remove(noteFound, value); }
         }
 
         #endregion eventNoteFound
@@ -102,8 +102,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event TaskFound eventTaskFound
         {
-            add { v = (TaskFound)Delegate.Combine(v, value); }
-            remove { v = (TaskFound)Delegate.Remove(v, value); }
+            add { taskFound = (TaskFound)Delegate.Combine(taskFound, value); }
+            remove { taskFound = (TaskFound)Delegate.Remove(taskFound, value); }
         }
 
         #endregion eventTaskFound
