@@ -37,8 +37,8 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string encode(string text)
         {
-            StringBuilder stringBuilder = (StringBuilder)null;
-            StringBuilder stringBuilder2 = (StringBuilder)null;
+            StringBuilder stringBuilder = null;
+            StringBuilder stringBuilder2 = null;
             bool flag = true;
             try
             {
@@ -58,7 +58,7 @@ namespace TORTEZA.WebMailReader
                             stringBuilder.Append(Encoding.UTF8.GetString(Encoding.UTF7.GetBytes(stringBuilder2.ToString())).Replace('/', ',').Replace('+', '&'));
                             stringBuilder2 = new StringBuilder();
                         }
-                        if ((int)c == (int)'&')
+                        if (c == '&')
                             stringBuilder.Append("&-");
                         else
                             stringBuilder.Append(c);
@@ -72,7 +72,7 @@ namespace TORTEZA.WebMailReader
             catch (Exception)
             {
             }
-            stringBuilder2 = (StringBuilder)null;
+            stringBuilder2 = null;
             return stringBuilder.ToString();
         }
 
@@ -82,7 +82,7 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string getMailFlag(string ResultString)
         {
-            string str = (string)null;
+            string str = null;
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " getMailFlag In getMailFlag Method.");
@@ -107,28 +107,28 @@ namespace TORTEZA.WebMailReader
         private FolderID generateFolderObject(string FolderPath, ref SslStream sslStream)
         {
             int num1 = 0;
-            string str1 = (string)null;
-            Folder folder = (Folder)null;
-            FolderID folderID1 = (FolderID)null;
-            FolderID folderID2 = (FolderID)null;
-            string folderName = (string)null;
-            FolderContainEntry folderContainEntry = (FolderContainEntry)null;
-            string s = (string)null;
+            string str1 = null;
+            Folder folder = null;
+            FolderID folderID1 = null;
+            FolderID folderID2 = null;
+            string folderName = null;
+            FolderContainEntry folderContainEntry = null;
+            string s = null;
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " generateFolderObject In generateFolderObject method.");
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (FolderID)null;
+                    return null;
                 }
                 if (string.IsNullOrEmpty(FolderPath))
-                    return (FolderID)null;
+                    return null;
                 s = this.createMD5Hash(FolderPath);
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (FolderID)null;
+                    return null;
                 }
                 if (this.m_folderList.ContainsKey(s))
                 {
@@ -144,7 +144,7 @@ namespace TORTEZA.WebMailReader
                     folderName = FolderPath.Substring(num1 + 1);
                 else
                     folderName = FolderPath;
-                string str2 = (string)null;
+                string str2 = null;
                 if (!string.IsNullOrEmpty(str2))
                     folderName = str2;
                 folderID1 = new FolderID(this.m_objMailbox.m_objMailboxID.m_strReaderID, this.m_objMailbox.m_objMailboxID.m_strMailboxID, s, FolderType.OTHER_FOLDERS);
@@ -152,7 +152,7 @@ namespace TORTEZA.WebMailReader
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (FolderID)null;
+                    return null;
                 }
                 folder = folderID2 != null ? new Folder(folderID1, this.m_objMailbox.m_strMailboxName, folderID2.m_strFolderID, folderName) : new Folder(folderID1, this.m_objMailbox.m_strMailboxName, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderName);
                 folder.m_FolderType = FolderType.OTHER_FOLDERS;
@@ -179,18 +179,18 @@ namespace TORTEZA.WebMailReader
                 else
                     this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
                 if (this.eGetFolder != null && !this.m_bStopProcess)
-                    this.eGetFolder((object)folder);
+                    this.eGetFolder(folder);
             }
             catch (Exception ex)
             {
                 m_objLogFile.LogError(this.CLASS_NAME, " [ generateFolderObject ] ", ex);
             }
-            str1 = (string)null;
-            folder = (Folder)null;
-            folderID2 = (FolderID)null;
-            folderName = (string)null;
-            folderContainEntry = (FolderContainEntry)null;
-            s = (string)null;
+            str1 = null;
+            folder = null;
+            folderID2 = null;
+            folderName = null;
+            folderContainEntry = null;
+            s = null;
             m_objLogFile.LogInformation(this.CLASS_NAME + " generateFolderObject Out generateFolderObject method.");
             return folderID1;
         }
@@ -214,8 +214,8 @@ namespace TORTEZA.WebMailReader
                             break;
                         stringBuilder.Append(hash[index].ToString("X2"));
                     }
-                    bytes = (byte[])null;
-                    hash = (byte[])null;
+                    bytes = null;
+                    hash = null;
                 }
             }
             catch (Exception ex)
@@ -271,9 +271,9 @@ namespace TORTEZA.WebMailReader
         private bool AuthenticateAndLogin(ref SslStream ssl)
         {
             string str = "[ " + nameof(AuthenticateAndLogin) + " ] ";
-            string replyString = (string)null;
+            string replyString = null;
             bool flag = false;
-            ReceiveResponseParams responseParams = (ReceiveResponseParams)null;
+            ReceiveResponseParams responseParams = null;
             int num = 0;
             try
             {
@@ -305,7 +305,7 @@ namespace TORTEZA.WebMailReader
                     int num1 = 0;
                     receiveResponseParams1.bAppendDataTofile = num1 != 0;
                     this.receiveResponse(responseParams);
-                    responseParams = (ReceiveResponseParams)null;
+                    responseParams = null;
                     responseParams = new ReceiveResponseParams();
                     ReceiveResponseParams receiveResponseParams2 = responseParams;
                     string command2 = "$ LOGIN " + quoteImapString(this.m_sUserName) + " " + quoteImapString(this.m_sPassword) + "\r\n";
@@ -336,7 +336,7 @@ namespace TORTEZA.WebMailReader
             {
                 m_objLogFile.LogError(this.CLASS_NAME, str, ex);
             }
-            replyString = (string)null;
+            replyString = null;
             m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Out AuthenticateAndLogin method.");
             return flag;
         }
@@ -368,7 +368,7 @@ namespace TORTEZA.WebMailReader
             bool flag = false;
             try
             {
-                ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)((sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None);
+                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
                 m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- In AuthenticateASClient method.");
                 if (this.m_bStopProcess)
                 {
@@ -379,7 +379,7 @@ namespace TORTEZA.WebMailReader
                 {
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                     this.m_tcpClient = new TcpClient(this.m_hostName, this.PortNumber) { ReceiveTimeout = 120000 };
-                    sslStream = new SslStream((Stream)this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
+                    sslStream = new SslStream(this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
                     sslStream.AuthenticateAsClient(this.m_hostName, new X509CertificateCollection(), SslProtocols.Tls12, false);
                     flag = true;
                 }
@@ -405,16 +405,16 @@ namespace TORTEZA.WebMailReader
                 if (this.m_bStopProcess)
                 {
                     LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (string)null;
+                    return null;
                 }
                 if ((LastErrorCode == ErrorCode_Messages.INTERNET_NOT_AVAILABLE ||
                  LastErrorCode == ErrorCode_Messages.EXCEEDED_DOWNLOAD_LIMIT_ERROR))
                 {
-                    return (string)null;
+                    return null;
                 }
                 if (m_bInternetConnection == false)
                 {
-                    return (string)null;
+                    return null;
                 }
                 if (responseParams.command != "")
                 {  
@@ -428,7 +428,7 @@ namespace TORTEZA.WebMailReader
                     {
                         m_objLogFile.LogDebug("tcp connection is not available so set  responseParams.result  is false.");
                         responseParams.result = false;
-                        return (string)null;
+                        return null;
                     }
                 }
                 responseParams.ssl.Flush();
@@ -467,7 +467,7 @@ namespace TORTEZA.WebMailReader
                                 LastErrorCode = ErrorCode_Messages.INTERNET_NOT_AVAILABLE;
 
                             if (this.networkStateChanged != null)
-                                this.networkStateChanged((object)num2);
+                                this.networkStateChanged(num2);
                             Thread.Sleep(10000);
                             if (flag = InternetConnectionCheck())
                             {
@@ -475,7 +475,7 @@ namespace TORTEZA.WebMailReader
                                 if (num2 == 0)
                                     LastErrorCode = ErrorCode_Messages.OK;
                                 if (this.networkStateChanged != null)
-                                    this.networkStateChanged((object)num2);
+                                    this.networkStateChanged(num2);
                                 break;
                             }
                             else
@@ -503,12 +503,12 @@ namespace TORTEZA.WebMailReader
         {
             string str = "[ GetDownloadedString1 ] ";
             byte[] buffer;
-            string str2 = (string)null;
-            StreamWriter streamWriter = (StreamWriter)null;
+            string str2 = null;
+            StreamWriter streamWriter = null;
             int num1 = -1;
             ReadMore = false;
             int num2 = 0;
-            FileInfo fileInfo = (FileInfo)null;
+            FileInfo fileInfo = null;
             StringBuilder stringBuilder = new StringBuilder();
 
             try
@@ -637,8 +637,8 @@ namespace TORTEZA.WebMailReader
                     streamWriter.BaseStream.Flush();
                     streamWriter.Close();
                     streamWriter.Dispose();
-                    fileInfo = (FileInfo)null;
-                    streamWriter = (StreamWriter)null;
+                    fileInfo = null;
+                    streamWriter = null;
                     if (GC.GetTotalMemory(false) / 1024L / 1024L > 500L)
                         GC.Collect();
                 }
@@ -650,7 +650,7 @@ namespace TORTEZA.WebMailReader
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, str, ex);
-                buffer = (byte[])null;
+                buffer = null;
                 param.result = false;
                 ReadMore = false;
                 param.RetryDownloading = true;
@@ -658,12 +658,12 @@ namespace TORTEZA.WebMailReader
             finally
             {
                 if (stringBuilder != null)
-                    stringBuilder = (StringBuilder)null;
-                buffer = (byte[])null;
+                    stringBuilder = null;
+                buffer = null;
                 if (str2 != null)
-                    str2 = (string)null;
+                    str2 = null;
                 if (streamWriter != null)
-                    streamWriter = (StreamWriter)null;
+                    streamWriter = null;
             }
         }
 
@@ -720,8 +720,8 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private TORTEZA.SysMessagingItems.Mail ProcessMail(string emlFileName, string folderName, TORTEZA.SysMessagingItems.MailID mailid, bool raiseEvent, TORTEZA.MailExaminerCommon.AttachFilterOptions filterOption, bool DownloadOnlyHeaders, TORTEZA.MessagingHelper.MailManipulator mailProcessing,out bool IsSuccess,bool IsProperDownloaded, string uid)
         {
-            string indexKey = (string)null;
-            TORTEZA.SysMessagingItems.Mail mail = (TORTEZA.SysMessagingItems.Mail)null;
+            string indexKey = null;
+            TORTEZA.SysMessagingItems.Mail mail = null;
             IsSuccess = false;
             try
             {
@@ -730,24 +730,24 @@ namespace TORTEZA.WebMailReader
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
                     IsSuccess = false;
-                    return (TORTEZA.SysMessagingItems.Mail)null;
+                    return null;
                 }
                 Chilkat.Email email = new Chilkat.Email();
                 email.LoadEml(emlFileName);
                 email.SaveEml(emlFileName);
                 email.Dispose();
-                email = (Chilkat.Email)null;
+                email = null;
 
                 mailProcessing.m_objMail.m_objMailID = mailid;
                 mailProcessing.m_objMail.m_strEMLFilePath = emlFileName;
                 mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
                 mailProcessing.MailHeaderPropertiesMapping(emlFileName, folderName, m_DestinationPath, filterOption);
                 mail = mailProcessing.m_objMail;
-                mailProcessing.m_objMail = (TORTEZA.SysMessagingItems.Mail)null;
+                mailProcessing.m_objMail = null;
                 string MD5 = mailProcessing.GetMD5Value(mail);
                 mail.MD5 = MD5;
                 mail.m_strFolderPath = folderName;
-                MD5 = (string)null;
+                MD5 = null;
                 indexKey = mailid.GetUniqueID();
                                     
                 if (this.m_folderList.ContainsKey(mailid.m_objFolderID.m_strFolderID))
@@ -762,7 +762,7 @@ namespace TORTEZA.WebMailReader
                         mailEntry.IsproperDownloaded = IsProperDownloaded;
                         mailEntry.Mail_Uid = uid;
                         this.m_folderList[mailid.m_objFolderID.m_strFolderID].MailList.Add(indexKey, mailEntry);
-                        mailEntry = (MailEntry)null;
+                        mailEntry = null;
                     }
                 }
                 IsSuccess = true;
@@ -774,9 +774,9 @@ namespace TORTEZA.WebMailReader
             finally
             {
                 if (mailProcessing != null)
-                    mailProcessing = (TORTEZA.MessagingHelper.MailManipulator)null;
+                    mailProcessing = null;
                 if (indexKey != null)
-                    indexKey = (string)null;
+                    indexKey = null;
             }
             m_objLogFile.LogInformation(CLASS_NAME + " ProcessMail Out ProcessMail Method.");
             return mail;
@@ -793,7 +793,7 @@ namespace TORTEZA.WebMailReader
             if (this.m_bStopProcess)
             {
                 this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                return (string)null;
+                return null;
             }
 
             byte[] bytes = Encoding.UTF8.GetBytes(str);
@@ -801,7 +801,7 @@ namespace TORTEZA.WebMailReader
             int index = 0;
             while (index < bytes.Length)
             {
-                if ((int)bytes[index] != '&')
+                if (bytes[index] != '&')
                 {
                     stringBuilder.Append((char)bytes[index]);
                 }
@@ -809,7 +809,7 @@ namespace TORTEZA.WebMailReader
                 {
                     if (bytes.Length <= ++index)
                         throw new FormatException("incorrect form");
-                    if ((int)bytes[index] == '-')
+                    if (bytes[index] == '-')
                     {
                         stringBuilder.Append('&');
                     }
@@ -818,7 +818,7 @@ namespace TORTEZA.WebMailReader
                         StringBuilder stringBuilder1 = new StringBuilder();
                         for (; index < bytes.Length; ++index)
                         {
-                            if ((int)bytes[index] == '-')
+                            if (bytes[index] == '-')
                                 break;
                             stringBuilder1.Append((char)bytes[index]);
                         }

@@ -204,7 +204,7 @@ namespace TORTEZA.WebMailReader
 
                 objFolderCompletion = new ClsFolderCompletion();
                 m_downLoadParams = new DownloadParams();
-                if (((ScanParams)m_downLoadParams).m_objScanType == ScanType.MailSystemScan)
+                if (m_downLoadParams.m_objScanType == ScanType.MailSystemScan)
                 {
                     objFolderContainEntry = m_folderList[p_objFolderIds.m_strFolderID];
 
@@ -270,11 +270,11 @@ namespace TORTEZA.WebMailReader
                                         }
                                     }
 
-                                    if (((GetParams)objCloudGetParam).SpipMailIDS != null)
+                                    if (objCloudGetParam.SpipMailIDS != null)
                                     {
-                                        if (((GetParams)objCloudGetParam).SpipMailIDS.Count > 0)
+                                        if (objCloudGetParam.SpipMailIDS.Count > 0)
                                         {
-                                            int existingMailCount = ((GetParams)objCloudGetParam).SpipMailIDS.Count(r => r == j.ToString());
+                                            int existingMailCount = objCloudGetParam.SpipMailIDS.Count(r => r == j.ToString());
                                             if (existingMailCount > 0)
                                                 continue;
                                         }
@@ -455,7 +455,7 @@ namespace TORTEZA.WebMailReader
             objFolderCompletion.m_uiFolderItemsCnt = nCnt;
 
 
-            if (((ScanParams)m_downLoadParams).m_objScanType == ScanType.MailSystemScan)
+            if (m_downLoadParams.m_objScanType == ScanType.MailSystemScan)
             {
                 if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
                 {

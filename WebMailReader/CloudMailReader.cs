@@ -98,22 +98,22 @@ namespace TORTEZA.WebMailReader
                     throw new Exception();
                 if (string.IsNullOrEmpty(p_oParams.HostName))
                     throw new ArgumentNullException(p_oParams.HostName);
-                if (string.IsNullOrEmpty(((MailExaminerCommon.CreateParam)p_oParams).UserName))
-                    throw new ArgumentNullException(((MailExaminerCommon.CreateParam)p_oParams).UserName);
+                if (string.IsNullOrEmpty(p_oParams.UserName))
+                    throw new ArgumentNullException(p_oParams.UserName);
                 if (string.IsNullOrEmpty(p_oParams.Password))
                     throw new ArgumentNullException(p_oParams.Password);
 
                 m_folderList = new Dictionary<string, FolderContainEntry>();
                 m_InvalidMailList = new Dictionary<string, ImproperMailInfo>();
-                m_sUserName = ((MailExaminerCommon.CreateParam)p_oParams).UserName;
+                m_sUserName = p_oParams.UserName;
                 m_sPassword = p_oParams.Password;
                 m_hostName = p_oParams.HostName;
                 PortNumber = p_oParams.PortNumber;
-                m_DestinationPath = ((MailExaminerCommon.CreateParam)p_oParams).m_strDestinationPath;
+                m_DestinationPath = p_oParams.m_strDestinationPath;
                 m_ManualResetTCP = new ManualResetEvent(false);
-                m_IsDemo = ((MailExaminerCommon.CreateParam)p_oParams).m_IsDemoVersion;
+                m_IsDemo = p_oParams.m_IsDemoVersion;
                 GenerateReaderAndMailboxId();
-                DeSerialize(((MailExaminerCommon.CreateParam)p_oParams).m_strDeSerialiseFilePath);
+                DeSerialize(p_oParams.m_strDeSerialiseFilePath);
             }
             catch (Exception ex)
             {
