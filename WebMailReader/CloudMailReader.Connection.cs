@@ -163,13 +163,9 @@ namespace TORTEZA.WebMailReader
                     str3 = str2;
                 if (str3.Contains("/"))
                     str3 = str3.Replace("/", "\\");
-                Folder folder1 = folder;
-                string str4 = @"\\" + this.m_objMailbox.m_strMailboxName + "\\" + str3 + "\\";
-                folder1.m_folderPath = str4;
+                folder.m_folderPath = @"\\" + this.m_objMailbox.m_strMailboxName + "\\" + str3 + "\\";
                 folderContainEntry = new FolderContainEntry();
-                FolderContainEntry folderContainEntry1 = folderContainEntry;
-                Folder folder2 = folder;
-                folderContainEntry1.foder = folder2;
+                folderContainEntry.foder = folder;
                 folderContainEntry.DownloadFolderName = "\"" + FolderPath + "\"";
                 if (this.m_downLoadParams.IsIncludeFolders && !string.IsNullOrEmpty(str2))
                 {
@@ -297,23 +293,15 @@ namespace TORTEZA.WebMailReader
                 {
                     m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " AuthenticateASClient authenticate host successfully");
                     responseParams = new ReceiveResponseParams();
-                    ReceiveResponseParams receiveResponseParams1 = responseParams;
-                    SslStream ssl1 = ssl;
-                    string command1 = "";
-                    receiveResponseParams1.command = command1;
-                    receiveResponseParams1.ssl = ssl1;
-                    int num1 = 0;
-                    receiveResponseParams1.bAppendDataTofile = num1 != 0;
+                    responseParams.command = "";
+                    responseParams.ssl = ssl;
+                    responseParams.bAppendDataTofile = false;
                     this.receiveResponse(responseParams);
                     responseParams = null;
                     responseParams = new ReceiveResponseParams();
-                    ReceiveResponseParams receiveResponseParams2 = responseParams;
-                    string command2 = "$ LOGIN " + quoteImapString(this.m_sUserName) + " " + quoteImapString(this.m_sPassword) + "\r\n";
-                    receiveResponseParams2.command = command2;
-                    SslStream ssl2 = ssl;
-                    receiveResponseParams2.ssl = ssl2;
-                    int num2 = 0;
-                    receiveResponseParams2.bAppendDataTofile = num2 != 0;
+                    responseParams.command = "$ LOGIN " + quoteImapString(this.m_sUserName) + " " + quoteImapString(this.m_sPassword) + "\r\n";
+                    responseParams.ssl = ssl;
+                    responseParams.bAppendDataTofile = false;
                     replyString = this.receiveResponse(responseParams);
                     flag = this.chkForSuccessfulResponse(replyString);
                     if (!flag)
@@ -863,7 +851,7 @@ namespace TORTEZA.WebMailReader
             for (int index = 0; index < mailboxes.Count; ++index)
             {
                 mailBoxList.Add(mailboxes.GetName(index));
-                int mailboxIndex = mailboxes.GetMailboxIndex(mailboxes.GetName(index));
+                mailboxes.GetMailboxIndex(mailboxes.GetName(index));
             }
         }
 

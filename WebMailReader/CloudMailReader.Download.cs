@@ -34,7 +34,6 @@ namespace TORTEZA.WebMailReader
             List<string> lstFolder = null;
             int l_iPercentCount = 0;            
             int l_iPercent = 0;
-            FolderID l_objFolderId0 = null;
             bool returnresult = true;
             bool l_bIsResult = true;
             bool onlyConectionIssue = false;
@@ -92,8 +91,7 @@ namespace TORTEZA.WebMailReader
                         }
                         if (string.IsNullOrEmpty(persentObjfolder))
                             continue;
-                        l_objFolderId0 = null;
-                        l_objFolderId0 = generateFolderObject(persentObjfolder, ref sslStream);
+                        generateFolderObject(persentObjfolder, ref sslStream);
                     }
                     
                     if (m_folderList == null || m_folderList.Keys.Count == 0)

@@ -528,7 +528,7 @@ namespace TORTEZA.WebMailReader
         {
             try
             {
-                System.Net.IPHostEntry GoogleDNS = System.Net.Dns.GetHostEntry(new Uri(ConfigurationManager.AppSettings["InternetCheckUrl"]).Host);
+                System.Net.Dns.GetHostEntry(new Uri(ConfigurationManager.AppSettings["InternetCheckUrl"]).Host);
                 m_bInternetConnection = true;
                 return true;
             }
