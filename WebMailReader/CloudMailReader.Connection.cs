@@ -106,14 +106,14 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private FolderID generateFolderObject(string FolderPath, ref SslStream sslStream)
         {
-            int num1 = 0;
-            string str1 = null;
+            int slashIndex = 0;
+            string parentFolderPath = null;
             Folder folder = null;
-            FolderID folderID1 = null;
-            FolderID folderID2 = null;
+            FolderID folderId = null;
+            FolderID parentFolderId = null;
             string folderName = null;
             FolderContainEntry folderContainEntry = null;
-            string s = null;
+            string folderKey = null;
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " generateFolderObject In generateFolderObject method.");
@@ -124,56 +124,56 @@ namespace TORTEZA.WebMailReader
                 }
                 if (string.IsNullOrEmpty(FolderPath))
                     return null;
-                s = this.createMD5Hash(FolderPath);
+                folderKey = this.createMD5Hash(FolderPath);
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
                     return null;
                 }
-                if (this.m_folderList.ContainsKey(s))
+                if (this.m_folderList.ContainsKey(folderKey))
                 {
-                    folderContainEntry = this.m_folderList[s];
+                    folderContainEntry = this.m_folderList[folderKey];
                     if (folderContainEntry != null)
                         return folderContainEntry.foder.m_objFolderID;
                 }
                 if (FolderPath.Contains("/"))
-                    num1 = FolderPath.LastIndexOf("/");
-                if (num1 > 0)
-                    str1 = FolderPath.Substring(0, num1);
-                if (num1 > 0)
-                    folderName = FolderPath.Substring(num1 + 1);
+                    slashIndex = FolderPath.LastIndexOf("/");
+                if (slashIndex > 0)
+                    parentFolderPath = FolderPath.Substring(0, slashIndex);
+                if (slashIndex > 0)
+                    folderName = FolderPath.Substring(slashIndex + 1);
                 else
                     folderName = FolderPath;
                 string str2 = null;
                 if (!string.IsNullOrEmpty(str2))
                     folderName = str2;
-                folderID1 = new FolderID(this.m_objMailbox.m_objMailboxID.m_strReaderID, this.m_objMailbox.m_objMailboxID.m_strMailboxID, s, FolderType.OTHER_FOLDERS);
-                folderID2 = this.generateFolderObject(str1, ref sslStream);
+                folderId = new FolderID(this.m_objMailbox.m_objMailboxID.m_strReaderID, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderKey, FolderType.OTHER_FOLDERS);
+                parentFolderId = this.generateFolderObject(parentFolderPath, ref sslStream);
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
                     return null;
                 }
-                folder = folderID2 != null ? new Folder(folderID1, this.m_objMailbox.m_strMailboxName, folderID2.m_strFolderID, folderName) : new Folder(folderID1, this.m_objMailbox.m_strMailboxName, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderName);
+                folder = parentFolderId != null ? new Folder(folderId, this.m_objMailbox.m_strMailboxName, parentFolderId.m_strFolderID, folderName) : new Folder(folderId, this.m_objMailbox.m_strMailboxName, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderName);
                 folder.m_FolderType = FolderType.OTHER_FOLDERS;
                 if (FolderPath.Contains("/"))
-                    num1 = FolderPath.LastIndexOf("/");
-                string str3 = FolderPath;
+                    slashIndex = FolderPath.LastIndexOf("/");
+                string pathInMailbox = FolderPath;
                 if (!string.IsNullOrEmpty(str2))
-                    str3 = str2;
-                if (str3.Contains("/"))
-                    str3 = str3.Replace("/", "\\");
-                folder.m_folderPath = @"\\" + this.m_objMailbox.m_strMailboxName + "\\" + str3 + "\\";
+                    pathInMailbox = str2;
+                if (pathInMailbox.Contains("/"))
+                    pathInMailbox = pathInMailbox.Replace("/", "\\");
+                folder.m_folderPath = @"\\" + this.m_objMailbox.m_strMailboxName + "\\" + pathInMailbox + "\\";
                 folderContainEntry = new FolderContainEntry();
                 folderContainEntry.foder = folder;
                 folderContainEntry.DownloadFolderName = "\"" + FolderPath + "\"";
                 if (this.m_downLoadParams.IsIncludeFolders && !string.IsNullOrEmpty(str2))
                 {
                     if (this.m_downLoadParams.IncludeFoldrList.Contains(str2.ToUpper()))
-                        this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
+                        this.m_folderList.Add(folderId.m_strFolderID, folderContainEntry);
                 }
                 else
-                    this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
+                    this.m_folderList.Add(folderId.m_strFolderID, folderContainEntry);
                 if (this.eGetFolder != null && !this.m_bStopProcess)
                     this.eGetFolder(folder);
             }
@@ -181,14 +181,14 @@ namespace TORTEZA.WebMailReader
             {
                 m_objLogFile.LogError(this.CLASS_NAME, " [ generateFolderObject ] ", ex);
             }
-            str1 = null;
+            parentFolderPath = null;
             folder = null;
-            folderID2 = null;
+            parentFolderId = null;
             folderName = null;
             folderContainEntry = null;
-            s = null;
+            folderKey = null;
             m_objLogFile.LogInformation(this.CLASS_NAME + " generateFolderObject Out generateFolderObject method.");
-            return folderID1;
+            return folderId;
         }
 
         //// Description: Create MD5Hash
