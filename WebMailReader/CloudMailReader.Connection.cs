@@ -227,10 +227,10 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateTcpClient(int numOfAttempToCreateTCPClient)
         {
-            string str = "[ " + nameof(CreateTcpClient) + " ] ";
+            string strMethodName = "[ " + nameof(CreateTcpClient) + " ] ";
             try
             {
-                m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " In CreateTcpClient method.");
+                m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " In CreateTcpClient method.");
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
@@ -245,9 +245,9 @@ namespace TORTEZA.WebMailReader
             }
             catch (Exception ex)
             {
-                m_objLogFile.LogError(this.CLASS_NAME, str, ex);
+                m_objLogFile.LogError(this.CLASS_NAME, strMethodName, ex);
             }
-            m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " out CreateTcpClient method.");
+            m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " out CreateTcpClient method.");
         }
 
         //// Description: Quotes a value as an IMAP quoted string.
@@ -266,32 +266,32 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool AuthenticateAndLogin(ref SslStream ssl)
         {
-            string str = "[ " + nameof(AuthenticateAndLogin) + " ] ";
+            string strMethodName = "[ " + nameof(AuthenticateAndLogin) + " ] ";
             string replyString = null;
-            bool flag = false;
+            bool bLoginResult = false;
             ReceiveResponseParams responseParams = null;
-            int num = 0;
+            int retryCount = 0;
             try
             {
-                m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " In AuthenticateAndLogin method.");
+                m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " In AuthenticateAndLogin method.");
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
                     return false;
                 }
-                bool b = this.AuthenticateASClient(ref ssl, 1);
-                if (!b)
+                bool bAuthenticated = this.AuthenticateASClient(ref ssl, 1);
+                if (!bAuthenticated)
                 {
-                    ++num;
+                    ++retryCount;
                     if (this.AuthenticateASClient(ref ssl, 1))
                     {
-                        b = true;
-                        num = this.RETRY_DOWNLOADING_COUNT;
+                        bAuthenticated = true;
+                        retryCount = this.RETRY_DOWNLOADING_COUNT;
                     }
                 }
-                if (b)
+                if (bAuthenticated)
                 {
-                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " AuthenticateASClient authenticate host successfully");
+                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " AuthenticateASClient authenticate host successfully");
                     responseParams = new ReceiveResponseParams();
                     responseParams.command = "";
                     responseParams.ssl = ssl;
@@ -303,30 +303,30 @@ namespace TORTEZA.WebMailReader
                     responseParams.ssl = ssl;
                     responseParams.bAppendDataTofile = false;
                     replyString = this.receiveResponse(responseParams);
-                    flag = this.chkForSuccessfulResponse(replyString);
-                    if (!flag)
+                    bLoginResult = this.chkForSuccessfulResponse(replyString);
+                    if (!bLoginResult)
                     {
-                        m_objLogFile.LogInformation(str + " ::::Error Set as : :: LoginFailed");
+                        m_objLogFile.LogInformation(strMethodName + " ::::Error Set as : :: LoginFailed");
                         this.LastErrorCode = ErrorCode_Messages.LOGINFAILED;
-                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Login Failed ");
+                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " Login Failed ");
                     }
                     else
                     {
-                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Login successfully");
+                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " Login successfully");
                     }
                 }
                 else
                 {
-                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " AuthenticateASClient failed");
+                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " AuthenticateASClient failed");
                 }
             }
             catch (Exception ex)
             {
-                m_objLogFile.LogError(this.CLASS_NAME, str, ex);
+                m_objLogFile.LogError(this.CLASS_NAME, strMethodName, ex);
             }
             replyString = null;
-            m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Out AuthenticateAndLogin method.");
-            return flag;
+            m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " Out AuthenticateAndLogin method.");
+            return bLoginResult;
         }
 
         //// Description: Checks for the successful response.
@@ -353,7 +353,7 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool AuthenticateASClient(ref SslStream sslStream, int AttemptToAuthenticateCnt)
         {
-            bool flag = false;
+            bool bAuthenticated = false;
             try
             {
                 ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
@@ -369,7 +369,7 @@ namespace TORTEZA.WebMailReader
                     this.m_tcpClient = new TcpClient(this.m_hostName, this.PortNumber) { ReceiveTimeout = 120000 };
                     sslStream = new SslStream(this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
                     sslStream.AuthenticateAsClient(this.m_hostName, new X509CertificateCollection(), SslProtocols.Tls12, false);
-                    flag = true;
+                    bAuthenticated = true;
                 }
             }
             catch (Exception ex)
@@ -378,7 +378,7 @@ namespace TORTEZA.WebMailReader
                     m_objLogFile.LogError(this.CLASS_NAME, " AuthenticateASClient ", ex);
             }
             m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- out AuthenticateASClient method.");
-            return flag;
+            return bAuthenticated;
         }
 
         //// Description: Receives the response from the server.
@@ -387,7 +387,7 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string receiveResponse(ReceiveResponseParams responseParams)
         {
-            string str = "[ receiveResponse ]";
+            string strMethodName = "[ receiveResponse ]";
             try
             {
                 if (this.m_bStopProcess)
@@ -430,7 +430,7 @@ namespace TORTEZA.WebMailReader
             catch (Exception ex)
             {
                 responseParams.result = false;
-                m_objLogFile.LogDebug(this.CLASS_NAME, str, ex);
+                m_objLogFile.LogDebug(this.CLASS_NAME, strMethodName, ex);
             }
             return responseParams.DownloadingString;
         }
@@ -444,30 +444,30 @@ namespace TORTEZA.WebMailReader
             {
                 if (!InternetConnectionCheck())
                 {
-                    int num1 = 0;
-                    int num2 = 1;
-                    bool flag = false;
-                    while (!flag && num1 < 3)
+                    int attempts = 0;
+                    int networkState = 1;
+                    bool connected = false;
+                    while (!connected && attempts < 3)
                     {
                         try
                         {
-                            if (num2 == 1)
+                            if (networkState == 1)
                                 LastErrorCode = ErrorCode_Messages.INTERNET_NOT_AVAILABLE;
 
                             if (this.networkStateChanged != null)
-                                this.networkStateChanged(num2);
+                                this.networkStateChanged(networkState);
                             Thread.Sleep(10000);
-                            if (flag = InternetConnectionCheck())
+                            if (connected = InternetConnectionCheck())
                             {
-                                num2 = 0;
-                                if (num2 == 0)
+                                networkState = 0;
+                                if (networkState == 0)
                                     LastErrorCode = ErrorCode_Messages.OK;
                                 if (this.networkStateChanged != null)
-                                    this.networkStateChanged(num2);
+                                    this.networkStateChanged(networkState);
                                 break;
                             }
                             else
-                                ++num1;
+                                ++attempts;
                         }
                         catch (Exception ex)
                         {
