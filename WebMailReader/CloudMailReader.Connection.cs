@@ -489,13 +489,13 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetDownloadedString(ReceiveResponseParams param, out bool ReadMore)
         {
-            string str = "[ GetDownloadedString1 ] ";
+            string strMethodName = "[ GetDownloadedString1 ] ";
             byte[] buffer;
-            string str2 = null;
+            string replyString = null;
             StreamWriter streamWriter = null;
-            int num1 = -1;
+            int bytesRead = -1;
             ReadMore = false;
-            int num2 = 0;
+            int bufferSize = 0;
             FileInfo fileInfo = null;
             StringBuilder stringBuilder = new StringBuilder();
 
@@ -513,8 +513,8 @@ namespace TORTEZA.WebMailReader
                 {
                     return;
                 }
-                num2 = 1024000;
-                buffer = new byte[num2];
+                bufferSize = 1024000;
+                buffer = new byte[bufferSize];
                 while (param.ssl.CanRead)
                 {
                     if (this.m_bStopProcess)
@@ -528,52 +528,52 @@ namespace TORTEZA.WebMailReader
                     {
                         if (!InternetConnectionCheck())
                             break;
-                        num1 = param.ssl.Read(buffer, 0, num2);
+                        bytesRead = param.ssl.Read(buffer, 0, bufferSize);
                     }
                     if (!param.chkforOK_MSG)
                         break;
-                    if (num1 > 0)
+                    if (bytesRead > 0)
                     {
-                        stringBuilder.Append(Encoding.UTF8.GetString(buffer, 0, num1));
-                        str2 = stringBuilder.ToString();
-                        if (!str2.Contains("$ OK"))
+                        stringBuilder.Append(Encoding.UTF8.GetString(buffer, 0, bytesRead));
+                        replyString = stringBuilder.ToString();
+                        if (!replyString.Contains("$ OK"))
                         {
-                            if (param.command.Equals("$ LIST \"\" \"*\"\r\n") && (str2.Contains("$ OK LIST completed") || str2.Contains("OK LIST completed\r\n")))
+                            if (param.command.Equals("$ LIST \"\" \"*\"\r\n") && (replyString.Contains("$ OK LIST completed") || replyString.Contains("OK LIST completed\r\n")))
                                 break;
-                            if (str2.Contains("OK Success"))
+                            if (replyString.Contains("OK Success"))
                                 break;
-                            else if (str2.Contains("$ NO[NONEXISTENT] Unknown Mailbox"))
+                            else if (replyString.Contains("$ NO[NONEXISTENT] Unknown Mailbox"))
                             {
                                 break;
                             }
-                            else if (str2.Contains(" OK LOGIN completed\r\n"))
+                            else if (replyString.Contains(" OK LOGIN completed\r\n"))
                                 break;
-                            else if (str2.Contains("OK UID SEARCH completed"))
+                            else if (replyString.Contains("OK UID SEARCH completed"))
                                 break;
-                            else if (str2.Contains(" OK AUTHENTICATE completed\r\n"))
+                            else if (replyString.Contains(" OK AUTHENTICATE completed\r\n"))
                                 break;
-                            else if (str2.Contains(" OK UID FETCH completed\r\n"))
+                            else if (replyString.Contains(" OK UID FETCH completed\r\n"))
                                 break;
-                            else if (!(!str2.Contains("$ BAD Invalid Arguments") && !str2.Contains("$ BAD ")) || str2.ToLower().Contains("$ no"))
+                            else if (replyString.Contains("$ BAD Invalid Arguments") || replyString.Contains("$ BAD ") || replyString.ToLower().Contains("$ no"))
                             {
-                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", replyString);
                                 param.result = false;
                                 break;
                             }
-                            else if (str2.Contains("BYE [OVERQUOTA] Account exceeded command or bandwidth limits"))
+                            else if (replyString.Contains("BYE [OVERQUOTA] Account exceeded command or bandwidth limits"))
                             {
-                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", replyString);
                                 param.isMailProper = false;
                                 break;
                             }
-                            else if (str2.Contains("* BYE System Error") || str2.Contains("NO System Error (Failure)"))
+                            else if (replyString.Contains("* BYE System Error") || replyString.Contains("NO System Error (Failure)"))
                             {
-                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", replyString);
                                 param.isForceFullyCloseConnection = true;
                                 param.isMailProper = false;
                                 break;
                             }
-                            else if (str2.Contains(" OK Expunge completed.\r\n"))
+                            else if (replyString.Contains(" OK Expunge completed.\r\n"))
                             {
                                 break;
                             }
@@ -583,13 +583,13 @@ namespace TORTEZA.WebMailReader
                     }
                     else
                     {
-                        if (m_tcpClient.Connected && num1 == 0)
+                        if (m_tcpClient.Connected && bytesRead == 0)
                         {
                             ++m_NumberOf_Zero_Bytes_occur;
                             if (m_NumberOf_Zero_Bytes_occur >= DETECT_BAD_DATA_ATTEMPT_COUNT)
                             {
                                 m_NumberOf_Zero_Bytes_occur = 0;
-                                m_objLogFile.LogError(CLASS_NAME, str + "[Mail Skip because of zero bytes read::]", "");
+                                m_objLogFile.LogError(CLASS_NAME, strMethodName + "[Mail Skip because of zero bytes read::]", "");
                                 param.isMailProper = false;
                                 break;
                             }
@@ -637,7 +637,7 @@ namespace TORTEZA.WebMailReader
             }
             catch (Exception ex)
             {
-                m_objLogFile.LogError(CLASS_NAME, str, ex);
+                m_objLogFile.LogError(CLASS_NAME, strMethodName, ex);
                 buffer = null;
                 param.result = false;
                 ReadMore = false;
@@ -648,8 +648,8 @@ namespace TORTEZA.WebMailReader
                 if (stringBuilder != null)
                     stringBuilder = null;
                 buffer = null;
-                if (str2 != null)
-                    str2 = null;
+                if (replyString != null)
+                    replyString = null;
                 if (streamWriter != null)
                     streamWriter = null;
             }
@@ -661,7 +661,7 @@ namespace TORTEZA.WebMailReader
         private int GetThrottleValue()
         {
             int ThrottleValue = 0;
-            bool flag = false;
+            bool bFound = false;
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " GetThrottleValue In GetThrottleValue Method.");
@@ -672,11 +672,11 @@ namespace TORTEZA.WebMailReader
                         if (throttleValue.StartTime <= DateTime.Now && DateTime.Now <= throttleValue.EndTime)
                         {
                             ThrottleValue = throttleValue.ThrottleValue;
-                            flag = true;
+                            bFound = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!bFound)
                         ThrottleValue = this.CalculateThrottleValue(0L, 0.0f);
                 }
                 else
