@@ -88,8 +88,8 @@ namespace TORTEZA.WebMailReader
                             tempThreadData.destinationPath = m_DestinationPath;
                             tempThreadData.downLoadParams = m_downLoadParams;
                             tempThreadData.ResumeDownload = ResumeDownloading;
-                            WaitCallback wa = new WaitCallback(startIteration);
-                            ThreadPool.QueueUserWorkItem(wa, tempThreadData);
+                            WaitCallback waitCallback = new WaitCallback(startIteration);
+                            ThreadPool.QueueUserWorkItem(waitCallback, tempThreadData);
                         }
                         iMailInfo = null;
 
@@ -117,8 +117,8 @@ namespace TORTEZA.WebMailReader
                     tempThreadData.destinationPath = m_DestinationPath;
                     tempThreadData.downLoadParams = m_downLoadParams;
                     tempThreadData.ResumeDownload = ResumeDownloading;
-                    WaitCallback wa = new WaitCallback(startIteration);
-                    ThreadPool.QueueUserWorkItem(wa, tempThreadData);
+                    WaitCallback waitCallback = new WaitCallback(startIteration);
+                    ThreadPool.QueueUserWorkItem(waitCallback, tempThreadData);
 
                 }
                 m_ManualResetEvent.Reset();

@@ -253,12 +253,12 @@ namespace TORTEZA.WebMailReader
 
                         m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "start time is " + DateTime.Now.ToString());
                         m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkatCommon.imap.NumMessages.ToString());
-                        int strTotalCount = imapChilkatCommon.imap.NumMessages;
-                        int strTotalDeleteCount = strTotalCount;
+                        int iTotalCount = imapChilkatCommon.imap.NumMessages;
+                        int iTotalDeleteCount = iTotalCount;
                         List<string> l_lstSavedUids = new List<string>();
-                        if (strTotalCount > 0)
+                        if (iTotalCount > 0)
                         {
-                            for (int j = 1; j <= strTotalCount; j++)
+                            for (int j = 1; j <= iTotalCount; j++)
                             {
                                 try
                                 {
@@ -305,9 +305,9 @@ namespace TORTEZA.WebMailReader
 
                                     }
 
-                                    string MailUid = mail.GetMime();
+                                    string strMime = mail.GetMime();
                                     string strUID = mail.GetHeaderField("ckx-imap-uid");
-                                    Byte[] arrBytes = System.Text.Encoding.ASCII.GetBytes(MailUid);
+                                    Byte[] arrBytes = System.Text.Encoding.ASCII.GetBytes(strMime);
                                     MailManipulator objMail = new MailManipulator();
                                     objMail.m_objMail.MimeContent = arrBytes;
                                     objMail.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
@@ -316,7 +316,7 @@ namespace TORTEZA.WebMailReader
                                     objMail.MailHeaderPropertiesMapping(arrBytes, FolderPath, m_DestinationPath, null);
 
 
-                                    string srtMimeSHA256 = createMD5Hash(objMail.m_objMail.TransportMessageHeader);
+                                    string strHeaderMD5 = createMD5Hash(objMail.m_objMail.TransportMessageHeader);
 
                                     objMail.m_objMail.m_objMailID = new MailID();
                                     objMail.m_objMail.m_objMailID.m_objFolderID = p_objFolderIds;
@@ -366,11 +366,11 @@ namespace TORTEZA.WebMailReader
                             }
                         if (m_downLoadParams.IsDeleteTheServerMails)
                         {
-                            strTotalDeleteCount = l_lstSavedUids.Count;
-                            while (strTotalDeleteCount != 0)
+                            iTotalDeleteCount = l_lstSavedUids.Count;
+                            while (iTotalDeleteCount != 0)
                             {
 
-                                mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
+                                mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[iTotalDeleteCount - 1]), true);
                                 if (mail == null)
                                 {
                                     bool unselect = imapChilkatCommon.imap.Logout();
@@ -388,11 +388,11 @@ namespace TORTEZA.WebMailReader
                                         }
                                     }
                                     folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
-                                    mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
+                                    mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[iTotalDeleteCount - 1]), true);
 
                                 }
                                 bool blnStatus = imapChilkatCommon.imap.SetMailFlag(mail, "Deleted", 1);
-                                strTotalDeleteCount = strTotalDeleteCount - 1;
+                                iTotalDeleteCount = iTotalDeleteCount - 1;
                             }
                         }
                     }

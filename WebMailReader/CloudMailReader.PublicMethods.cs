@@ -217,11 +217,11 @@ namespace TORTEZA.WebMailReader
         /// <returns>Number of mailboxes found.</returns>
         public uint GetAllMailBoxes()
         {
-            uint u32NoOfFoldersFound = 0;
-            u32NoOfFoldersFound++;
+            uint u32NoOfMailboxesFound = 0;
+            u32NoOfMailboxesFound++;
             if (eGetMailbox != null)
                 eGetMailbox(m_objMailbox);
-            return u32NoOfFoldersFound;
+            return u32NoOfMailboxesFound;
         }
 
         /// <summary>

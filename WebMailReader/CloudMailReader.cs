@@ -205,10 +205,10 @@ namespace TORTEZA.WebMailReader
 
                                 SysMessagingItems.MailID objMailID = new SysMessagingItems.MailID(m_objMailbox.m_objMailboxID.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID, objInvalidInfo.FolderId.m_strFolderID, strMailId);
 
-                                bool IsPermissionNotDeniedUser = false;
-                                objSkippedMail = ProcessMail(objInvalidInfo.EMLPath, objInvalidInfo.FolderPath, objMailID, true, null, m_downLoadParams.DownloadOnlyHeaders, objMailManipulator, out IsPermissionNotDeniedUser, objReceiveResponseParams.isMailProper, objInvalidInfo.UID);
+                                bool IsMailProcessed = false;
+                                objSkippedMail = ProcessMail(objInvalidInfo.EMLPath, objInvalidInfo.FolderPath, objMailID, true, null, m_downLoadParams.DownloadOnlyHeaders, objMailManipulator, out IsMailProcessed, objReceiveResponseParams.isMailProper, objInvalidInfo.UID);
 
-                                if (mailFound != null && IsPermissionNotDeniedUser && objSkippedMail != null && !m_bStopProcess && objReceiveResponseParams.isMailProper && objReceiveResponseParams.result)
+                                if (mailFound != null && IsMailProcessed && objSkippedMail != null && !m_bStopProcess && objReceiveResponseParams.isMailProper && objReceiveResponseParams.result)
                                 {
                                     m_objLogFile.LogInformation(CLASS_NAME + " ProcessMail Raise mail event.");
                                     mailFound(objSkippedMail);
@@ -356,7 +356,7 @@ namespace TORTEZA.WebMailReader
                             fixValue = (MAX_PERCENTAGE) / m_folderList.Count;
 
 
-                        foreach (var onload in m_folderList.Values)
+                        foreach (var folderEntry in m_folderList.Values)
                         {
                             #region Pause and stop Condition
                             if (m_bStopProcess)
@@ -372,7 +372,7 @@ namespace TORTEZA.WebMailReader
                             #region TCP Connection Check
                             if (m_tcpClient.Connected == false)
                             {
-                                m_objLogFile.LogInformation(CLASS_NAME + " " + strMethodName + " Disconnected while downloading folder " + onload.DownloadFolderName);
+                                m_objLogFile.LogInformation(CLASS_NAME + " " + strMethodName + " Disconnected while downloading folder " + folderEntry.DownloadFolderName);
                                 isDisconnected = true;
                                 break;
                             }
@@ -388,14 +388,14 @@ namespace TORTEZA.WebMailReader
 
                             #endregion
 
-                            if (onload.LastDownloadedUID == "COMPLETED")
+                            if (folderEntry.LastDownloadedUID == "COMPLETED")
                             {
                                 continue;
                             }
                             else
                             {
                                 RETRY_Connection(ref sslStream);
-                                DownloadFolderMails(onload.DownloadFolderName, sslStream, onload.foder.m_objFolderID, true, onload.LastDownloadedUID, onload.foder.m_folderPath);
+                                DownloadFolderMails(folderEntry.DownloadFolderName, sslStream, folderEntry.foder.m_objFolderID, true, folderEntry.LastDownloadedUID, folderEntry.foder.m_folderPath);
                             }
 
                             tempValue += fixValue;
