@@ -16,7 +16,7 @@ using TORTEZA.SysMessagingItems;
 namespace TORTEZA.WebMailReader
 {
     /// <summary>
-    /// The members the CloudMailReader pieces call but none of them holds
+    /// The CloudMailReader's event names, ICloudReader/IReader2 members, reconnects, UID searches and failed-mail list
     /// </summary>
     public partial class CloudMailReader : ICloudReaderExtended
     {
