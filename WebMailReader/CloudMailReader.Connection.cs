@@ -37,8 +37,8 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string encode(string text)
         {
-            StringBuilder stringBuilder = (StringBuilder)null;
-            StringBuilder stringBuilder2 = (StringBuilder)null;
+            StringBuilder stringBuilder = null;
+            StringBuilder stringBuilder2 = null;
             bool flag = true;
             try
             {
@@ -58,7 +58,7 @@ namespace TORTEZA.WebMailReader
                             stringBuilder.Append(Encoding.UTF8.GetString(Encoding.UTF7.GetBytes(stringBuilder2.ToString())).Replace('/', ',').Replace('+', '&'));
                             stringBuilder2 = new StringBuilder();
                         }
-                        if ((int)c == (int)'&')
+                        if (c == '&')
                             stringBuilder.Append("&-");
                         else
                             stringBuilder.Append(c);
@@ -72,7 +72,7 @@ namespace TORTEZA.WebMailReader
             catch (Exception)
             {
             }
-            stringBuilder2 = (StringBuilder)null;
+            stringBuilder2 = null;
             return stringBuilder.ToString();
         }
 
@@ -82,7 +82,7 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string getMailFlag(string ResultString)
         {
-            string str = (string)null;
+            string str = null;
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " getMailFlag In getMailFlag Method.");
@@ -106,93 +106,89 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private FolderID generateFolderObject(string FolderPath, ref SslStream sslStream)
         {
-            int num1 = 0;
-            string str1 = (string)null;
-            Folder folder = (Folder)null;
-            FolderID folderID1 = (FolderID)null;
-            FolderID folderID2 = (FolderID)null;
-            string folderName = (string)null;
-            FolderContainEntry folderContainEntry = (FolderContainEntry)null;
-            string s = (string)null;
+            int slashIndex = 0;
+            string parentFolderPath = null;
+            Folder folder = null;
+            FolderID folderId = null;
+            FolderID parentFolderId = null;
+            string folderName = null;
+            FolderContainEntry folderContainEntry = null;
+            string folderKey = null;
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " generateFolderObject In generateFolderObject method.");
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (FolderID)null;
+                    return null;
                 }
                 if (string.IsNullOrEmpty(FolderPath))
-                    return (FolderID)null;
-                s = this.createMD5Hash(FolderPath);
+                    return null;
+                folderKey = this.createMD5Hash(FolderPath);
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (FolderID)null;
+                    return null;
                 }
-                if (this.m_folderList.ContainsKey(s))
+                if (this.m_folderList.ContainsKey(folderKey))
                 {
-                    folderContainEntry = this.m_folderList[s];
+                    folderContainEntry = this.m_folderList[folderKey];
                     if (folderContainEntry != null)
                         return folderContainEntry.foder.m_objFolderID;
                 }
                 if (FolderPath.Contains("/"))
-                    num1 = FolderPath.LastIndexOf("/");
-                if (num1 > 0)
-                    str1 = FolderPath.Substring(0, num1);
-                if (num1 > 0)
-                    folderName = FolderPath.Substring(num1 + 1);
+                    slashIndex = FolderPath.LastIndexOf("/");
+                if (slashIndex > 0)
+                    parentFolderPath = FolderPath.Substring(0, slashIndex);
+                if (slashIndex > 0)
+                    folderName = FolderPath.Substring(slashIndex + 1);
                 else
                     folderName = FolderPath;
-                string str2 = (string)null;
+                string str2 = null;
                 if (!string.IsNullOrEmpty(str2))
                     folderName = str2;
-                folderID1 = new FolderID(this.m_objMailbox.m_objMailboxID.m_strReaderID, this.m_objMailbox.m_objMailboxID.m_strMailboxID, s, FolderType.OTHER_FOLDERS);
-                folderID2 = this.generateFolderObject(str1, ref sslStream);
+                folderId = new FolderID(this.m_objMailbox.m_objMailboxID.m_strReaderID, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderKey, FolderType.OTHER_FOLDERS);
+                parentFolderId = this.generateFolderObject(parentFolderPath, ref sslStream);
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (FolderID)null;
+                    return null;
                 }
-                folder = folderID2 != null ? new Folder(folderID1, this.m_objMailbox.m_strMailboxName, folderID2.m_strFolderID, folderName) : new Folder(folderID1, this.m_objMailbox.m_strMailboxName, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderName);
+                folder = parentFolderId != null ? new Folder(folderId, this.m_objMailbox.m_strMailboxName, parentFolderId.m_strFolderID, folderName) : new Folder(folderId, this.m_objMailbox.m_strMailboxName, this.m_objMailbox.m_objMailboxID.m_strMailboxID, folderName);
                 folder.m_FolderType = FolderType.OTHER_FOLDERS;
                 if (FolderPath.Contains("/"))
-                    num1 = FolderPath.LastIndexOf("/");
-                string str3 = FolderPath;
+                    slashIndex = FolderPath.LastIndexOf("/");
+                string pathInMailbox = FolderPath;
                 if (!string.IsNullOrEmpty(str2))
-                    str3 = str2;
-                if (str3.Contains("/"))
-                    str3 = str3.Replace("/", "\\");
-                Folder folder1 = folder;
-                string str4 = @"\\" + this.m_objMailbox.m_strMailboxName + "\\" + str3 + "\\";
-                folder1.m_folderPath = str4;
+                    pathInMailbox = str2;
+                if (pathInMailbox.Contains("/"))
+                    pathInMailbox = pathInMailbox.Replace("/", "\\");
+                folder.m_folderPath = @"\\" + this.m_objMailbox.m_strMailboxName + "\\" + pathInMailbox + "\\";
                 folderContainEntry = new FolderContainEntry();
-                FolderContainEntry folderContainEntry1 = folderContainEntry;
-                Folder folder2 = folder;
-                folderContainEntry1.foder = folder2;
+                folderContainEntry.foder = folder;
                 folderContainEntry.DownloadFolderName = "\"" + FolderPath + "\"";
                 if (this.m_downLoadParams.IsIncludeFolders && !string.IsNullOrEmpty(str2))
                 {
                     if (this.m_downLoadParams.IncludeFoldrList.Contains(str2.ToUpper()))
-                        this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
+                        this.m_folderList.Add(folderId.m_strFolderID, folderContainEntry);
                 }
                 else
-                    this.m_folderList.Add(folderID1.m_strFolderID, folderContainEntry);
-                if (this.z != null && !this.m_bStopProcess)
-                    this.z((object)folder);
+                    this.m_folderList.Add(folderId.m_strFolderID, folderContainEntry);
+                if (this.eGetFolder != null && !this.m_bStopProcess)
+                    this.eGetFolder(folder);
             }
             catch (Exception ex)
             {
                 m_objLogFile.LogError(this.CLASS_NAME, " [ generateFolderObject ] ", ex);
             }
-            str1 = (string)null;
-            folder = (Folder)null;
-            folderID2 = (FolderID)null;
-            folderName = (string)null;
-            folderContainEntry = (FolderContainEntry)null;
-            s = (string)null;
+            parentFolderPath = null;
+            folder = null;
+            parentFolderId = null;
+            folderName = null;
+            folderContainEntry = null;
+            folderKey = null;
             m_objLogFile.LogInformation(this.CLASS_NAME + " generateFolderObject Out generateFolderObject method.");
-            return folderID1;
+            return folderId;
         }
 
         //// Description: Create MD5Hash
@@ -214,8 +210,8 @@ namespace TORTEZA.WebMailReader
                             break;
                         stringBuilder.Append(hash[index].ToString("X2"));
                     }
-                    bytes = (byte[])null;
-                    hash = (byte[])null;
+                    bytes = null;
+                    hash = null;
                 }
             }
             catch (Exception ex)
@@ -231,10 +227,10 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateTcpClient(int numOfAttempToCreateTCPClient)
         {
-            string str = "[ " + nameof(CreateTcpClient) + " ] ";
+            string strMethodName = "[ " + nameof(CreateTcpClient) + " ] ";
             try
             {
-                m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " In CreateTcpClient method.");
+                m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " In CreateTcpClient method.");
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
@@ -249,9 +245,9 @@ namespace TORTEZA.WebMailReader
             }
             catch (Exception ex)
             {
-                m_objLogFile.LogError(this.CLASS_NAME, str, ex);
+                m_objLogFile.LogError(this.CLASS_NAME, strMethodName, ex);
             }
-            m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " out CreateTcpClient method.");
+            m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " out CreateTcpClient method.");
         }
 
         //// Description: Quotes a value as an IMAP quoted string.
@@ -270,75 +266,67 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool AuthenticateAndLogin(ref SslStream ssl)
         {
-            string str = "[ " + nameof(AuthenticateAndLogin) + " ] ";
-            string replyString = (string)null;
-            bool flag = false;
-            ReceiveResponseParams responseParams = (ReceiveResponseParams)null;
-            int num = 0;
+            string strMethodName = "[ " + nameof(AuthenticateAndLogin) + " ] ";
+            string replyString = null;
+            bool bLoginResult = false;
+            ReceiveResponseParams responseParams = null;
+            int retryCount = 0;
             try
             {
-                m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " In AuthenticateAndLogin method.");
+                m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " In AuthenticateAndLogin method.");
                 if (this.m_bStopProcess)
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
                     return false;
                 }
-                bool b = this.AuthenticateASClient(ref ssl, 1);
-                if (!b)
+                bool bAuthenticated = this.AuthenticateASClient(ref ssl, 1);
+                if (!bAuthenticated)
                 {
-                    ++num;
+                    ++retryCount;
                     if (this.AuthenticateASClient(ref ssl, 1))
                     {
-                        b = true;
-                        num = this.RETRY_DOWNLOADING_COUNT;
+                        bAuthenticated = true;
+                        retryCount = this.RETRY_DOWNLOADING_COUNT;
                     }
                 }
-                if (b)
+                if (bAuthenticated)
                 {
-                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " AuthenticateASClient authenticate host successfully");
+                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " AuthenticateASClient authenticate host successfully");
                     responseParams = new ReceiveResponseParams();
-                    ReceiveResponseParams receiveResponseParams1 = responseParams;
-                    SslStream ssl1 = ssl;
-                    string command1 = "";
-                    receiveResponseParams1.command = command1;
-                    receiveResponseParams1.ssl = ssl1;
-                    int num1 = 0;
-                    receiveResponseParams1.bAppendDataTofile = num1 != 0;
+                    responseParams.command = "";
+                    responseParams.ssl = ssl;
+                    responseParams.bAppendDataTofile = false;
                     this.receiveResponse(responseParams);
-                    responseParams = (ReceiveResponseParams)null;
+                    responseParams = null;
                     responseParams = new ReceiveResponseParams();
-                    ReceiveResponseParams receiveResponseParams2 = responseParams;
-                    string command2 = "$ LOGIN " + quoteImapString(this.m_sUserName) + " " + quoteImapString(this.m_sPassword) + "\r\n";
-                    receiveResponseParams2.command = command2;
-                    SslStream ssl2 = ssl;
-                    receiveResponseParams2.ssl = ssl2;
-                    int num2 = 0;
-                    receiveResponseParams2.bAppendDataTofile = num2 != 0;
+                    responseParams.command = "$ LOGIN " + quoteImapString(this.m_sUserName) + " " + quoteImapString(this.m_sPassword) + "\r\n";
+                    responseParams.ssl = ssl;
+                    responseParams.bAppendDataTofile = false;
                     replyString = this.receiveResponse(responseParams);
-                    flag = this.chkForSuccessfulResponse(replyString);
-                    if (!flag)
+                    bLoginResult = this.chkForSuccessfulResponse(replyString);
+                    if (!bLoginResult)
                     {
-                        m_objLogFile.LogInformation(str + " ::::Error Set as : :: LoginFailed");
+                        m_objLogFile.LogInformation(strMethodName + " ::::Error Set as : :: LoginFailed");
                         this.LastErrorCode = ErrorCode_Messages.LOGINFAILED;
-                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Login Failed ");
+                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " Login Failed ");
                     }
                     else
                     {
-                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Login successfully");
+                        m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " Login successfully");
                     }
                 }
                 else
                 {
-                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " AuthenticateASClient failed");
+                    m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " AuthenticateASClient failed");
                 }
             }
             catch (Exception ex)
             {
-                m_objLogFile.LogError(this.CLASS_NAME, str, ex);
+                m_objLogFile.LogError(this.CLASS_NAME, strMethodName, ex);
             }
-            replyString = (string)null;
-            m_objLogFile.LogInformation(this.CLASS_NAME + " " + str + " Out AuthenticateAndLogin method.");
-            return flag;
+            replyString = null;
+            m_objLogFile.LogInformation(this.CLASS_NAME + " " + strMethodName + " Out AuthenticateAndLogin method.");
+            return bLoginResult;
         }
 
         //// Description: Checks for the successful response.
@@ -365,10 +353,10 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool AuthenticateASClient(ref SslStream sslStream, int AttemptToAuthenticateCnt)
         {
-            bool flag = false;
+            bool bAuthenticated = false;
             try
             {
-                ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)((sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None);
+                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
                 m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- In AuthenticateASClient method.");
                 if (this.m_bStopProcess)
                 {
@@ -379,9 +367,9 @@ namespace TORTEZA.WebMailReader
                 {
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                     this.m_tcpClient = new TcpClient(this.m_hostName, this.PortNumber) { ReceiveTimeout = 120000 };
-                    sslStream = new SslStream((Stream)this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
+                    sslStream = new SslStream(this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
                     sslStream.AuthenticateAsClient(this.m_hostName, new X509CertificateCollection(), SslProtocols.Tls12, false);
-                    flag = true;
+                    bAuthenticated = true;
                 }
             }
             catch (Exception ex)
@@ -390,7 +378,7 @@ namespace TORTEZA.WebMailReader
                     m_objLogFile.LogError(this.CLASS_NAME, " AuthenticateASClient ", ex);
             }
             m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- out AuthenticateASClient method.");
-            return flag;
+            return bAuthenticated;
         }
 
         //// Description: Receives the response from the server.
@@ -399,22 +387,22 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string receiveResponse(ReceiveResponseParams responseParams)
         {
-            string str = "[ receiveResponse ]";
+            string strMethodName = "[ receiveResponse ]";
             try
             {
                 if (this.m_bStopProcess)
                 {
                     LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                    return (string)null;
+                    return null;
                 }
                 if ((LastErrorCode == ErrorCode_Messages.INTERNET_NOT_AVAILABLE ||
                  LastErrorCode == ErrorCode_Messages.EXCEEDED_DOWNLOAD_LIMIT_ERROR))
                 {
-                    return (string)null;
+                    return null;
                 }
                 if (m_bInternetConnection == false)
                 {
-                    return (string)null;
+                    return null;
                 }
                 if (responseParams.command != "")
                 {  
@@ -428,7 +416,7 @@ namespace TORTEZA.WebMailReader
                     {
                         m_objLogFile.LogDebug("tcp connection is not available so set  responseParams.result  is false.");
                         responseParams.result = false;
-                        return (string)null;
+                        return null;
                     }
                 }
                 responseParams.ssl.Flush();
@@ -442,7 +430,7 @@ namespace TORTEZA.WebMailReader
             catch (Exception ex)
             {
                 responseParams.result = false;
-                m_objLogFile.LogDebug(this.CLASS_NAME, str, ex);
+                m_objLogFile.LogDebug(this.CLASS_NAME, strMethodName, ex);
             }
             return responseParams.DownloadingString;
         }
@@ -456,30 +444,30 @@ namespace TORTEZA.WebMailReader
             {
                 if (!InternetConnectionCheck())
                 {
-                    int num1 = 0;
-                    int num2 = 1;
-                    bool flag = false;
-                    while (!flag && num1 < 3)
+                    int attempts = 0;
+                    int networkState = 1;
+                    bool connected = false;
+                    while (!connected && attempts < 3)
                     {
                         try
                         {
-                            if (num2 == 1)
+                            if (networkState == 1)
                                 LastErrorCode = ErrorCode_Messages.INTERNET_NOT_AVAILABLE;
 
-                            if (this.al != null)
-                                this.al((object)num2);
+                            if (this.networkStateChanged != null)
+                                this.networkStateChanged(networkState);
                             Thread.Sleep(10000);
-                            if (flag = InternetConnectionCheck())
+                            if (connected = InternetConnectionCheck())
                             {
-                                num2 = 0;
-                                if (num2 == 0)
+                                networkState = 0;
+                                if (networkState == 0)
                                     LastErrorCode = ErrorCode_Messages.OK;
-                                if (this.al != null)
-                                    this.al((object)num2);
+                                if (this.networkStateChanged != null)
+                                    this.networkStateChanged(networkState);
                                 break;
                             }
                             else
-                                ++num1;
+                                ++attempts;
                         }
                         catch (Exception ex)
                         {
@@ -501,14 +489,14 @@ namespace TORTEZA.WebMailReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetDownloadedString(ReceiveResponseParams param, out bool ReadMore)
         {
-            string str = "[ GetDownloadedString1 ] ";
+            string strMethodName = "[ GetDownloadedString1 ] ";
             byte[] buffer;
-            string str2 = (string)null;
-            StreamWriter streamWriter = (StreamWriter)null;
-            int num1 = -1;
+            string replyString = null;
+            StreamWriter streamWriter = null;
+            int bytesRead = -1;
             ReadMore = false;
-            int num2 = 0;
-            FileInfo fileInfo = (FileInfo)null;
+            int bufferSize = 0;
+            FileInfo fileInfo = null;
             StringBuilder stringBuilder = new StringBuilder();
 
             try
@@ -525,8 +513,8 @@ namespace TORTEZA.WebMailReader
                 {
                     return;
                 }
-                num2 = 1024000;
-                buffer = new byte[num2];
+                bufferSize = 1024000;
+                buffer = new byte[bufferSize];
                 while (param.ssl.CanRead)
                 {
                     if (this.m_bStopProcess)
@@ -540,52 +528,52 @@ namespace TORTEZA.WebMailReader
                     {
                         if (!InternetConnectionCheck())
                             break;
-                        num1 = param.ssl.Read(buffer, 0, num2);
+                        bytesRead = param.ssl.Read(buffer, 0, bufferSize);
                     }
                     if (!param.chkforOK_MSG)
                         break;
-                    if (num1 > 0)
+                    if (bytesRead > 0)
                     {
-                        stringBuilder.Append(Encoding.UTF8.GetString(buffer, 0, num1));
-                        str2 = stringBuilder.ToString();
-                        if (!str2.Contains("$ OK"))
+                        stringBuilder.Append(Encoding.UTF8.GetString(buffer, 0, bytesRead));
+                        replyString = stringBuilder.ToString();
+                        if (!replyString.Contains("$ OK"))
                         {
-                            if (param.command.Equals("$ LIST \"\" \"*\"\r\n") && (str2.Contains("$ OK LIST completed") || str2.Contains("OK LIST completed\r\n")))
+                            if (param.command.Equals("$ LIST \"\" \"*\"\r\n") && (replyString.Contains("$ OK LIST completed") || replyString.Contains("OK LIST completed\r\n")))
                                 break;
-                            if (str2.Contains("OK Success"))
+                            if (replyString.Contains("OK Success"))
                                 break;
-                            else if (str2.Contains("$ NO[NONEXISTENT] Unknown Mailbox"))
+                            else if (replyString.Contains("$ NO[NONEXISTENT] Unknown Mailbox"))
                             {
                                 break;
                             }
-                            else if (str2.Contains(" OK LOGIN completed\r\n"))
+                            else if (replyString.Contains(" OK LOGIN completed\r\n"))
                                 break;
-                            else if (str2.Contains("OK UID SEARCH completed"))
+                            else if (replyString.Contains("OK UID SEARCH completed"))
                                 break;
-                            else if (str2.Contains(" OK AUTHENTICATE completed\r\n"))
+                            else if (replyString.Contains(" OK AUTHENTICATE completed\r\n"))
                                 break;
-                            else if (str2.Contains(" OK UID FETCH completed\r\n"))
+                            else if (replyString.Contains(" OK UID FETCH completed\r\n"))
                                 break;
-                            else if (!(!str2.Contains("$ BAD Invalid Arguments") && !str2.Contains("$ BAD ")) || str2.ToLower().Contains("$ no"))
+                            else if (replyString.Contains("$ BAD Invalid Arguments") || replyString.Contains("$ BAD ") || replyString.ToLower().Contains("$ no"))
                             {
-                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", replyString);
                                 param.result = false;
                                 break;
                             }
-                            else if (str2.Contains("BYE [OVERQUOTA] Account exceeded command or bandwidth limits"))
+                            else if (replyString.Contains("BYE [OVERQUOTA] Account exceeded command or bandwidth limits"))
                             {
-                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", replyString);
                                 param.isMailProper = false;
                                 break;
                             }
-                            else if (str2.Contains("* BYE System Error") || str2.Contains("NO System Error (Failure)"))
+                            else if (replyString.Contains("* BYE System Error") || replyString.Contains("NO System Error (Failure)"))
                             {
-                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", str2);
+                                m_objLogFile.LogError(this.CLASS_NAME, "GetDownloadedString replyString ::  ", replyString);
                                 param.isForceFullyCloseConnection = true;
                                 param.isMailProper = false;
                                 break;
                             }
-                            else if (str2.Contains(" OK Expunge completed.\r\n"))
+                            else if (replyString.Contains(" OK Expunge completed.\r\n"))
                             {
                                 break;
                             }
@@ -595,13 +583,13 @@ namespace TORTEZA.WebMailReader
                     }
                     else
                     {
-                        if (m_tcpClient.Connected && num1 == 0)
+                        if (m_tcpClient.Connected && bytesRead == 0)
                         {
                             ++m_NumberOf_Zero_Bytes_occur;
                             if (m_NumberOf_Zero_Bytes_occur >= DETECT_BAD_DATA_ATTEMPT_COUNT)
                             {
                                 m_NumberOf_Zero_Bytes_occur = 0;
-                                m_objLogFile.LogError(CLASS_NAME, str + "[Mail Skip because of zero bytes read::]", "");
+                                m_objLogFile.LogError(CLASS_NAME, strMethodName + "[Mail Skip because of zero bytes read::]", "");
                                 param.isMailProper = false;
                                 break;
                             }
@@ -637,8 +625,8 @@ namespace TORTEZA.WebMailReader
                     streamWriter.BaseStream.Flush();
                     streamWriter.Close();
                     streamWriter.Dispose();
-                    fileInfo = (FileInfo)null;
-                    streamWriter = (StreamWriter)null;
+                    fileInfo = null;
+                    streamWriter = null;
                     if (GC.GetTotalMemory(false) / 1024L / 1024L > 500L)
                         GC.Collect();
                 }
@@ -649,8 +637,8 @@ namespace TORTEZA.WebMailReader
             }
             catch (Exception ex)
             {
-                m_objLogFile.LogError(CLASS_NAME, str, ex);
-                buffer = (byte[])null;
+                m_objLogFile.LogError(CLASS_NAME, strMethodName, ex);
+                buffer = null;
                 param.result = false;
                 ReadMore = false;
                 param.RetryDownloading = true;
@@ -658,12 +646,12 @@ namespace TORTEZA.WebMailReader
             finally
             {
                 if (stringBuilder != null)
-                    stringBuilder = (StringBuilder)null;
-                buffer = (byte[])null;
-                if (str2 != null)
-                    str2 = (string)null;
+                    stringBuilder = null;
+                buffer = null;
+                if (replyString != null)
+                    replyString = null;
                 if (streamWriter != null)
-                    streamWriter = (StreamWriter)null;
+                    streamWriter = null;
             }
         }
 
@@ -673,7 +661,7 @@ namespace TORTEZA.WebMailReader
         private int GetThrottleValue()
         {
             int ThrottleValue = 0;
-            bool flag = false;
+            bool bFound = false;
             try
             {
                 m_objLogFile.LogInformation(CLASS_NAME + " GetThrottleValue In GetThrottleValue Method.");
@@ -684,11 +672,11 @@ namespace TORTEZA.WebMailReader
                         if (throttleValue.StartTime <= DateTime.Now && DateTime.Now <= throttleValue.EndTime)
                         {
                             ThrottleValue = throttleValue.ThrottleValue;
-                            flag = true;
+                            bFound = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!bFound)
                         ThrottleValue = this.CalculateThrottleValue(0L, 0.0f);
                 }
                 else
@@ -711,17 +699,17 @@ namespace TORTEZA.WebMailReader
             }
             else
             {
-                if (this.y == null)
+                if (this.eGetAttachment == null)
                     return;
-                this.y(p_obj);
+                this.eGetAttachment(p_obj);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private TORTEZA.SysMessagingItems.Mail ProcessMail(string emlFileName, string folderName, TORTEZA.SysMessagingItems.MailID mailid, bool raiseEvent, TORTEZA.MailExaminerCommon.AttachFilterOptions filterOption, bool DownloadOnlyHeaders, TORTEZA.MessagingHelper.MailManipulator mailProcessing,out bool IsSuccess,bool IsProperDownloaded, string uid)
         {
-            string indexKey = (string)null;
-            TORTEZA.SysMessagingItems.Mail mail = (TORTEZA.SysMessagingItems.Mail)null;
+            string indexKey = null;
+            TORTEZA.SysMessagingItems.Mail mail = null;
             IsSuccess = false;
             try
             {
@@ -730,24 +718,24 @@ namespace TORTEZA.WebMailReader
                 {
                     this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
                     IsSuccess = false;
-                    return (TORTEZA.SysMessagingItems.Mail)null;
+                    return null;
                 }
                 Chilkat.Email email = new Chilkat.Email();
                 email.LoadEml(emlFileName);
                 email.SaveEml(emlFileName);
                 email.Dispose();
-                email = (Chilkat.Email)null;
+                email = null;
 
                 mailProcessing.m_objMail.m_objMailID = mailid;
                 mailProcessing.m_objMail.m_strEMLFilePath = emlFileName;
                 mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
                 mailProcessing.MailHeaderPropertiesMapping(emlFileName, folderName, m_DestinationPath, filterOption);
                 mail = mailProcessing.m_objMail;
-                mailProcessing.m_objMail = (TORTEZA.SysMessagingItems.Mail)null;
+                mailProcessing.m_objMail = null;
                 string MD5 = mailProcessing.GetMD5Value(mail);
                 mail.MD5 = MD5;
                 mail.m_strFolderPath = folderName;
-                MD5 = (string)null;
+                MD5 = null;
                 indexKey = mailid.GetUniqueID();
                                     
                 if (this.m_folderList.ContainsKey(mailid.m_objFolderID.m_strFolderID))
@@ -762,7 +750,7 @@ namespace TORTEZA.WebMailReader
                         mailEntry.IsproperDownloaded = IsProperDownloaded;
                         mailEntry.Mail_Uid = uid;
                         this.m_folderList[mailid.m_objFolderID.m_strFolderID].MailList.Add(indexKey, mailEntry);
-                        mailEntry = (MailEntry)null;
+                        mailEntry = null;
                     }
                 }
                 IsSuccess = true;
@@ -774,9 +762,9 @@ namespace TORTEZA.WebMailReader
             finally
             {
                 if (mailProcessing != null)
-                    mailProcessing = (TORTEZA.MessagingHelper.MailManipulator)null;
+                    mailProcessing = null;
                 if (indexKey != null)
-                    indexKey = (string)null;
+                    indexKey = null;
             }
             m_objLogFile.LogInformation(CLASS_NAME + " ProcessMail Out ProcessMail Method.");
             return mail;
@@ -793,7 +781,7 @@ namespace TORTEZA.WebMailReader
             if (this.m_bStopProcess)
             {
                 this.LastErrorCode = ErrorCode_Messages.USER_CANCELLED;
-                return (string)null;
+                return null;
             }
 
             byte[] bytes = Encoding.UTF8.GetBytes(str);
@@ -801,7 +789,7 @@ namespace TORTEZA.WebMailReader
             int index = 0;
             while (index < bytes.Length)
             {
-                if ((int)bytes[index] != '&')
+                if (bytes[index] != '&')
                 {
                     stringBuilder.Append((char)bytes[index]);
                 }
@@ -809,7 +797,7 @@ namespace TORTEZA.WebMailReader
                 {
                     if (bytes.Length <= ++index)
                         throw new FormatException("incorrect form");
-                    if ((int)bytes[index] == '-')
+                    if (bytes[index] == '-')
                     {
                         stringBuilder.Append('&');
                     }
@@ -818,7 +806,7 @@ namespace TORTEZA.WebMailReader
                         StringBuilder stringBuilder1 = new StringBuilder();
                         for (; index < bytes.Length; ++index)
                         {
-                            if ((int)bytes[index] == '-')
+                            if (bytes[index] == '-')
                                 break;
                             stringBuilder1.Append((char)bytes[index]);
                         }
@@ -863,7 +851,7 @@ namespace TORTEZA.WebMailReader
             for (int index = 0; index < mailboxes.Count; ++index)
             {
                 mailBoxList.Add(mailboxes.GetName(index));
-                int mailboxIndex = mailboxes.GetMailboxIndex(mailboxes.GetName(index));
+                mailboxes.GetMailboxIndex(mailboxes.GetName(index));
             }
         }
 

@@ -204,7 +204,7 @@ namespace TORTEZA.WebMailReader
 
                 objFolderCompletion = new ClsFolderCompletion();
                 m_downLoadParams = new DownloadParams();
-                if (((ScanParams)m_downLoadParams).m_objScanType == ScanType.MailSystemScan)
+                if (m_downLoadParams.m_objScanType == ScanType.MailSystemScan)
                 {
                     objFolderContainEntry = m_folderList[p_objFolderIds.m_strFolderID];
 
@@ -231,7 +231,7 @@ namespace TORTEZA.WebMailReader
                     FolderPath_local = FolderPath_local.Replace("\\\\","");
                     FolderPath_local = FolderPath_local.Remove(0, folderlen);
                     FolderPath_local = FolderPath_local.Replace("\\", "/");
-                    bool folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
+                    bool folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
                     if (!folderselect)
                     {
                         bool loginstatus = LoginChilkat();
@@ -241,24 +241,24 @@ namespace TORTEZA.WebMailReader
                             if (!loginstatus)
                                 loginstatus = LoginChilkat();
                         }
-                        folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
+                        folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
                     }
 
                     if (!folderselect)
                     {
-                        m_objLogFile.LogError(CLASS_NAME, " [processFolderItems] ", imapChilkarCommon.imap.LastErrorText);
+                        m_objLogFile.LogError(CLASS_NAME, " [processFolderItems] ", imapChilkatCommon.imap.LastErrorText);
                         return nCnt;
                     }
 
 
                         m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "start time is " + DateTime.Now.ToString());
-                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkarCommon.imap.NumMessages.ToString());
-                        int strTotalCount = imapChilkarCommon.imap.NumMessages;
-                        int strTotalDeleteCount = strTotalCount;
+                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkatCommon.imap.NumMessages.ToString());
+                        int iTotalCount = imapChilkatCommon.imap.NumMessages;
+                        int iTotalDeleteCount = iTotalCount;
                         List<string> l_lstSavedUids = new List<string>();
-                        if (strTotalCount > 0)
+                        if (iTotalCount > 0)
                         {
-                            for (int j = 1; j <= strTotalCount; j++)
+                            for (int j = 1; j <= iTotalCount; j++)
                             {
                                 try
                                 {
@@ -270,24 +270,24 @@ namespace TORTEZA.WebMailReader
                                         }
                                     }
 
-                                    if (((GetParams)objCloudGetParam).SpipMailIDS != null)
+                                    if (objCloudGetParam.SpipMailIDS != null)
                                     {
-                                        if (((GetParams)objCloudGetParam).SpipMailIDS.Count > 0)
+                                        if (objCloudGetParam.SpipMailIDS.Count > 0)
                                         {
-                                            int existingMailCount = ((GetParams)objCloudGetParam).SpipMailIDS.Count(r => r == j.ToString());
+                                            int existingMailCount = objCloudGetParam.SpipMailIDS.Count(r => r == j.ToString());
                                             if (existingMailCount > 0)
                                                 continue;
                                         }
                                     }
 
-                                    mail = imapChilkarCommon.imap.FetchSingle(j, setFlags);
+                                    mail = imapChilkatCommon.imap.FetchSingle(j, setFlags);
                                     if(mail == null)
                                     {
-                                        bool unselect = imapChilkarCommon.imap.Logout();
-                                        unselect = imapChilkarCommon.imap.Disconnect();
-                                        imapChilkarCommon.imap = null;
+                                        bool unselect = imapChilkatCommon.imap.Logout();
+                                        unselect = imapChilkatCommon.imap.Disconnect();
+                                        imapChilkatCommon.imap = null;
 
-                                        if (imapChilkarCommon.imap == null)
+                                        if (imapChilkatCommon.imap == null)
                                         {
                                             bool loginstatus = LoginChilkat();
                                             if (!loginstatus)
@@ -297,17 +297,17 @@ namespace TORTEZA.WebMailReader
                                                     loginstatus = LoginChilkat();
                                             }
                                         }
-                                        folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
+                                        folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
                                        
                                         m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Retry time is " + DateTime.Now.ToString());
-                                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkarCommon.imap.NumMessages.ToString());
-                                        mail = imapChilkarCommon.imap.FetchSingle(j, setFlags);
+                                        m_objLogFile.LogError(CLASS_NAME, " [ProcessMail] ", "Num message count is " + imapChilkatCommon.imap.NumMessages.ToString());
+                                        mail = imapChilkatCommon.imap.FetchSingle(j, setFlags);
 
                                     }
 
-                                    string MailUid = mail.GetMime();
+                                    string strMime = mail.GetMime();
                                     string strUID = mail.GetHeaderField("ckx-imap-uid");
-                                    Byte[] arrBytes = System.Text.Encoding.ASCII.GetBytes(MailUid);
+                                    Byte[] arrBytes = System.Text.Encoding.ASCII.GetBytes(strMime);
                                     MailManipulator objMail = new MailManipulator();
                                     objMail.m_objMail.MimeContent = arrBytes;
                                     objMail.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
@@ -316,7 +316,7 @@ namespace TORTEZA.WebMailReader
                                     objMail.MailHeaderPropertiesMapping(arrBytes, FolderPath, m_DestinationPath, null);
 
 
-                                    string srtMimeSHA256 = createMD5Hash(objMail.m_objMail.TransportMessageHeader);
+                                    string strHeaderMD5 = createMD5Hash(objMail.m_objMail.TransportMessageHeader);
 
                                     objMail.m_objMail.m_objMailID = new MailID();
                                     objMail.m_objMail.m_objMailID.m_objFolderID = p_objFolderIds;
@@ -339,9 +339,9 @@ namespace TORTEZA.WebMailReader
                                     DateTime toParse = DateTime.Parse(m_downLoadParams.ToFilterDate);
                                     if (objMail.m_objMail.SentOn.Date >= fromParse.Date && objMail.m_objMail.SentOn.Date <= toParse.Date)
                                     {
-                                        if (objMail.m_objMail != null && aa != null)
+                                        if (objMail.m_objMail != null && eGetMail != null)
                                         {
-                                            aa(objMail.m_objMail);
+                                            eGetMail(objMail.m_objMail);
                                             nCnt++;
                                             l_lstSavedUids.Add(strUID);
                                         }
@@ -349,9 +349,9 @@ namespace TORTEZA.WebMailReader
                                 }
                                 else
                                 {
-                                    if (objMail.m_objMail != null && aa != null)
+                                    if (objMail.m_objMail != null && eGetMail != null)
                                     {
-                                        aa(objMail.m_objMail);
+                                        eGetMail(objMail.m_objMail);
                                         nCnt++;
                                         l_lstSavedUids.Add(strUID);
                                         m_DemoMailCount = (int)nCnt;
@@ -366,18 +366,18 @@ namespace TORTEZA.WebMailReader
                             }
                         if (m_downLoadParams.IsDeleteTheServerMails)
                         {
-                            strTotalDeleteCount = l_lstSavedUids.Count;
-                            while (strTotalDeleteCount != 0)
+                            iTotalDeleteCount = l_lstSavedUids.Count;
+                            while (iTotalDeleteCount != 0)
                             {
 
-                                mail = imapChilkarCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
+                                mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[iTotalDeleteCount - 1]), true);
                                 if (mail == null)
                                 {
-                                    bool unselect = imapChilkarCommon.imap.Logout();
-                                    unselect = imapChilkarCommon.imap.Disconnect();
-                                    imapChilkarCommon.imap = null;
+                                    bool unselect = imapChilkatCommon.imap.Logout();
+                                    unselect = imapChilkatCommon.imap.Disconnect();
+                                    imapChilkatCommon.imap = null;
 
-                                    if (imapChilkarCommon.imap == null)
+                                    if (imapChilkatCommon.imap == null)
                                     {
                                         bool loginstatus = LoginChilkat();
                                         if (!loginstatus)
@@ -387,12 +387,12 @@ namespace TORTEZA.WebMailReader
                                                 loginstatus = LoginChilkat();
                                         }
                                     }
-                                    folderselect = imapChilkarCommon.imap.SelectMailbox(FolderPath_local);
-                                    mail = imapChilkarCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[strTotalDeleteCount - 1]), true);
+                                    folderselect = imapChilkatCommon.imap.SelectMailbox(FolderPath_local);
+                                    mail = imapChilkatCommon.imap.FetchSingle(Convert.ToInt32(l_lstSavedUids[iTotalDeleteCount - 1]), true);
 
                                 }
-                                bool blnStatus = imapChilkarCommon.imap.SetMailFlag(mail, "Deleted", 1);
-                                strTotalDeleteCount = strTotalDeleteCount - 1;
+                                bool blnStatus = imapChilkatCommon.imap.SetMailFlag(mail, "Deleted", 1);
+                                iTotalDeleteCount = iTotalDeleteCount - 1;
                             }
                         }
                     }
@@ -423,9 +423,9 @@ namespace TORTEZA.WebMailReader
                             objMailItem = ProcessMAIL(p_objGetParams, objMailId);
                             if (objMailItem != null)
                             {
-                                if (aa != null)
+                                if (eGetMail != null)
                                 {
-                                    aa(objMailItem);
+                                    eGetMail(objMailItem);
                                     nCnt++;
                                 }
                             }
@@ -455,12 +455,12 @@ namespace TORTEZA.WebMailReader
             objFolderCompletion.m_uiFolderItemsCnt = nCnt;
 
 
-            if (((ScanParams)m_downLoadParams).m_objScanType == ScanType.MailSystemScan)
+            if (m_downLoadParams.m_objScanType == ScanType.MailSystemScan)
             {
                 if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
                 {
-                    if (w != null)
-                        w(objFolderCompletion);
+                    if (eFolderItemsCompletion != null)
+                        eFolderItemsCompletion(objFolderCompletion);
 
                     if(m_downLoadParams.IsDeleteTheServerMails == false)
                         if (m_folderList[p_objFolderIds.m_strFolderID].MailList != null)
@@ -473,8 +473,8 @@ namespace TORTEZA.WebMailReader
             {
                 if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
                 {
-                    if (w != null)
-                        w(objFolderCompletion);
+                    if (eFolderItemsCompletion != null)
+                        eFolderItemsCompletion(objFolderCompletion);
                 }
             }
             return nCnt;
@@ -721,12 +721,12 @@ namespace TORTEZA.WebMailReader
                     break;
                 }
                 mailItem = ProcessMAIL(p_objGetParams, mailID);
-                if (aa != null)
+                if (eGetMail != null)
                 {
                     if (mailItem != null)
                     {
                         count++;
-                        aa(mailItem);
+                        eGetMail(mailItem);
                     }
 
                 }

@@ -16,7 +16,7 @@ using TORTEZA.SysMessagingItems;
 namespace TORTEZA.WebMailReader
 {
     /// <summary>
-    /// The members the CloudMailReader pieces call but none of them holds
+    /// The CloudMailReader's event names, ICloudReader/IReader2 members, reconnects, UID searches and failed-mail list
     /// </summary>
     public partial class CloudMailReader : ICloudReaderExtended
     {
@@ -26,23 +26,18 @@ namespace TORTEZA.WebMailReader
             m_objLogFile = new ExceptionLogger("CloudMailReader");
         }
 
-        // The pieces raise the interface's events under these names.
-        private MailFound aa => eGetMail;
+        // Two more names the interface's events are raised under.
         private MailFound mailFound => eGetMail;
-        private FolderFound z => eGetFolder;
-        private AttachmentFound y => eGetAttachment;
-        private MailboxFound ab => eGetMailbox;
-        private FolderItemsCompletion w => eFolderItemsCompletion;
         private UpdatePercentage MailboxDownloadingCompletionPercentageUpdate => eGetPercentage;
         // Network lost (1) / back (0): nothing outside the reader listens.
-        private Action<object> al;
+        private Action<object> networkStateChanged;
 
-        private CalendarFound n;
-        private ContactFound p;
-        private DistributionListFound r;
-        private JournalFound t;
-        private NoteFound u;
-        private TaskFound v;
+        private CalendarFound calendarFound;
+        private ContactFound contactFound;
+        private DistributionListFound distListFound;
+        private JournalFound journalFound;
+        private NoteFound noteFound;
+        private TaskFound taskFound;
 
         public event GetDownloadedUIDListForFolder eGetDownloadedUIDListForFolder;
 

@@ -37,8 +37,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event CalendarFound eventCalendarFound
         {
-            add { n = (CalendarFound)Delegate.Combine(n, value); }
-            remove { n = (CalendarFound)Delegate.Remove(n, value); }
+            add { calendarFound = (CalendarFound)Delegate.Combine(calendarFound, value); }
+            remove { calendarFound = (CalendarFound)Delegate.Remove(calendarFound, value); }
         }
 
         #endregion eventCalendarFound
@@ -50,8 +50,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event ContactFound eventContactFound
         {
-            add { p = (ContactFound)Delegate.Combine(p, value); }
-            remove { p = (ContactFound)Delegate.Remove(p, value); }
+            add { contactFound = (ContactFound)Delegate.Combine(contactFound, value); }
+            remove { contactFound = (ContactFound)Delegate.Remove(contactFound, value); }
         }
 
         #endregion eventContactFound
@@ -63,8 +63,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event DistributionListFound eventDistListFound
         {
-            add { r = (DistributionListFound)Delegate.Combine(r, value); }
-            remove { r = (DistributionListFound)Delegate.Remove(r, value); }
+            add { distListFound = (DistributionListFound)Delegate.Combine(distListFound, value); }
+            remove { distListFound = (DistributionListFound)Delegate.Remove(distListFound, value); }
         }
 
         #endregion eventDistListFound
@@ -76,8 +76,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event JournalFound eventJournalFound
         {
-            add { t = (JournalFound)Delegate.Combine(t, value); }
-            remove { t = (JournalFound)Delegate.Remove(t, value); }
+            add { journalFound = (JournalFound)Delegate.Combine(journalFound, value); }
+            remove { journalFound = (JournalFound)Delegate.Remove(journalFound, value); }
         }
 
         #endregion eventJournalFound
@@ -89,8 +89,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event NoteFound eventNoteFound
         {
-            add { u = (NoteFound)Delegate.Combine(u, value); }
-            remove { u = (NoteFound)Delegate.Remove(u, value); }
+            add { noteFound = (NoteFound)Delegate.Combine(noteFound, value); }
+            remove { noteFound = (NoteFound)Delegate.Remove(noteFound, value); }
         }
 
         #endregion eventNoteFound
@@ -102,8 +102,8 @@ namespace TORTEZA.WebMailReader
         /// </summary>
         public event TaskFound eventTaskFound
         {
-            add { v = (TaskFound)Delegate.Combine(v, value); }
-            remove { v = (TaskFound)Delegate.Remove(v, value); }
+            add { taskFound = (TaskFound)Delegate.Combine(taskFound, value); }
+            remove { taskFound = (TaskFound)Delegate.Remove(taskFound, value); }
         }
 
         #endregion eventTaskFound
@@ -204,8 +204,8 @@ namespace TORTEZA.WebMailReader
                 foreach (string key in m_folderList.Keys)
                 {
                     u32NoOfFoldersFound++;
-                    if (m_folderList[key] != null && z != null)
-                        z(m_folderList[key].foder); //< Folder as parameter into the event.
+                    if (m_folderList[key] != null && eGetFolder != null)
+                        eGetFolder(m_folderList[key].foder); //< Folder as parameter into the event.
                 }
                 return u32NoOfFoldersFound;
             }
@@ -217,11 +217,11 @@ namespace TORTEZA.WebMailReader
         /// <returns>Number of mailboxes found.</returns>
         public uint GetAllMailBoxes()
         {
-            uint u32NoOfFoldersFound = 0;
-            u32NoOfFoldersFound++;
-            if (ab != null)
-                ab(m_objMailbox);
-            return u32NoOfFoldersFound;
+            uint u32NoOfMailboxesFound = 0;
+            u32NoOfMailboxesFound++;
+            if (eGetMailbox != null)
+                eGetMailbox(m_objMailbox);
+            return u32NoOfMailboxesFound;
         }
 
         /// <summary>
@@ -284,9 +284,9 @@ namespace TORTEZA.WebMailReader
                 }
 
                 objattachment = GetAttachment(objattachmentID);
-                if (y != null && objattachment != null)
+                if (eGetAttachment != null && objattachment != null)
                 {
-                    y(objattachment);  //< Attachment as parameter into the event.
+                    eGetAttachment(objattachment);  //< Attachment as parameter into the event.
                     u32TotalAttachments++; //< Increment total attachments.
                 }
             }
@@ -335,10 +335,10 @@ namespace TORTEZA.WebMailReader
                 }
 
                 objMail = ProcessMAIL(null, mailid);
-                if (aa != null && objMail != null && !m_bStopProcess)
+                if (eGetMail != null && objMail != null && !m_bStopProcess)
                 {
                     u32TotalMails++;
-                    aa(objMail);  //< Mail as parameter into the event.                    
+                    eGetMail(objMail);  //< Mail as parameter into the event.                    
                 }
             }
             if (m_bPauseProcess)
@@ -528,7 +528,7 @@ namespace TORTEZA.WebMailReader
         {
             try
             {
-                System.Net.IPHostEntry GoogleDNS = System.Net.Dns.GetHostEntry(new Uri(ConfigurationManager.AppSettings["InternetCheckUrl"]).Host);
+                System.Net.Dns.GetHostEntry(new Uri(ConfigurationManager.AppSettings["InternetCheckUrl"]).Host);
                 m_bInternetConnection = true;
                 return true;
             }
@@ -570,7 +570,7 @@ namespace TORTEZA.WebMailReader
                     success = objImap.Login(m_sUserName, m_sPassword);
                     if (success)
                     {
-                        imapChilkarCommon.imap = objImap;
+                        imapChilkatCommon.imap = objImap;
                     }
                 }
             }

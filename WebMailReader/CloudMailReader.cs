@@ -98,22 +98,22 @@ namespace TORTEZA.WebMailReader
                     throw new Exception();
                 if (string.IsNullOrEmpty(p_oParams.HostName))
                     throw new ArgumentNullException(p_oParams.HostName);
-                if (string.IsNullOrEmpty(((MailExaminerCommon.CreateParam)p_oParams).UserName))
-                    throw new ArgumentNullException(((MailExaminerCommon.CreateParam)p_oParams).UserName);
+                if (string.IsNullOrEmpty(p_oParams.UserName))
+                    throw new ArgumentNullException(p_oParams.UserName);
                 if (string.IsNullOrEmpty(p_oParams.Password))
                     throw new ArgumentNullException(p_oParams.Password);
 
                 m_folderList = new Dictionary<string, FolderContainEntry>();
                 m_InvalidMailList = new Dictionary<string, ImproperMailInfo>();
-                m_sUserName = ((MailExaminerCommon.CreateParam)p_oParams).UserName;
+                m_sUserName = p_oParams.UserName;
                 m_sPassword = p_oParams.Password;
                 m_hostName = p_oParams.HostName;
                 PortNumber = p_oParams.PortNumber;
-                m_DestinationPath = ((MailExaminerCommon.CreateParam)p_oParams).m_strDestinationPath;
+                m_DestinationPath = p_oParams.m_strDestinationPath;
                 m_ManualResetTCP = new ManualResetEvent(false);
-                m_IsDemo = ((MailExaminerCommon.CreateParam)p_oParams).m_IsDemoVersion;
+                m_IsDemo = p_oParams.m_IsDemoVersion;
                 GenerateReaderAndMailboxId();
-                DeSerialize(((MailExaminerCommon.CreateParam)p_oParams).m_strDeSerialiseFilePath);
+                DeSerialize(p_oParams.m_strDeSerialiseFilePath);
             }
             catch (Exception ex)
             {
@@ -205,10 +205,10 @@ namespace TORTEZA.WebMailReader
 
                                 SysMessagingItems.MailID objMailID = new SysMessagingItems.MailID(m_objMailbox.m_objMailboxID.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID, objInvalidInfo.FolderId.m_strFolderID, strMailId);
 
-                                bool IsPermissionNotDeniedUser = false;
-                                objSkippedMail = ProcessMail(objInvalidInfo.EMLPath, objInvalidInfo.FolderPath, objMailID, true, null, m_downLoadParams.DownloadOnlyHeaders, objMailManipulator, out IsPermissionNotDeniedUser, objReceiveResponseParams.isMailProper, objInvalidInfo.UID);
+                                bool IsMailProcessed = false;
+                                objSkippedMail = ProcessMail(objInvalidInfo.EMLPath, objInvalidInfo.FolderPath, objMailID, true, null, m_downLoadParams.DownloadOnlyHeaders, objMailManipulator, out IsMailProcessed, objReceiveResponseParams.isMailProper, objInvalidInfo.UID);
 
-                                if (mailFound != null && IsPermissionNotDeniedUser && objSkippedMail != null && !m_bStopProcess && objReceiveResponseParams.isMailProper && objReceiveResponseParams.result)
+                                if (mailFound != null && IsMailProcessed && objSkippedMail != null && !m_bStopProcess && objReceiveResponseParams.isMailProper && objReceiveResponseParams.result)
                                 {
                                     m_objLogFile.LogInformation(CLASS_NAME + " ProcessMail Raise mail event.");
                                     mailFound(objSkippedMail);
@@ -356,7 +356,7 @@ namespace TORTEZA.WebMailReader
                             fixValue = (MAX_PERCENTAGE) / m_folderList.Count;
 
 
-                        foreach (var onload in m_folderList.Values)
+                        foreach (var folderEntry in m_folderList.Values)
                         {
                             #region Pause and stop Condition
                             if (m_bStopProcess)
@@ -372,7 +372,7 @@ namespace TORTEZA.WebMailReader
                             #region TCP Connection Check
                             if (m_tcpClient.Connected == false)
                             {
-                                m_objLogFile.LogInformation(CLASS_NAME + " " + strMethodName + " Disconnected while downloading folder " + onload.DownloadFolderName);
+                                m_objLogFile.LogInformation(CLASS_NAME + " " + strMethodName + " Disconnected while downloading folder " + folderEntry.DownloadFolderName);
                                 isDisconnected = true;
                                 break;
                             }
@@ -388,14 +388,14 @@ namespace TORTEZA.WebMailReader
 
                             #endregion
 
-                            if (onload.LastDownloadedUID == "COMPLETED")
+                            if (folderEntry.LastDownloadedUID == "COMPLETED")
                             {
                                 continue;
                             }
                             else
                             {
                                 RETRY_Connection(ref sslStream);
-                                DownloadFolderMails(onload.DownloadFolderName, sslStream, onload.foder.m_objFolderID, true, onload.LastDownloadedUID, onload.foder.m_folderPath);
+                                DownloadFolderMails(folderEntry.DownloadFolderName, sslStream, folderEntry.foder.m_objFolderID, true, folderEntry.LastDownloadedUID, folderEntry.foder.m_folderPath);
                             }
 
                             tempValue += fixValue;
