@@ -731,7 +731,7 @@ namespace PrinoVex.Archiving.Engine
             IDbCommand command = null;
             IDataAdapter adapter = null;
             DataSet ds = new DataSet();
-            DataTable ds1 = null;
+            DataTable table = null;
             string commandText = null;
             p_ErrorMsg = string.Empty;
             try
@@ -751,8 +751,8 @@ namespace PrinoVex.Archiving.Engine
                 adapter = getDataAdapter(command);
 
                 adapter.Fill(ds);
-                ds1 = ds.Tables[0];
-                foreach (DataColumn col in ds1.Columns)
+                table = ds.Tables[0];
+                foreach (DataColumn col in table.Columns)
                 {
                     AliasList.Add(col.ColumnName, col.DataType.FullName);
                 }
