@@ -478,7 +478,7 @@ namespace PrinoVex.Archiving.Engine
             StringBuilder createInsert = new StringBuilder();
             string fieldsString = null;
             string dataString = null;
-            int dataType = 0;
+            int intValue = 0;
             try
             {
                 for (int i = 0; i < fields.Length; i++)
@@ -490,7 +490,7 @@ namespace PrinoVex.Archiving.Engine
                     fieldsString = fieldsString + "[" + fields[i] + "],";
 
                     //Checking whether the value is an integer, if so it is an Integer datatype
-                    if (int.TryParse(data[i], out dataType) == true)
+                    if (int.TryParse(data[i], out intValue) == true)
                     {
                         dataString = dataString + data[i] + ",";
                     }
@@ -529,7 +529,7 @@ namespace PrinoVex.Archiving.Engine
             StringBuilder createInsert = new StringBuilder();
             string fieldsString = null;
             string dataString = null;
-            int dataType = 0;
+            int intValue = 0;
             try
             {
                 for (int i = 0; i < fields.Length; i++)
@@ -541,7 +541,7 @@ namespace PrinoVex.Archiving.Engine
                     fieldsString = fieldsString + "[" + fields[i] + "],";
 
                     //Checking whether the value is an integer, if so it is an Integer datatype
-                    if (int.TryParse(data[i], out dataType) == true)
+                    if (int.TryParse(data[i], out intValue) == true)
                     {
                         dataString = dataString + data[i] + ",";
                     }
