@@ -1691,8 +1691,7 @@ namespace PrinoVex.Archiving.Engine
             string strQuery = string.Empty;
             try
             {
-                string str = (p_objType).Name;
-                switch (str)
+                switch (p_objType.Name)
                 {
                     case ("SQLiteConnection"):
                         strQuery = "SELECT last_insert_rowid()";
