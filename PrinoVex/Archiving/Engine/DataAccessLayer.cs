@@ -502,7 +502,7 @@ namespace PrinoVex.Archiving.Engine
                         string strValues = null;
                         if (data[i] != null)
                         {
-                            strValues = Convert.ToString(data[i]).Replace("'", "''");
+                            strValues = data[i].Replace("'", "''");
                         }
                         dataString = dataString + "'" + strValues + "' ,";
 
@@ -553,7 +553,7 @@ namespace PrinoVex.Archiving.Engine
                         string strValues = null;
                         if (data[i] != null)
                         {
-                            strValues = Convert.ToString(data[i]).Replace("'", "''");
+                            strValues = data[i].Replace("'", "''");
                         }
 
                         if (p_CmdParam.Contains(strValues))
@@ -2036,7 +2036,7 @@ namespace PrinoVex.Archiving.Engine
                             string strValues = null;
                             if (data[i] != null)
                             {
-                                strValues = Convert.ToString(data[i]).Replace("'", "''");
+                                strValues = data[i].Replace("'", "''");
                             }
 
                             if (p_CmdParam.Contains(strValues))
