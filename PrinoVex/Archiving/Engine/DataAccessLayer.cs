@@ -428,9 +428,9 @@ namespace PrinoVex.Archiving.Engine
             bool retValue = false;
             try
             {
-                StringBuilder str = PrepareCreateTableQuery(tableName, columnInfo);
-                retValue = ExecuteQuery(str);
-                str = null;
+                StringBuilder createTableQuery = PrepareCreateTableQuery(tableName, columnInfo);
+                retValue = ExecuteQuery(createTableQuery);
+                createTableQuery = null;
             }
             catch (Exception exp)
             {
