@@ -35,7 +35,7 @@ namespace PrinoVex.Archiving.Engine
 			internal const string str_String		= "System.String";
 			internal const string str_Integer		= "System.Int32";
 			internal const string str_Boolean		= "System.Boolean";
-			internal const string str_DataTime		= "System.DateTime";
+			internal const string str_DateTime		= "System.DateTime";
 			internal const string str_Double		= "System.Double";
 			internal const string str_Object		= "System.Object";
         }
