@@ -428,9 +428,9 @@ namespace PrinoVex.Archiving.Engine
             bool retValue = false;
             try
             {
-                StringBuilder str = PrepareCreateTableQuery(tableName, columnInfo);
-                retValue = ExecuteQuery(str);
-                str = null;
+                StringBuilder createTableQuery = PrepareCreateTableQuery(tableName, columnInfo);
+                retValue = ExecuteQuery(createTableQuery);
+                createTableQuery = null;
             }
             catch (Exception exp)
             {
@@ -478,7 +478,7 @@ namespace PrinoVex.Archiving.Engine
             StringBuilder createInsert = new StringBuilder();
             string fieldsString = null;
             string dataString = null;
-            int dataType = 0;
+            int intValue = 0;
             try
             {
                 for (int i = 0; i < fields.Length; i++)
@@ -490,7 +490,7 @@ namespace PrinoVex.Archiving.Engine
                     fieldsString = fieldsString + "[" + fields[i] + "],";
 
                     //Checking whether the value is an integer, if so it is an Integer datatype
-                    if (int.TryParse(data[i], out dataType) == true)
+                    if (int.TryParse(data[i], out intValue) == true)
                     {
                         dataString = dataString + data[i] + ",";
                     }
@@ -502,7 +502,7 @@ namespace PrinoVex.Archiving.Engine
                         string strValues = null;
                         if (data[i] != null)
                         {
-                            strValues = Convert.ToString(data[i]).Replace("'", "''");
+                            strValues = data[i].Replace("'", "''");
                         }
                         dataString = dataString + "'" + strValues + "' ,";
 
@@ -529,7 +529,7 @@ namespace PrinoVex.Archiving.Engine
             StringBuilder createInsert = new StringBuilder();
             string fieldsString = null;
             string dataString = null;
-            int dataType = 0;
+            int intValue = 0;
             try
             {
                 for (int i = 0; i < fields.Length; i++)
@@ -541,7 +541,7 @@ namespace PrinoVex.Archiving.Engine
                     fieldsString = fieldsString + "[" + fields[i] + "],";
 
                     //Checking whether the value is an integer, if so it is an Integer datatype
-                    if (int.TryParse(data[i], out dataType) == true)
+                    if (int.TryParse(data[i], out intValue) == true)
                     {
                         dataString = dataString + data[i] + ",";
                     }
@@ -553,7 +553,7 @@ namespace PrinoVex.Archiving.Engine
                         string strValues = null;
                         if (data[i] != null)
                         {
-                            strValues = Convert.ToString(data[i]).Replace("'", "''");
+                            strValues = data[i].Replace("'", "''");
                         }
 
                         if (p_CmdParam.Contains(strValues))
@@ -731,7 +731,7 @@ namespace PrinoVex.Archiving.Engine
             IDbCommand command = null;
             IDataAdapter adapter = null;
             DataSet ds = new DataSet();
-            DataTable ds1 = null;
+            DataTable table = null;
             string commandText = null;
             p_ErrorMsg = string.Empty;
             try
@@ -751,8 +751,8 @@ namespace PrinoVex.Archiving.Engine
                 adapter = getDataAdapter(command);
 
                 adapter.Fill(ds);
-                ds1 = ds.Tables[0];
-                foreach (DataColumn col in ds1.Columns)
+                table = ds.Tables[0];
+                foreach (DataColumn col in table.Columns)
                 {
                     AliasList.Add(col.ColumnName, col.DataType.FullName);
                 }
@@ -1691,8 +1691,7 @@ namespace PrinoVex.Archiving.Engine
             string strQuery = string.Empty;
             try
             {
-                string str = (p_objType).Name;
-                switch (str)
+                switch (p_objType.Name)
                 {
                     case ("SQLiteConnection"):
                         strQuery = "SELECT last_insert_rowid()";
@@ -2037,7 +2036,7 @@ namespace PrinoVex.Archiving.Engine
                             string strValues = null;
                             if (data[i] != null)
                             {
-                                strValues = Convert.ToString(data[i]).Replace("'", "''");
+                                strValues = data[i].Replace("'", "''");
                             }
 
                             if (p_CmdParam.Contains(strValues))
