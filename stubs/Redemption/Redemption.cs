@@ -1,5 +1,5 @@
 // Stand-in for Redemption (Outlook Redemption: RDOSession, RDOPstStore, RDOFolder, RDOMail and the other RDO items),
-// which is COM over Outlook's MAPI, a host program these machines lack. Only the members the PST writer (012_PSTWriter)
+// which is COM over Outlook's MAPI, a host program these machines lack. Only the members the PST writer (Writers/PSTWriter)
 // calls. It writes no real PST: the "store" file at the path given to LogonPstStore is plain XML that holds the store's
 // folders and, for each saved item, its properties, fields, recipients and attachments (content in base64), so a run
 // can be checked:
