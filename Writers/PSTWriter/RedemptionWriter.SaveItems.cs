@@ -8,7 +8,7 @@ using Logger;
 namespace PSTWriter
 {
     /// <summary>
-    /// Members of RedemptionWriter that its pieces call and none of them holds.
+    /// RedemptionWriter's IWriter members, folder and split helpers, and the saving of items into the PST.
     /// </summary>
     public partial class RedemptionWriter : PSTWriter
     {
@@ -144,7 +144,7 @@ namespace PSTWriter
         }
 
         /// <summary>
-        /// No piece maps a distribution list's members: the item keeps its message class.
+        /// A distribution list's members are not mapped: the item keeps its message class.
         /// </summary>
         public bool DistListItemToRDODistLst(DistListItem p_objDistList, ref RDODistListItem p_objRDODistList)
         {
@@ -153,7 +153,7 @@ namespace PSTWriter
         }
 
         /// <summary>
-        /// No piece maps a journal entry's fields: the item keeps its message class.
+        /// A journal entry's fields are not mapped: the item keeps its message class.
         /// </summary>
         public bool JournalItemToRDOJrnl(JournalItem p_objJournal, ref RDOJournalItem p_objRDOJournal)
         {
@@ -233,7 +233,7 @@ namespace PSTWriter
     }
 
     /// <summary>
-    /// Numbers the pieces compare with.
+    /// Numbers the writer compares with.
     /// </summary>
     internal static class Constants
     {
@@ -245,7 +245,7 @@ namespace PSTWriter
     }
 
     /// <summary>
-    /// Marshal.ReleaseComObject for the pieces: under Mono the Redemption stand-in's objects are not COM objects,
+    /// Marshal.ReleaseComObject for the writer: under Mono the Redemption stand-in's objects are not COM objects,
     /// and the framework's ReleaseComObject throws for them, so only real COM objects are handed on.
     /// </summary>
     internal static class Marshal
