@@ -112,7 +112,7 @@ namespace PSTWriter
                    {
                        //Mark the organizer recipient through PR_RECIPIENT_FLAGS (sendable + organizer)
                        RDORecipient recip = rdoAppointmentItem.Recipients.AddEx(objAppoInfo.Organizer, "", "SMTP", rdoMailRecipientType.olOriginator);
-                       rdoAppointmentItem.Recipients[((Redemption.RDORecipient)recip).Index].set_Fields(0x5FFD0003, 3);
+                       rdoAppointmentItem.Recipients[recip.Index].set_Fields(0x5FFD0003, 3);
                    }
                    rdoAppointmentItem.To = objAppoInfo.RequiredAttendees;
                    rdoAppointmentItem.CC = objAppoInfo.OptionalAttendees;
@@ -195,10 +195,10 @@ namespace PSTWriter
 
                                    rdoAttachments = (rdoAppointmentItem).Attachments;
                                    if(!objAttLoc.IsOLEObject)
-                                    rdoAttachment = ((RDOAttachments)rdoAttachments).Add(strPath, rdoAttachmentType.olByValue, i, objAttLoc.FileName);
+                                    rdoAttachment = rdoAttachments.Add(strPath, rdoAttachmentType.olByValue, i, objAttLoc.FileName);
                                    else if (objAttLoc.IsOLEObject)
-                                    rdoAttachment = ((RDOAttachments)rdoAttachments).Add(strPath, rdoAttachmentType.olOLE, objAttLoc.Position, objAttLoc.FileName);
-                                   ((RDOAttachment)rdoAttachment).Save();
+                                    rdoAttachment = rdoAttachments.Add(strPath, rdoAttachmentType.olOLE, objAttLoc.Position, objAttLoc.FileName);
+                                   rdoAttachment.Save();
 
                                    if (System.IO.File.Exists(strPath))
                                        System.IO.File.Delete(strPath);
@@ -240,9 +240,9 @@ namespace PSTWriter
                    {
                        try
                        {
-                           if (((SysMessaging.AppointmentItem)objAppoInfo).RecurrenceType > 0)
+                           if (objAppoInfo.RecurrenceType > 0)
                            {
-                               rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/82310003", ((SysMessaging.AppointmentItem)objAppoInfo).RecurrenceType);
+                               rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/82310003", objAppoInfo.RecurrenceType);
                                rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/8223000B", true);
                            }
 
@@ -257,7 +257,7 @@ namespace PSTWriter
                            //Treat it as binary[Hex string] and not as string
                            if (!string.IsNullOrEmpty(objAppoInfo.RecurrenceState))
                            {
-                               rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/82160102", ((SysMessaging.AppointmentItem)objAppoInfo).RecurrenceState);
+                               rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/82160102", objAppoInfo.RecurrenceState);
                                rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/8223000B", true);
                            }
                        }
@@ -267,7 +267,7 @@ namespace PSTWriter
                            m_objLogFile.LogError(CLASS_NAME, methodName, ex);
                        }
                        if (!string.IsNullOrEmpty(objAppoInfo.RecurrenceString))
-                           rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/8232001F", ((SysMessaging.AppointmentItem)objAppoInfo).RecurrenceString);
+                           rdoAppointmentItem.set_Fields("http://schemas.microsoft.com/mapi/id/{00062002-0000-0000-C000-000000000046}/8232001F", objAppoInfo.RecurrenceString);
 
                        while (DiskFullContinue)
                        {

@@ -542,7 +542,7 @@ namespace PSTWriter
                                 }
                                 else if (objAttachment.IsEmbeded == true)
                                 {
-                                    object src = (object)f_objRDOContact;
+                                    object src = f_objRDOContact;
                                     MapToRDOEmbeddedAttachmentObject("torteza.sysmessagingitems.contactitem", ref src, ref objRDOAttachment, objAttachment);
                                     src = null;
                                 }

@@ -43,7 +43,7 @@ namespace PSTWriter
                 {
                     if ((!string.IsNullOrEmpty(contactItem.VCardPath)) && contactItem.Size < MAX_ITEM_SIZE)
                     {
-                        ((RDOContactItem)newContact).Import(contactItem.VCardPath, rdoSaveAsType.olVCard);
+                        newContact.Import(contactItem.VCardPath, rdoSaveAsType.olVCard);
 
                         while (DiskFullContinue)
                         {

@@ -32,7 +32,7 @@ namespace PSTWriter
                             Attachment objAttach = (Attachment)p_objMail.Attachments[i];
                             if (objAttach != null && objAttach.IsEmbeded)
                             {
-                                GenericMessageItem objMsg = (GenericMessageItem)objAttach.EmbeddedMessage;
+                                GenericMessageItem objMsg = objAttach.EmbeddedMessage;
                                 if (objMsg != null)
                                 {
                                     blnIsEmbeddedMailPresent = true;

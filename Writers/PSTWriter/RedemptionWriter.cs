@@ -700,7 +700,7 @@ namespace PSTWriter
                 objAppointmentItem = (AppointmentItem)p_messageItem;
                 if (objAppointmentItem != null)
                 {
-                    ICSPath = ((AppointmentItem)objAppointmentItem).ICSPath;
+                    ICSPath = objAppointmentItem.ICSPath;
                     if (!string.IsNullOrEmpty(ICSPath) && objAppointmentItem.Size < MAX_ITEM_SIZE)
                     {
                         objRDOItems = objRDOFolder.Items;
