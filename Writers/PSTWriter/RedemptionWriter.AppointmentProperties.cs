@@ -21,7 +21,7 @@ namespace PSTWriter
            {
                rdoFolder = p_RdoFolder;
                objAppoInfo = p_AppointmentItem;
-               rdoAppointmentItem = ((RDOAppointmentItem)((RDOFolder)rdoFolder).Items.Add(rdoItemType.olAppointmentItem));
+               rdoAppointmentItem = ((RDOAppointmentItem)rdoFolder.Items.Add(rdoItemType.olAppointmentItem));
                try
                {
                    rdoAppointmentItem.MessageClass = "IPM.Appointment";
