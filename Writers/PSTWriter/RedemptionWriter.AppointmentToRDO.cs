@@ -27,7 +27,7 @@ namespace PSTWriter
 					RDOAttachment rdoAttachObj = null;
 					RDOAttachments rdoAttachments = null;
 					int iHiddenAttCnt = 0;
-					string strBodyOfAttachMsg = string.Empty;
+					string strAttachSavePath = string.Empty;
 					foreach (TORTEZA.SysMessagingItems.Attachment attachObj in (apptItem.Attachments))
 					{
 						try
@@ -40,9 +40,9 @@ namespace PSTWriter
 								MapToRDOEmbeddedAttachmentObject("torteza.sysmessagingitems.appointmentitem", ref objAppt, ref rdoAttachObj, attachObj);
 								continue;
 							}
-							strBodyOfAttachMsg = SaveAttachToFile(strBodyOfAttachMsg, attachObj);
+							strAttachSavePath = SaveAttachToFile(strAttachSavePath, attachObj);
 							rdoAttachments = rdoAppObj.Attachments;
-							rdoAttachObj = rdoAttachments.Add(strBodyOfAttachMsg, rdoAttachmentType.olByValue,
+							rdoAttachObj = rdoAttachments.Add(strAttachSavePath, rdoAttachmentType.olByValue,
 						attachObj.Position, attachObj.FileName);
 							if (!string.IsNullOrEmpty(attachObj.ContentID) == true)
 							{
@@ -69,9 +69,9 @@ namespace PSTWriter
 								System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachments);
 							rdoAttachments = null;
 							rdoAttachObj = null;
-							if (!string.IsNullOrEmpty(strBodyOfAttachMsg))
-								if (System.IO.File.Exists(strBodyOfAttachMsg) == true)
-									System.IO.File.Delete(strBodyOfAttachMsg);
+							if (!string.IsNullOrEmpty(strAttachSavePath))
+								if (System.IO.File.Exists(strAttachSavePath) == true)
+									System.IO.File.Delete(strAttachSavePath);
 						}
 					}
 

@@ -542,9 +542,9 @@ namespace PSTWriter
                                 }
                                 else if (objAttachment.IsEmbeded == true)
                                 {
-                                    object src = f_objRDOContact;
-                                    MapToRDOEmbeddedAttachmentObject("torteza.sysmessagingitems.contactitem", ref src, ref objRDOAttachment, objAttachment);
-                                    src = null;
+                                    object objParentItem = f_objRDOContact;
+                                    MapToRDOEmbeddedAttachmentObject("torteza.sysmessagingitems.contactitem", ref objParentItem, ref objRDOAttachment, objAttachment);
+                                    objParentItem = null;
                                 }
                             }
 

@@ -211,9 +211,9 @@ namespace PSTWriter
 
                                 if (l_objAttachment.IsEmbeded == true && l_objAttachment.EmbeddedMessage != null)
                                 {
-                                    String l_strAttahcmentName = "torteza.sysmessagingitems.mail";
+                                    String l_strCallerType = "torteza.sysmessagingitems.mail";
                                     object l_objMailItem = p_RDOMailObj;
-                                    MapToRDOEmbeddedAttachmentObject(l_strAttahcmentName, ref l_objMailItem, ref l_objRDOAttachment, l_objAttachment);
+                                    MapToRDOEmbeddedAttachmentObject(l_strCallerType, ref l_objMailItem, ref l_objRDOAttachment, l_objAttachment);
                                     continue;
                                 }
                                 else

@@ -27,7 +27,7 @@ namespace PSTWriter
                     RDOAttachment rdoAttachmentObj = null;
                     RDOAttachments rdoAttachments = null;
                     int hiddenAttachmentCnt = 0;
-                    string cid = string.Empty;
+                    string attachSavePath = string.Empty;
                     foreach (Attachment attachment in taskItem.Attachments)
                     {
                         try
@@ -41,9 +41,9 @@ namespace PSTWriter
                             this.MapToRDOEmbeddedAttachmentObject(messageType, ref item, ref rdoAttachmentObj, attachment);
                             continue;
                         }
-                        cid = this.SaveAttachToFile(cid, attachment);
+                        attachSavePath = this.SaveAttachToFile(attachSavePath, attachment);
                         rdoAttachments = rdoTaskObj.Attachments;
-                        rdoAttachmentObj = rdoAttachments.Add(cid, rdoAttachmentType.olByValue, attachment.Position, attachment.FileName);
+                        rdoAttachmentObj = rdoAttachments.Add(attachSavePath, rdoAttachmentType.olByValue, attachment.Position, attachment.FileName);
                         
                         if (!String.IsNullOrEmpty(attachment.ContentID))
                         {

@@ -327,9 +327,9 @@ namespace PSTWriter
                                     }
                                     else if (objAttach.IsEmbeded)
                                     {
-                                         object objList = objRTask;
-                                        MapToRDOEmbeddedAttachmentObject("torteza.sysmessagingitems.taskitem", ref objList, ref objRAttach, objAttach);
-                                        objList = null;
+                                         object objParentItem = objRTask;
+                                        MapToRDOEmbeddedAttachmentObject("torteza.sysmessagingitems.taskitem", ref objParentItem, ref objRAttach, objAttach);
+                                        objParentItem = null;
                                     }
                                 }
                                 objAttach = null;

@@ -259,8 +259,8 @@ namespace PSTWriter
                     try
                     {
 
-                        FileInfo f1 = new FileInfo(m_originalPSTFileName);
-                        DirectoryInfo dir = f1.Directory;
+                        FileInfo originalPstFile = new FileInfo(m_originalPSTFileName);
+                        DirectoryInfo dir = originalPstFile.Directory;
                         string Directory = dir.FullName;
                         string filename = Path.GetFileNameWithoutExtension(m_originalPSTFileName);
                         //check if already exist if exist (1) then (2)...till does not exist with that count.
@@ -465,8 +465,8 @@ namespace PSTWriter
                     try
                     {
 
-                        FileInfo f1 = new FileInfo(m_originalPSTFileName);
-                        DirectoryInfo dir = f1.Directory;
+                        FileInfo originalPstFile = new FileInfo(m_originalPSTFileName);
+                        DirectoryInfo dir = originalPstFile.Directory;
                         string Directory = dir.FullName;
                         string filename = Path.GetFileNameWithoutExtension(m_originalPSTFileName);
                         //check if already exist if exist (1) then (2)...till does not exist with that count.
