@@ -384,7 +384,7 @@ namespace PSTWriter
                                                 objRecPattern.PatternStartDate = objRecurrence.RecurrenceStartDate;
 
                                             if (objRecurrence.DailyRecurrence.EveryWeekDay == true)
-                                                objRecPattern.DayOfWeekMask = 0x3E; //Monday through Friday
+                                                objRecPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowWeekday; //Monday through Friday
                                             
                                             //DailyRecurrence - 'No end date'
                                             objRecPattern.NoEndDate = objRecurrence.DailyRecurrence.NoEndDate;
@@ -440,25 +440,25 @@ namespace PSTWriter
                                                         switch (weekDay)
                                                         {
                                                             case "1":
-                                                                objRecPattern.DayOfWeekMask |= 2;
+                                                                objRecPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowMonday;
                                                                 break;
                                                             case "2":
-                                                                objRecPattern.DayOfWeekMask |= 4;
+                                                                objRecPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowTuesday;
                                                                 break;
                                                             case "3":
-                                                                objRecPattern.DayOfWeekMask |= 8;
+                                                                objRecPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowWednesday;
                                                                 break;
                                                             case "4":
-                                                                objRecPattern.DayOfWeekMask |= 0x10;
+                                                                objRecPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowThursday;
                                                                 break;
                                                             case "5":
-                                                                objRecPattern.DayOfWeekMask |= 0x20;
+                                                                objRecPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowFriday;
                                                                 break;
                                                             case "6":
-                                                                objRecPattern.DayOfWeekMask |= 0x40;
+                                                                objRecPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowSaturday;
                                                                 break;
                                                             case "0":
-                                                                objRecPattern.DayOfWeekMask |= 1;
+                                                                objRecPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowSunday;
                                                                 break;
                                                         }
                                                     }
@@ -659,23 +659,23 @@ namespace PSTWriter
                 switch (p_WeekDay)
                 {
                     case TORTEZA.SysMessagingItems.WeekDays.Sunday:
-                        p_WeekDayValue = 1; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowSunday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.Monday:
-                        p_WeekDayValue = 2; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowMonday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.Tuesday:
-                        p_WeekDayValue = 4; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowTuesday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.Wednesday:
-                        p_WeekDayValue = 8; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowWednesday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.Thursday:
-                        p_WeekDayValue = 0x10; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowThursday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.Friday:
-                        p_WeekDayValue = 0x20; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowFriday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.Saturday:
-                        p_WeekDayValue = 0x40; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowSaturday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.WeekDays:
-                        p_WeekDayValue = 0x3E; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowWeekday; break;
                     case TORTEZA.SysMessagingItems.WeekDays.WeekEndDays:
-                        p_WeekDayValue = 65; break;
+                        p_WeekDayValue = (int)rdoDaysOfWeek.dowWeekend; break;
                     case TORTEZA.SysMessagingItems.WeekDays.All:
                         p_WeekDayValue = 0x7F; break;
                 }
