@@ -470,14 +470,14 @@ namespace CSVWriter
                 Type objInstanceType = pGenericEntity.GetType();
                 switch (objInstanceType.FullName)
                 {
-                    case "FileItems.ChatRecord":
-                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, "ChatID", "GetUniqueId"));
+                    case Message._CHAT:
+                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, Message._ChatID, Message._MethodName));
                         break;
-                    case "FileItems.CallRecord":
-                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, "CallID", "GetUniqueId"));
+                    case Message._CALL:
+                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, Message._CallID, Message._MethodName));
                         break;
-                    case "FileItems.SMSRecord":
-                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, "SMSID", "GetUniqueId"));
+                    case Message._SMS:
+                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, Message._SMSID, Message._MethodName));
                         break;
                 }
             }
@@ -556,7 +556,7 @@ namespace CSVWriter
                 p_InfoObj.ExportedEntryID = GetExportedEntryID(p_objParams.objGenericItem);
                 try
                 {
-                    p_InfoObj.MD5 = Convert.ToString(currnetObject.GetProperty("MessengerMD5").GetValue(p_objParams.objGenericItem, null));
+                    p_InfoObj.MD5 = Convert.ToString(currnetObject.GetProperty(Message._String_Md5_messanger).GetValue(p_objParams.objGenericItem, null));
                 }
                 catch (Exception ex)
                 {
@@ -567,13 +567,13 @@ namespace CSVWriter
                 {
                     switch (currnetObject.FullName)
                     {
-                        case "FileItems.ChatRecord":
+                        case Message._CHAT:
                             p_InfoObj.Type = ItemType.MessengerChatItem;
                             break;
-                        case "FileItems.CallRecord":
+                        case Message._CALL:
                             p_InfoObj.Type = ItemType.MessengerCallItem;
                             break;
-                        case "FileItems.SMSRecord":
+                        case Message._SMS:
                             p_InfoObj.Type = ItemType.MessengerSMSItem;
                             break;
                     }
