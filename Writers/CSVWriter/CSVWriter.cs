@@ -514,26 +514,26 @@ namespace CSVWriter
             bool Exported = false;
             try
             {
-                Type currnetObject = p_objParams.objGenericItem.GetType();
-                GenericMembers = m_header_content[currnetObject.FullName].properties;
+                Type currentType = p_objParams.objGenericItem.GetType();
+                GenericMembers = m_header_content[currentType.FullName].properties;
 
                 #region Export by type    
 
-                if (exportInstance.ContainsKey(currnetObject.FullName))
+                if (exportInstance.ContainsKey(currentType.FullName))
                 {
-                    exportInstance.TryGetValue(currnetObject.FullName, out m_add_item_csv_export);
+                    exportInstance.TryGetValue(currentType.FullName, out m_add_item_csv_export);
                 }
                 else
                 {
-                    createCSVFiles(currnetObject.FullName, objNullFolder);
-                    exportInstance.TryGetValue(currnetObject.FullName, out m_add_item_csv_export);
+                    createCSVFiles(currentType.FullName, objNullFolder);
+                    exportInstance.TryGetValue(currentType.FullName, out m_add_item_csv_export);
                 }
                 foreach (string currValue in GenericMembers.Keys)
                 {
                     propertyValue = new object();
                     try
                     {
-                        propertyValue = currnetObject.GetProperty(currValue).GetValue(p_objParams.objGenericItem, null);
+                        propertyValue = currentType.GetProperty(currValue).GetValue(p_objParams.objGenericItem, null);
                         if (propertyValue == null)
                         {
                             propertyValue = "";
@@ -556,7 +556,7 @@ namespace CSVWriter
                 p_InfoObj.ExportedEntryID = GetExportedEntryID(p_objParams.objGenericItem);
                 try
                 {
-                    p_InfoObj.MD5 = Convert.ToString(currnetObject.GetProperty(Message._String_Md5_messanger).GetValue(p_objParams.objGenericItem, null));
+                    p_InfoObj.MD5 = Convert.ToString(currentType.GetProperty(Message._String_Md5_messanger).GetValue(p_objParams.objGenericItem, null));
                 }
                 catch (Exception ex)
                 {
@@ -565,7 +565,7 @@ namespace CSVWriter
                 }
                 try
                 {
-                    switch (currnetObject.FullName)
+                    switch (currentType.FullName)
                     {
                         case Message._CHAT:
                             p_InfoObj.Type = ItemType.MessengerChatItem;
