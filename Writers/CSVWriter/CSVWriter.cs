@@ -98,7 +98,7 @@ namespace CSVWriter
                 XmlDocument doc = new XmlDocument();
                 XmlNodeList Properties = null;
                 string xmlString = string.Empty;
-                string emailpath = string.Empty;
+                string xmlPath = string.Empty;
 
                 ObjMailsToCSV = new MailsCSV(p_objCreateParam);
                 ObjCalendarToCSV = new CalendarCSV(p_objCreateParam);
@@ -111,8 +111,8 @@ namespace CSVWriter
                 _object_WriterParams = p_objCreateParam;
                 m_DestinationFolderPath = p_objCreateParam.p_strPath;
                 //Email.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\EmialProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\EmialProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -123,8 +123,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.EmailItem.ToString(), email_param);
 
                 //Calendar.          
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\CalendarPropertiesFormCSV.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\CalendarPropertiesFormCSV.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -135,8 +135,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.CalendarItem.ToString(), calendar_param);
 
                 //Contact.            
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\ContactProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\ContactProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -147,8 +147,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.ContactItem.ToString(), contact_param);
 
                 //Task.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\TaskPropertiesFormCSV.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\TaskPropertiesFormCSV.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -159,8 +159,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.TaskItem.ToString(), task_param);
 
                 //Journal.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\JournalProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\JournalProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -171,8 +171,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.JournalItem.ToString(), journal_param);
 
                 //StickyNotes.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\StickyNoteProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\StickyNoteProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
