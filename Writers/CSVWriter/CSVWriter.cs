@@ -433,8 +433,8 @@ namespace CSVWriter
                             }
                             else if (objInstanceType.FullName.Contains("AppointmentItem"))
                             {
-                                AppointmentItem tmpMail = (AppointmentItem)p_objParams.objGenericMsgItem;
-                                m_objLogFile.LogError("", "", "source path: " + tmpMail.SourceFilePath + " Folder path : " + tmpMail.FolderPath + " md5 : " + tmpMail.MD5);
+                                AppointmentItem tmpCalendar = (AppointmentItem)p_objParams.objGenericMsgItem;
+                                m_objLogFile.LogError("", "", "source path: " + tmpCalendar.SourceFilePath + " Folder path : " + tmpCalendar.FolderPath + " md5 : " + tmpCalendar.MD5);
                             }
                             break;
                     }
