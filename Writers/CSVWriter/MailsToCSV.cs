@@ -140,10 +140,10 @@ namespace CSVWriter
             PlainTextBody2 = string.Empty;
             PlainTextBody3 = string.Empty;
 
-            Aspose.Email.MailMessage msg1 = new Aspose.Email.MailMessage();
+            Aspose.Email.MailMessage msg = new Aspose.Email.MailMessage();
             Aspose.Email.Mime.HeaderCollection headers = null;
 
-            msg1 = Aspose.Email.MailMessage.Load(eml_file_path);
+            msg = Aspose.Email.MailMessage.Load(eml_file_path);
 
             f_DicMailProperties = new Dictionary<string, string>();
 
@@ -206,22 +206,22 @@ namespace CSVWriter
                     switch (item)
                     {
                         case "Subject":
-                            if (!string.IsNullOrEmpty(msg1.Subject))
+                            if (!string.IsNullOrEmpty(msg.Subject))
 
-                                field_value = msg1.Subject;
+                                field_value = msg.Subject;
 
                             break;
 
                         case "From":
                             try
                             {
-                                if (!string.IsNullOrEmpty(msg1.From.Address))
+                                if (!string.IsNullOrEmpty(msg.From.Address))
 
-                                    field_value = msg1.From.Address + " (" + msg1.From.DisplayName + ")";
+                                    field_value = msg.From.Address + " (" + msg.From.DisplayName + ")";
 
-                                else if (!string.IsNullOrEmpty(msg1.From.DisplayName))
+                                else if (!string.IsNullOrEmpty(msg.From.DisplayName))
 
-                                    field_value = msg1.From.DisplayName;
+                                    field_value = msg.From.DisplayName;
 
                             }
                             catch (Exception)
@@ -247,11 +247,11 @@ namespace CSVWriter
                             break;
 
                         case "AttachmentPath":
-                            if (msg1.Attachments.Count > 0)
+                            if (msg.Attachments.Count > 0)
                             {
-                                for (int j = 0; j < msg1.Attachments.Count; j++)
+                                for (int j = 0; j < msg.Attachments.Count; j++)
                                 {
-                                    field_value = field_value + DestinationFolderPath + "\\" + Subject + "\\" + msg1.Attachments[j].Name + " ,     ";
+                                    field_value = field_value + DestinationFolderPath + "\\" + Subject + "\\" + msg.Attachments[j].Name + " ,     ";
                                 }
                                 field_value = field_value.ToString().Substring(0, field_value.ToString().Length - 6);
 
@@ -346,9 +346,9 @@ namespace CSVWriter
 
                             break;
                         case "Importance":
-                            if (!string.IsNullOrEmpty(msg1.Priority.ToString()))
+                            if (!string.IsNullOrEmpty(msg.Priority.ToString()))
 
-                                field_value = msg1.Priority;
+                                field_value = msg.Priority;
 
                             break;
                         case "CreationTime":
@@ -416,9 +416,9 @@ namespace CSVWriter
                         case "InternetHeader":
                             if (p_objParams.ShowInternetHeader)
                             {
-                                if (!string.IsNullOrEmpty(msg1.Headers.ToString()))
+                                if (!string.IsNullOrEmpty(msg.Headers.ToString()))
                                 {
-                                    headers = msg1.Headers;
+                                    headers = msg.Headers;
                                     for (var k = 0; k < headers.Count; k++)
                                     {
                                         var header = headers.AllKeys;
@@ -434,26 +434,26 @@ namespace CSVWriter
                             else
                             {
                                 // completely removing headers from msg not just string
-                                if (!string.IsNullOrEmpty(msg1.Headers.ToString()))
+                                if (!string.IsNullOrEmpty(msg.Headers.ToString()))
                                 {
-                                    msg1.Headers.Remove("Message-ID");
-                                    msg1.Headers.Remove("X-Mailer");
-                                    msg1.Headers.Remove("X-MIMETrack");
-                                    msg1.Headers.Remove("X-Notes-Item");
-                                    msg1.Headers.Remove("CKX-Bounce-Address");
-                                    msg1.Headers.Remove("FromAddress");
-                                    msg1.Headers.Remove("Content-Disposition");
-                                    msg1.Headers.Remove("Importance");
-                                    msg1.Headers.Remove("Priority");
-                                    msg1.Headers.Remove("Sensitivity");
-                                    msg1.Headers.Remove("Content-Transfer-Encoding");
-                                    msg1.Headers.Remove("Status");
-                                    msg1.Headers.Remove("Final-Recipient");
-                                    msg1.Headers.Remove("Reporting – MTA");
-                                    msg1.Headers.Remove("Content-ID");
-                                    msg1.Headers.Remove("Disposition-Notification-To");
+                                    msg.Headers.Remove("Message-ID");
+                                    msg.Headers.Remove("X-Mailer");
+                                    msg.Headers.Remove("X-MIMETrack");
+                                    msg.Headers.Remove("X-Notes-Item");
+                                    msg.Headers.Remove("CKX-Bounce-Address");
+                                    msg.Headers.Remove("FromAddress");
+                                    msg.Headers.Remove("Content-Disposition");
+                                    msg.Headers.Remove("Importance");
+                                    msg.Headers.Remove("Priority");
+                                    msg.Headers.Remove("Sensitivity");
+                                    msg.Headers.Remove("Content-Transfer-Encoding");
+                                    msg.Headers.Remove("Status");
+                                    msg.Headers.Remove("Final-Recipient");
+                                    msg.Headers.Remove("Reporting – MTA");
+                                    msg.Headers.Remove("Content-ID");
+                                    msg.Headers.Remove("Disposition-Notification-To");
 
-                                    headers = msg1.Headers;
+                                    headers = msg.Headers;
                                     for (var k = 0; k < headers.Count; k++)
                                     {
                                         var header = headers.AllKeys;
@@ -466,11 +466,11 @@ namespace CSVWriter
                             break;
 
                         case "PlainTextBody(1)":
-                            if (!string.IsNullOrEmpty(msg1.Body))
+                            if (!string.IsNullOrEmpty(msg.Body))
                             {
 
 
-                                PlainTextBody1 = msg1.Body;
+                                PlainTextBody1 = msg.Body;
 
                                 if (PlainTextBody1.Length > 30000)
                                 {
