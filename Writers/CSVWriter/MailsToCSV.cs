@@ -316,12 +316,11 @@ namespace CSVWriter
                                             continue;
                                         if (fileName.Length - 4 > 100)
                                         {
-                                            string next3chrfiltered = fileName;
-                                            string restof3char = string.Empty;
-                                            if (next3chrfiltered.Contains("."))
-                                                restof3char = next3chrfiltered.Substring(next3chrfiltered.LastIndexOf("."));
+                                            string fileExtension = string.Empty;
+                                            if (fileName.Contains("."))
+                                                fileExtension = fileName.Substring(fileName.LastIndexOf("."));
 
-                                            fileName = fileName.Substring(0, 96) + restof3char;
+                                            fileName = fileName.Substring(0, 96) + fileExtension;
                                         }
                                         SaveAllAttachmentsToDestFolder(p_objParams, objAttach, true);
                                         p_objParams.AttachmentsName.Add(fileName);
