@@ -260,7 +260,7 @@ namespace CSVWriter
                                 MailBee.Mime.MailMessage objMessagee = null;
                                 objMessagee = new MailBee.Mime.MailMessage();
                                 objMessagee.LoadMessage(eml_file_path);
-                                attachments.Add(((GenericMessageItem)objMail).Attachments);
+                                attachments.Add(objMail.Attachments);
                                 ArrayList attchmentsList = (ArrayList)attachments[0];
                                 int numAttchments = 0;
                                 MailBee.Mime.AttachmentCollection attachMailCol = objMessagee.Attachments;
