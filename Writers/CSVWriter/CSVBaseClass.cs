@@ -105,7 +105,7 @@ namespace CSVWriter
             bool m_bRet = true;
             string destinationFilePath = null;
             string temp_AttachmentPath = null;
-            string temp_checker = null;
+            string attachmentPath = null;
             string m_strPath = null;
             bool isLongPath = false;
             try
@@ -147,23 +147,23 @@ namespace CSVWriter
                         if (p_attach != null)
                         {
                             if (!string.IsNullOrEmpty(p_attach.Name))
-                                temp_checker = destinationFilePath + "\\" + RemoveInvalidCharsFromFileName(p_attach.Name);
+                                attachmentPath = destinationFilePath + "\\" + RemoveInvalidCharsFromFileName(p_attach.Name);
                             else if (!string.IsNullOrEmpty(p_attach.Filename))
-                                temp_checker = destinationFilePath + "\\" + RemoveInvalidCharsFromFileName(p_attach.Filename);
+                                attachmentPath = destinationFilePath + "\\" + RemoveInvalidCharsFromFileName(p_attach.Filename);
                             else
-                                temp_checker = destinationFilePath + "\\Attachment";
+                                attachmentPath = destinationFilePath + "\\Attachment";
 
                             // REMOVE INVALID CHARS FROM PATH
-                            temp_checker = RemoveInvalidCharsFromFilePath(temp_checker);
+                            attachmentPath = RemoveInvalidCharsFromFilePath(attachmentPath);
 
                             // GET SOTR FILE PATH IF LONG PATH EXISTS
-                            isLongPath = GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref temp_checker);
+                            isLongPath = GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref attachmentPath);
 
                             //*******SAVE ATTACHEMNT***************
-                            p_attach.Save(temp_checker, true);
+                            p_attach.Save(attachmentPath, true);
                             
-                            temp_checker = System.IO.Path.GetDirectoryName(temp_checker);
-                            temp_AttachmentPath = temp_checker.Remove(0, temp_checker.LastIndexOf(@"\") + 1);
+                            attachmentPath = System.IO.Path.GetDirectoryName(attachmentPath);
+                            temp_AttachmentPath = attachmentPath.Remove(0, attachmentPath.LastIndexOf(@"\") + 1);
 
                             if (temp_AttachmentPath != "BRASATRO")
                             {
@@ -175,7 +175,7 @@ namespace CSVWriter
                             else
                             {
                                 if (!string.IsNullOrEmpty(p_attach.Name))
-                                    temp_AttachmentPath = temp_checker + "\\" + RemoveInvalidCharsFromFileName(p_attach.Name);
+                                    temp_AttachmentPath = attachmentPath + "\\" + RemoveInvalidCharsFromFileName(p_attach.Name);
                                 else
                                     temp_AttachmentPath = temp_AttachmentPath + "\\" + RemoveInvalidCharsFromFileName(p_attach.Filename);
                             }
