@@ -456,7 +456,6 @@ namespace CSVWriter
         /// <returns></returns>
         public String RemoveInvalidCharsFromFilePath(string p_strFilePath)
         {
-            string RemovedFilePath;
             string localFile = null;
             string path = null;
             try
@@ -480,7 +479,7 @@ namespace CSVWriter
                 m_objLogFile.LogError(CLASS_NAME, "RemoveInvalidCharsFromFilePath", "Exception : " + ex);
                 m_objLogFile.LogError("STACK TRACE", "", ex.StackTrace.ToString());
             }
-            return RemovedFilePath = path + localFile;
+            return path + localFile;
         }
 
         /// <summary>
