@@ -39,7 +39,7 @@ namespace CSVWriter
         private string m_destination_text_file_for_html = null;
         private string m_destination_text_file_for_rtf = null;
         private string m_source_rtf_file = null;
-        private bool m_item_bool = false;
+        private bool m_item_added = false;
         private Dictionary<string, CSVExport.CSVExport> exportInstance = null;
         private Dictionary<string, CSVParams> m_header_content = null;
         private long m_CSV_Size = 0;
@@ -72,7 +72,7 @@ namespace CSVWriter
             m_destination_text_file_for_html = null;
             m_destination_text_file_for_rtf = null;
             m_source_rtf_file = null;
-            m_item_bool = false;
+            m_item_added = false;
             exportInstance = null;
             m_header_content = null;
             m_CSV_Size = 0;

@@ -22,7 +22,7 @@ namespace CSVWriter
         private CSVExport.CSVExport m_add_item_csv_export = null;
 
         Dictionary<string, string> f_DicMailProperties = null;
-        bool m_item_bool = false;
+        bool m_item_added = false;
         private long m_CSV_Size = 0;
         string DestinationFolderPath = string.Empty;
         string Subject = string.Empty;
@@ -254,7 +254,7 @@ namespace CSVWriter
             if (p_diskFullInfo == true)
             {
                 m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                m_bReturn = m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
+                m_bReturn = m_item_added = m_add_item_csv_export.AddEntry(f_DicMailProperties);
                 f_InfoObj.SavedFilePath = m_add_item_csv_export.m_DestinationFilePath;
                 f_InfoObj.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;
 

@@ -49,9 +49,9 @@ namespace CSVWriter
         private Dictionary<string, string> f_DicMailProperties = new Dictionary<string, string>();
 
         /// <summary>
-        /// Defines the m_item_bool
+        /// Defines the m_item_added
         /// </summary>
-        private bool m_item_bool = false;
+        private bool m_item_added = false;
 
         /// <summary>
         /// Defines the m_CSV_Size
@@ -243,7 +243,7 @@ namespace CSVWriter
             {
 
                 m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                isSavedSuccess = m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
+                isSavedSuccess = m_item_added = m_add_item_csv_export.AddEntry(f_DicMailProperties);
 
                 f_InfoObj.SavedFilePath = m_add_item_csv_export.m_DestinationFilePath;
                 f_InfoObj.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;

@@ -67,9 +67,9 @@ namespace CSVWriter
         string DestinationFolderPath = string.Empty;
 
         /// <summary>
-        /// Defines the m_item_bool
+        /// Defines the m_item_added
         /// </summary>
-        private bool m_item_bool = false;
+        private bool m_item_added = false;
 
         /// <summary>
         /// Defines the Subject
@@ -521,7 +521,7 @@ namespace CSVWriter
             if (p_diskFullInfo == true)
             {
                 m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                isSavedSuccess = m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
+                isSavedSuccess = m_item_added = m_add_item_csv_export.AddEntry(f_DicMailProperties);
 
                 f_InfoObj.SavedFilePath = m_Saved_file_path = m_add_item_csv_export.m_DestinationFilePath;
                 f_InfoObj.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;
