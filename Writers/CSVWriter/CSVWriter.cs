@@ -539,13 +539,13 @@ namespace CSVWriter
                             propertyValue = "";
                         }
 
-                        Values.Add(currValue, Convert.ToString(propertyValue.ToString()));
+                        Values.Add(currValue, propertyValue.ToString());
                     }
                     catch (Exception excep)
                     {
                         m_objLogFile.LogError("CSVWriter", " ExportGenericEntities  Loop : ", "Exception : " + excep);
                         propertyValue = "";
-                        Values.Add(currValue, Convert.ToString(propertyValue.ToString()));
+                        Values.Add(currValue, propertyValue.ToString());
                     }
                     propertyValue = null;
 

@@ -235,7 +235,7 @@ namespace CSVWriter
                     {
                         temp_data = "";
                     }
-                    f_DicMailProperties.Add(wKey, Convert.ToString(temp_data.ToString()));
+                    f_DicMailProperties.Add(wKey, temp_data.ToString());
                 }
                 catch (Exception ex)
                 {
@@ -246,7 +246,7 @@ namespace CSVWriter
                     {
                         temp_data = "";
                     }
-                    f_DicMailProperties.Add(wKey, Convert.ToString(temp_data.ToString()));
+                    f_DicMailProperties.Add(wKey, temp_data.ToString());
                 }
             }
 

@@ -215,7 +215,7 @@ namespace CSVWriter
 
                     }
 
-                    f_DicMailProperties.Add(item, Convert.ToString(field_value.ToString()));
+                    f_DicMailProperties.Add(item, field_value.ToString());
 
                 }
 
@@ -227,7 +227,7 @@ namespace CSVWriter
                         field_value = "";
 
                     }
-                    f_DicMailProperties.Add(item, Convert.ToString(field_value.ToString()));
+                    f_DicMailProperties.Add(item, field_value.ToString());
 
                 }
 

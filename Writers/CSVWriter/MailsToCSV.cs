@@ -500,13 +500,13 @@ namespace CSVWriter
                             break;
                     }
 
-                    f_DicMailProperties.Add(item, Convert.ToString(field_value.ToString()));
+                    f_DicMailProperties.Add(item, field_value.ToString());
                 }
                 catch (Exception ex1)
                 {
                     field_value = "";
                     m_objLogFile.LogError(CLASS_NAME, "->" + func_name + " :: ", ex1); m_objLogFile.LogError(CLASS_NAME, "->" + func_name, " StackTrace:: " + ex1.StackTrace);
-                    f_DicMailProperties.Add(item, Convert.ToString(field_value.ToString()));
+                    f_DicMailProperties.Add(item, field_value.ToString());
 
                 }
 
