@@ -81,12 +81,12 @@ namespace CSVWriter
                                     if (!string.IsNullOrEmpty(attach.FileName))
                                     {
                                         Subject = RemoveInvalidCharsFromFileName(Subject);
-                                        temp_data = temp_data + DestinationFolderPath + "\\" + Subject + "\\" + Convert.ToString(attach.FileName);
+                                        temp_data = temp_data + DestinationFolderPath + "\\" + Subject + "\\" + attach.FileName;
                                     }
                                     else if (!string.IsNullOrEmpty(attach.DisplayName))
                                     {
                                         Subject = RemoveInvalidCharsFromFileName(Subject);
-                                        temp_data = temp_data + DestinationFolderPath + "\\" + Subject + "\\" + Convert.ToString(attach.DisplayName);
+                                        temp_data = temp_data + DestinationFolderPath + "\\" + Subject + "\\" + attach.DisplayName;
                                     }
                                 }
                                 else
@@ -94,7 +94,7 @@ namespace CSVWriter
                                     if (!string.IsNullOrEmpty(attach.FileName))
                                     {
                                         Subject = RemoveInvalidCharsFromFileName(Subject);
-                                        temp_data = temp_data + DestinationFolderPath + "\\" + Subject + "\\" + Convert.ToString(attach.FileName) + " , ";
+                                        temp_data = temp_data + DestinationFolderPath + "\\" + Subject + "\\" + attach.FileName + " , ";
                                     }
                                     else if (!string.IsNullOrEmpty(attach.DisplayName))
                                     {

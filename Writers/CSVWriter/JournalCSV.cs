@@ -138,12 +138,12 @@ namespace CSVWriter
                                     if (!string.IsNullOrEmpty(objAttachments.FileName))
                                     {
 
-                                        field_value = field_value + DestinationFolderPath + "\\" + AttachmentFolder + "\\" + Convert.ToString(objAttachments.FileName);
+                                        field_value = field_value + DestinationFolderPath + "\\" + AttachmentFolder + "\\" + objAttachments.FileName;
 
                                     }
                                     else if (!string.IsNullOrEmpty(objAttachments.DisplayName))
                                     {
-                                        field_value = field_value + DestinationFolderPath + "\\" + AttachmentFolder + "\\" + Convert.ToString(objAttachments.DisplayName);
+                                        field_value = field_value + DestinationFolderPath + "\\" + AttachmentFolder + "\\" + objAttachments.DisplayName;
 
 
                                     }
@@ -155,7 +155,7 @@ namespace CSVWriter
                                     if (!string.IsNullOrEmpty(objAttachments.FileName))
                                     {
 
-                                        field_value = field_value + DestinationFolderPath + "\\" + AttachmentFolder + "\\" + Convert.ToString(objAttachments.FileName) + " , ";
+                                        field_value = field_value + DestinationFolderPath + "\\" + AttachmentFolder + "\\" + objAttachments.FileName + " , ";
                                     }
                                     else if (!string.IsNullOrEmpty(objAttachments.DisplayName))
                                     {
