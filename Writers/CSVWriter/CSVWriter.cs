@@ -39,7 +39,7 @@ namespace CSVWriter
         private string m_destination_text_file_for_html = null;
         private string m_destination_text_file_for_rtf = null;
         private string m_source_rtf_file = null;
-        private bool m_item_bool = false;
+        private bool m_item_added = false;
         private Dictionary<string, CSVExport.CSVExport> exportInstance = null;
         private Dictionary<string, CSVParams> m_header_content = null;
         private long m_CSV_Size = 0;
@@ -72,7 +72,7 @@ namespace CSVWriter
             m_destination_text_file_for_html = null;
             m_destination_text_file_for_rtf = null;
             m_source_rtf_file = null;
-            m_item_bool = false;
+            m_item_added = false;
             exportInstance = null;
             m_header_content = null;
             m_CSV_Size = 0;
@@ -98,7 +98,7 @@ namespace CSVWriter
                 XmlDocument doc = new XmlDocument();
                 XmlNodeList Properties = null;
                 string xmlString = string.Empty;
-                string emailpath = string.Empty;
+                string xmlPath = string.Empty;
 
                 ObjMailsToCSV = new MailsCSV(p_objCreateParam);
                 ObjCalendarToCSV = new CalendarCSV(p_objCreateParam);
@@ -111,8 +111,8 @@ namespace CSVWriter
                 _object_WriterParams = p_objCreateParam;
                 m_DestinationFolderPath = p_objCreateParam.p_strPath;
                 //Email.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\EmialProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\EmialProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -123,8 +123,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.EmailItem.ToString(), email_param);
 
                 //Calendar.          
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\CalendarPropertiesFormCSV.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\CalendarPropertiesFormCSV.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -135,8 +135,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.CalendarItem.ToString(), calendar_param);
 
                 //Contact.            
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\ContactProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\ContactProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -147,8 +147,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.ContactItem.ToString(), contact_param);
 
                 //Task.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\TaskPropertiesFormCSV.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\TaskPropertiesFormCSV.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -159,8 +159,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.TaskItem.ToString(), task_param);
 
                 //Journal.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\JournalProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\JournalProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -171,8 +171,8 @@ namespace CSVWriter
                 p_objCreateParam.csv_headers.Add(ItemType.JournalItem.ToString(), journal_param);
 
                 //StickyNotes.
-                emailpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\StickyNoteProperties.xml";
-                xmlString = objProtection.DecryptXMLFile(emailpath);
+                xmlPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\XML\\StickyNoteProperties.xml";
+                xmlString = objProtection.DecryptXMLFile(xmlPath);
                 doc.LoadXml(xmlString);
                 Properties = doc.GetElementsByTagName("Property");
                 foreach (XmlNode property in Properties)
@@ -433,8 +433,8 @@ namespace CSVWriter
                             }
                             else if (objInstanceType.FullName.Contains("AppointmentItem"))
                             {
-                                AppointmentItem tmpMail = (AppointmentItem)p_objParams.objGenericMsgItem;
-                                m_objLogFile.LogError("", "", "source path: " + tmpMail.SourceFilePath + " Folder path : " + tmpMail.FolderPath + " md5 : " + tmpMail.MD5);
+                                AppointmentItem tmpCalendar = (AppointmentItem)p_objParams.objGenericMsgItem;
+                                m_objLogFile.LogError("", "", "source path: " + tmpCalendar.SourceFilePath + " Folder path : " + tmpCalendar.FolderPath + " md5 : " + tmpCalendar.MD5);
                             }
                             break;
                     }
@@ -470,14 +470,14 @@ namespace CSVWriter
                 Type objInstanceType = pGenericEntity.GetType();
                 switch (objInstanceType.FullName)
                 {
-                    case "FileItems.ChatRecord":
-                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, "ChatID", "GetUniqueId"));
+                    case Message._CHAT:
+                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, Message._ChatID, Message._MethodName));
                         break;
-                    case "FileItems.CallRecord":
-                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, "CallID", "GetUniqueId"));
+                    case Message._CALL:
+                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, Message._CallID, Message._MethodName));
                         break;
-                    case "FileItems.SMSRecord":
-                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, "SMSID", "GetUniqueId"));
+                    case Message._SMS:
+                        exportedEntryID = Convert.ToString(getUniqueId(pGenericEntity, Message._SMSID, Message._MethodName));
                         break;
                 }
             }
@@ -514,38 +514,38 @@ namespace CSVWriter
             bool Exported = false;
             try
             {
-                Type currnetObject = p_objParams.objGenericItem.GetType();
-                GenericMembers = m_header_content[currnetObject.FullName].properties;
+                Type currentType = p_objParams.objGenericItem.GetType();
+                GenericMembers = m_header_content[currentType.FullName].properties;
 
                 #region Export by type    
 
-                if (exportInstance.ContainsKey(currnetObject.FullName))
+                if (exportInstance.ContainsKey(currentType.FullName))
                 {
-                    exportInstance.TryGetValue(currnetObject.FullName, out m_add_item_csv_export);
+                    exportInstance.TryGetValue(currentType.FullName, out m_add_item_csv_export);
                 }
                 else
                 {
-                    createCSVFiles(currnetObject.FullName, objNullFolder);
-                    exportInstance.TryGetValue(currnetObject.FullName, out m_add_item_csv_export);
+                    createCSVFiles(currentType.FullName, objNullFolder);
+                    exportInstance.TryGetValue(currentType.FullName, out m_add_item_csv_export);
                 }
                 foreach (string currValue in GenericMembers.Keys)
                 {
                     propertyValue = new object();
                     try
                     {
-                        propertyValue = currnetObject.GetProperty(currValue).GetValue(p_objParams.objGenericItem, null);
+                        propertyValue = currentType.GetProperty(currValue).GetValue(p_objParams.objGenericItem, null);
                         if (propertyValue == null)
                         {
                             propertyValue = "";
                         }
 
-                        Values.Add(currValue, Convert.ToString(propertyValue.ToString()));
+                        Values.Add(currValue, propertyValue.ToString());
                     }
                     catch (Exception excep)
                     {
                         m_objLogFile.LogError("CSVWriter", " ExportGenericEntities  Loop : ", "Exception : " + excep);
                         propertyValue = "";
-                        Values.Add(currValue, Convert.ToString(propertyValue.ToString()));
+                        Values.Add(currValue, propertyValue.ToString());
                     }
                     propertyValue = null;
 
@@ -556,7 +556,7 @@ namespace CSVWriter
                 p_InfoObj.ExportedEntryID = GetExportedEntryID(p_objParams.objGenericItem);
                 try
                 {
-                    p_InfoObj.MD5 = Convert.ToString(currnetObject.GetProperty("MessengerMD5").GetValue(p_objParams.objGenericItem, null));
+                    p_InfoObj.MD5 = Convert.ToString(currentType.GetProperty(Message._String_Md5_messanger).GetValue(p_objParams.objGenericItem, null));
                 }
                 catch (Exception ex)
                 {
@@ -565,15 +565,15 @@ namespace CSVWriter
                 }
                 try
                 {
-                    switch (currnetObject.FullName)
+                    switch (currentType.FullName)
                     {
-                        case "FileItems.ChatRecord":
+                        case Message._CHAT:
                             p_InfoObj.Type = ItemType.MessengerChatItem;
                             break;
-                        case "FileItems.CallRecord":
+                        case Message._CALL:
                             p_InfoObj.Type = ItemType.MessengerCallItem;
                             break;
-                        case "FileItems.SMSRecord":
+                        case Message._SMS:
                             p_InfoObj.Type = ItemType.MessengerSMSItem;
                             break;
                     }

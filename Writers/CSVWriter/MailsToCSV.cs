@@ -67,9 +67,9 @@ namespace CSVWriter
         string DestinationFolderPath = string.Empty;
 
         /// <summary>
-        /// Defines the m_item_bool
+        /// Defines the m_item_added
         /// </summary>
-        private bool m_item_bool = false;
+        private bool m_item_added = false;
 
         /// <summary>
         /// Defines the Subject
@@ -140,10 +140,10 @@ namespace CSVWriter
             PlainTextBody2 = string.Empty;
             PlainTextBody3 = string.Empty;
 
-            Aspose.Email.MailMessage msg1 = new Aspose.Email.MailMessage();
+            Aspose.Email.MailMessage msg = new Aspose.Email.MailMessage();
             Aspose.Email.Mime.HeaderCollection headers = null;
 
-            msg1 = Aspose.Email.MailMessage.Load(eml_file_path);
+            msg = Aspose.Email.MailMessage.Load(eml_file_path);
 
             f_DicMailProperties = new Dictionary<string, string>();
 
@@ -206,22 +206,22 @@ namespace CSVWriter
                     switch (item)
                     {
                         case "Subject":
-                            if (!string.IsNullOrEmpty(msg1.Subject))
+                            if (!string.IsNullOrEmpty(msg.Subject))
 
-                                field_value = msg1.Subject;
+                                field_value = msg.Subject;
 
                             break;
 
                         case "From":
                             try
                             {
-                                if (!string.IsNullOrEmpty(msg1.From.Address))
+                                if (!string.IsNullOrEmpty(msg.From.Address))
 
-                                    field_value = msg1.From.Address + " (" + msg1.From.DisplayName + ")";
+                                    field_value = msg.From.Address + " (" + msg.From.DisplayName + ")";
 
-                                else if (!string.IsNullOrEmpty(msg1.From.DisplayName))
+                                else if (!string.IsNullOrEmpty(msg.From.DisplayName))
 
-                                    field_value = msg1.From.DisplayName;
+                                    field_value = msg.From.DisplayName;
 
                             }
                             catch (Exception)
@@ -247,11 +247,11 @@ namespace CSVWriter
                             break;
 
                         case "AttachmentPath":
-                            if (msg1.Attachments.Count > 0)
+                            if (msg.Attachments.Count > 0)
                             {
-                                for (int j = 0; j < msg1.Attachments.Count; j++)
+                                for (int j = 0; j < msg.Attachments.Count; j++)
                                 {
-                                    field_value = field_value + DestinationFolderPath + "\\" + Subject + "\\" + msg1.Attachments[j].Name + " ,     ";
+                                    field_value = field_value + DestinationFolderPath + "\\" + Subject + "\\" + msg.Attachments[j].Name + " ,     ";
                                 }
                                 field_value = field_value.ToString().Substring(0, field_value.ToString().Length - 6);
 
@@ -260,7 +260,7 @@ namespace CSVWriter
                                 MailBee.Mime.MailMessage objMessagee = null;
                                 objMessagee = new MailBee.Mime.MailMessage();
                                 objMessagee.LoadMessage(eml_file_path);
-                                attachments.Add(((GenericMessageItem)objMail).Attachments);
+                                attachments.Add(objMail.Attachments);
                                 ArrayList attchmentsList = (ArrayList)attachments[0];
                                 int numAttchments = 0;
                                 MailBee.Mime.AttachmentCollection attachMailCol = objMessagee.Attachments;
@@ -316,12 +316,11 @@ namespace CSVWriter
                                             continue;
                                         if (fileName.Length - 4 > 100)
                                         {
-                                            string next3chrfiltered = fileName;
-                                            string restof3char = string.Empty;
-                                            if (next3chrfiltered.Contains("."))
-                                                restof3char = next3chrfiltered.Substring(next3chrfiltered.LastIndexOf("."));
+                                            string fileExtension = string.Empty;
+                                            if (fileName.Contains("."))
+                                                fileExtension = fileName.Substring(fileName.LastIndexOf("."));
 
-                                            fileName = fileName.Substring(0, 96) + restof3char;
+                                            fileName = fileName.Substring(0, 96) + fileExtension;
                                         }
                                         SaveAllAttachmentsToDestFolder(p_objParams, objAttach, true);
                                         p_objParams.AttachmentsName.Add(fileName);
@@ -346,9 +345,9 @@ namespace CSVWriter
 
                             break;
                         case "Importance":
-                            if (!string.IsNullOrEmpty(msg1.Priority.ToString()))
+                            if (!string.IsNullOrEmpty(msg.Priority.ToString()))
 
-                                field_value = msg1.Priority;
+                                field_value = msg.Priority;
 
                             break;
                         case "CreationTime":
@@ -416,9 +415,9 @@ namespace CSVWriter
                         case "InternetHeader":
                             if (p_objParams.ShowInternetHeader)
                             {
-                                if (!string.IsNullOrEmpty(msg1.Headers.ToString()))
+                                if (!string.IsNullOrEmpty(msg.Headers.ToString()))
                                 {
-                                    headers = msg1.Headers;
+                                    headers = msg.Headers;
                                     for (var k = 0; k < headers.Count; k++)
                                     {
                                         var header = headers.AllKeys;
@@ -434,26 +433,26 @@ namespace CSVWriter
                             else
                             {
                                 // completely removing headers from msg not just string
-                                if (!string.IsNullOrEmpty(msg1.Headers.ToString()))
+                                if (!string.IsNullOrEmpty(msg.Headers.ToString()))
                                 {
-                                    msg1.Headers.Remove("Message-ID");
-                                    msg1.Headers.Remove("X-Mailer");
-                                    msg1.Headers.Remove("X-MIMETrack");
-                                    msg1.Headers.Remove("X-Notes-Item");
-                                    msg1.Headers.Remove("CKX-Bounce-Address");
-                                    msg1.Headers.Remove("FromAddress");
-                                    msg1.Headers.Remove("Content-Disposition");
-                                    msg1.Headers.Remove("Importance");
-                                    msg1.Headers.Remove("Priority");
-                                    msg1.Headers.Remove("Sensitivity");
-                                    msg1.Headers.Remove("Content-Transfer-Encoding");
-                                    msg1.Headers.Remove("Status");
-                                    msg1.Headers.Remove("Final-Recipient");
-                                    msg1.Headers.Remove("Reporting – MTA");
-                                    msg1.Headers.Remove("Content-ID");
-                                    msg1.Headers.Remove("Disposition-Notification-To");
+                                    msg.Headers.Remove("Message-ID");
+                                    msg.Headers.Remove("X-Mailer");
+                                    msg.Headers.Remove("X-MIMETrack");
+                                    msg.Headers.Remove("X-Notes-Item");
+                                    msg.Headers.Remove("CKX-Bounce-Address");
+                                    msg.Headers.Remove("FromAddress");
+                                    msg.Headers.Remove("Content-Disposition");
+                                    msg.Headers.Remove("Importance");
+                                    msg.Headers.Remove("Priority");
+                                    msg.Headers.Remove("Sensitivity");
+                                    msg.Headers.Remove("Content-Transfer-Encoding");
+                                    msg.Headers.Remove("Status");
+                                    msg.Headers.Remove("Final-Recipient");
+                                    msg.Headers.Remove("Reporting – MTA");
+                                    msg.Headers.Remove("Content-ID");
+                                    msg.Headers.Remove("Disposition-Notification-To");
 
-                                    headers = msg1.Headers;
+                                    headers = msg.Headers;
                                     for (var k = 0; k < headers.Count; k++)
                                     {
                                         var header = headers.AllKeys;
@@ -466,11 +465,11 @@ namespace CSVWriter
                             break;
 
                         case "PlainTextBody(1)":
-                            if (!string.IsNullOrEmpty(msg1.Body))
+                            if (!string.IsNullOrEmpty(msg.Body))
                             {
 
 
-                                PlainTextBody1 = msg1.Body;
+                                PlainTextBody1 = msg.Body;
 
                                 if (PlainTextBody1.Length > 30000)
                                 {
@@ -501,13 +500,13 @@ namespace CSVWriter
                             break;
                     }
 
-                    f_DicMailProperties.Add(item, Convert.ToString(field_value.ToString()));
+                    f_DicMailProperties.Add(item, field_value.ToString());
                 }
                 catch (Exception ex1)
                 {
                     field_value = "";
                     m_objLogFile.LogError(CLASS_NAME, "->" + func_name + " :: ", ex1); m_objLogFile.LogError(CLASS_NAME, "->" + func_name, " StackTrace:: " + ex1.StackTrace);
-                    f_DicMailProperties.Add(item, Convert.ToString(field_value.ToString()));
+                    f_DicMailProperties.Add(item, field_value.ToString());
 
                 }
 
@@ -522,7 +521,7 @@ namespace CSVWriter
             if (p_diskFullInfo == true)
             {
                 m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                isSavedSuccess = m_item_bool = m_add_item_csv_export.AddEntry(f_DicMailProperties);
+                isSavedSuccess = m_item_added = m_add_item_csv_export.AddEntry(f_DicMailProperties);
 
                 f_InfoObj.SavedFilePath = m_Saved_file_path = m_add_item_csv_export.m_DestinationFilePath;
                 f_InfoObj.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;
