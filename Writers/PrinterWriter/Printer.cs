@@ -113,7 +113,7 @@ namespace PrinterWriter
                         objItemInfo.Type = ItemType.Mail;
                         objItemInfo.EmlPath = mailItem.m_strEMLFilePath;
                         objItemInfo.SavedFilePath = "";
-                        objItemInfo.ReaderID = mailItem.m_objMail_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
+                        objItemInfo.ReaderID = mailItem.m_objMailID.m_objFolderID.m_objMailboxId.m_strReaderID;
                         objItemInfo.ExportedEntryID = mailItem.m_objMailID.GetUniqueID();
                         objItemInfo.MD5 = mailItem.MD5;
                         objItemInfo.SHA1 = mailItem.SHA1;
