@@ -170,12 +170,12 @@ namespace PrinterWriter
                     if (proc.ProcessName.StartsWith("Acro") || proc.ProcessName.StartsWith("Adobe"))
                     {
                         processname = null;
-                        processname = proc.ProcessName.ToString();
+                        processname = proc.ProcessName;
                         if (!proc.HasExited)
                         {
                             proc.WaitForExit(500);
                             windowTitle = null;
-                            windowTitle = proc.MainWindowTitle.ToString();
+                            windowTitle = proc.MainWindowTitle;
 
                             if ((windowTitle == "Adobe Reader" && processname == "AcroRd32") || proc.ProcessName == "AdobeARM")
                             {
