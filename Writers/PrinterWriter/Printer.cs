@@ -113,7 +113,7 @@ namespace PrinterWriter
                         objItemInfo.Type = ItemType.Mail;
                         objItemInfo.EmlPath = mailItem.m_strEMLFilePath;
                         objItemInfo.SavedFilePath = "";
-                        objItemInfo.ReaderID = mailItem.m_objMail_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
+                        objItemInfo.ReaderID = mailItem.m_objMailID.m_objFolderID.m_objMailboxId.m_strReaderID;
                         objItemInfo.ExportedEntryID = mailItem.m_objMailID.GetUniqueID();
                         objItemInfo.MD5 = mailItem.MD5;
                         objItemInfo.SHA1 = mailItem.SHA1;
@@ -170,12 +170,12 @@ namespace PrinterWriter
                     if (proc.ProcessName.StartsWith("Acro") || proc.ProcessName.StartsWith("Adobe"))
                     {
                         processname = null;
-                        processname = proc.ProcessName.ToString();
+                        processname = proc.ProcessName;
                         if (!proc.HasExited)
                         {
                             proc.WaitForExit(500);
                             windowTitle = null;
-                            windowTitle = proc.MainWindowTitle.ToString();
+                            windowTitle = proc.MainWindowTitle;
 
                             if ((windowTitle == "Adobe Reader" && processname == "AcroRd32") || proc.ProcessName == "AdobeARM")
                             {
