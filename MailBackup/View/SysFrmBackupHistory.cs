@@ -180,7 +180,7 @@ namespace MailBackup.View
                 l_PnlCount.Dock = DockStyle.Fill;
                 if ((Constants.ProductName == 0) || (Constants.ProductName == Product.SingleUserGoogleApps))
                 {                    
-                    var l_ObjFrmCount = new SysFrmCount1(m_ViewDTO.m_HistoryDto[l_RowCount].EmailCount,
+                    var l_ObjFrmCount = new SysFrmGoogleCount(m_ViewDTO.m_HistoryDto[l_RowCount].EmailCount,
                         m_ViewDTO.m_HistoryDto[l_RowCount].CalendarCount,
                         m_ViewDTO.m_HistoryDto[l_RowCount].ContactCount,
                        m_ViewDTO.m_HistoryDto[l_RowCount].DocumentCount);

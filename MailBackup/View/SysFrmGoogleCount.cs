@@ -5,9 +5,9 @@ namespace MailBackup.View
     /// <summary>
     /// A history row's counts of mails, calendars, contacts and documents (the Google products)
     /// </summary>
-    public class SysFrmCount1 : SysFrmCount
+    public class SysFrmGoogleCount : SysFrmCount
     {
-        internal SysFrmCount1(int p_iEmailCount, int p_iCalendarCount, int p_iContactCount, int p_iDocumentCount)
+        internal SysFrmGoogleCount(int p_iEmailCount, int p_iCalendarCount, int p_iContactCount, int p_iDocumentCount)
             : base(p_iEmailCount, p_iCalendarCount, p_iContactCount, p_iDocumentCount)
         {
             lblCount.Text = string.Join(Environment.NewLine,
