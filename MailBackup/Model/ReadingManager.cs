@@ -3781,7 +3781,7 @@ namespace MailBackup.Model
             {
                 p_StrUserName = m_ObjViewDTO.m_ObjCurrentRecord.UserName;
                 p_strPassword = m_ObjViewDTO.m_ObjSysFrmLoginInfoDTO.m_strPassword;
-                if (m_ObjViewDTO.m_ObjCurrentRecord.ExportType.Equals(2))
+                if (m_ObjViewDTO.m_ObjCurrentRecord.ExportType.Equals((int)ExportType.PST))
                 {
                     isPST = true;
                 }

@@ -699,7 +699,7 @@ namespace MailBackup.Presenter
                                     break;
                                 p_intErrorCode = m_ObjReaderMang.GetLastErrorCode();
 
-                                if (OnDownloadFolder != null && !Constants.IsPause && p_intErrorCode != 1 && p_intErrorCode != 4)
+                                if (OnDownloadFolder != null && !Constants.IsPause && p_intErrorCode != (int)ErrorCode.E_CONNECT && p_intErrorCode != (int)ErrorCode.E_WRONG_UNPASS)
                                 {
                                     OnDownloadFolder();
                                 }

@@ -142,27 +142,27 @@ namespace MailBackup.Presenter
             int l_iExportType = p_ExportType;
             switch (l_iExportType)
             {
-                case 0:
+                case (int)ExportType.EML:
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBEML = true;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBMSG = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBPST = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBMBOX = false;
                     break;
 
-                case 1:
+                case (int)ExportType.MSG:
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBEML = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBMSG = true;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBPST = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBMBOX = false;
                     break;
 
-                case 2:
+                case (int)ExportType.PST:
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBEML = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBMSG = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBPST = true;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBMBOX = false;
                     break;
-                case 3:
+                case (int)ExportType.MBOX:
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBEML = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBMSG = false;
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBPST = false;

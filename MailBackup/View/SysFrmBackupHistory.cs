@@ -178,7 +178,7 @@ namespace MailBackup.View
                 var l_PnlCount = new Panel();
                 l_PnlCount.Margin = new Padding(0);
                 l_PnlCount.Dock = DockStyle.Fill;
-                if ((Constants.ProductName == 0) || (Constants.ProductName == Product.SingleUserGoogleApps))
+                if ((Constants.ProductName == Product.GmailBackup) || (Constants.ProductName == Product.SingleUserGoogleApps))
                 {                    
                     var l_ObjFrmCount = new SysFrmGoogleCount(m_ViewDTO.m_HistoryDto[l_RowCount].EmailCount,
                         m_ViewDTO.m_HistoryDto[l_RowCount].CalendarCount,
