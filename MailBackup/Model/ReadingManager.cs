@@ -969,7 +969,7 @@ namespace MailBackup.Model
                                             if (!Directory.Exists(m_strDownloadFolder + "\\LongFolderPath"))
                                                 Directory.CreateDirectory(m_strDownloadFolder + "\\LongFolderPath");
 
-                                            if (((m_strDownloadFolder + "\\LongFolderPath\\" + FileName + "." + exporttype).ToString().Length > 240))
+                                            if (((m_strDownloadFolder + "\\LongFolderPath\\" + FileName + "." + exporttype).Length > 240))
                                             {
                                                 FileName = FileName.Substring(0, 50) + "_LongFileName";
                                                 destinationpathOne = m_strDownloadFolder + "\\LongFolderPath\\" + FileName + "." + exporttype;
@@ -1063,7 +1063,7 @@ namespace MailBackup.Model
                                     stopwatch.Stop();
                                     try
                                     {
-                                        double quotaused = (double)((SimpleElement)oEntry.QuotaUsed).FloatValue;
+                                        double quotaused = oEntry.QuotaUsed.FloatValue;
                                         double value = (quotaused / 1000) / ((double)stopwatch.ElapsedMilliseconds / 1000);
                                     }
                                     catch (Exception Ex) { }
@@ -1486,7 +1486,7 @@ namespace MailBackup.Model
                 if (objReader2 != null)
                 {
                     RegisterReaderEvents(objReader2);
-                    string s = objReader2.GetReaderGuid().ToString();
+                    objReader2.GetReaderGuid();
                 }
                 if (m_HTUserNameNReaderObj.Count > 0)
                 {
@@ -1582,7 +1582,7 @@ namespace MailBackup.Model
 
                     objReader2 = CreateReaderObject(p_strDLLPath, parms);
                     RegisterReaderEvents(objReader2);
-                    string s = objReader2.GetReaderGuid().ToString();
+                    objReader2.GetReaderGuid();
                     if (m_HTUserNameNReaderObj.ContainsKey(p_strUserName))
                     {
                         m_HTUserNameNReaderObj.Remove(p_strUserName);
@@ -3246,7 +3246,7 @@ namespace MailBackup.Model
 
 
                                         }
-                                        if (((Google.GData.Extensions.SimpleElement)(eventEntry.EventVisibility)).Value.Contains("private"))
+                                        if (eventEntry.EventVisibility.Value.Contains("private"))
                                         {
                                             obj.Class = "PRIVATE";
                                         }
@@ -3266,15 +3266,15 @@ namespace MailBackup.Model
                                                 }
                                                 if (eventReminder.Minutes != 0)
                                                 {
-                                                    alarm.Trigger = new DDay.iCal.Trigger(TimeSpan.FromMinutes((double)(-eventReminder.Minutes)));
+                                                    alarm.Trigger = new DDay.iCal.Trigger(TimeSpan.FromMinutes(-eventReminder.Minutes));
                                                 }
                                                 else if (eventReminder.Hours != 0)
                                                 {
-                                                    alarm.Trigger = new DDay.iCal.Trigger(TimeSpan.FromHours((double)(-eventReminder.Hours)));
+                                                    alarm.Trigger = new DDay.iCal.Trigger(TimeSpan.FromHours(-eventReminder.Hours));
                                                 }
                                                 else if (eventReminder.Days != 0)
                                                 {
-                                                    alarm.Trigger = new DDay.iCal.Trigger(TimeSpan.FromDays((double)(-eventReminder.Days)));
+                                                    alarm.Trigger = new DDay.iCal.Trigger(TimeSpan.FromDays(-eventReminder.Days));
                                                 }
                                                 obj.Alarms.Add(alarm);
                                             }
@@ -3466,8 +3466,7 @@ namespace MailBackup.Model
                 while (File.Exists(strFileName))
                 {
                     p_strFileName += "_" + k++;
-                    string p_FileName = p_strFileName;
-                    strFileName = p_FileName;
+                    strFileName = p_strFileName;
                     p_objWriteCalenderEntry.m_strFileName = strFileName;
 
                     strDestPath = p_strDestinationPath;

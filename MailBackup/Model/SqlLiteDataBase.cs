@@ -89,15 +89,12 @@ namespace MailBackup.Model
 
         public static SqlLiteDataBase GetInstance()
         {
-            object lockThis = null;
             try 
             {
 
                 if (null == m_SqlLiteDataBase)
                 {
-                    lockThis = m_InstanceLock;
-
-                    lock (lockThis)
+                    lock (m_InstanceLock)
                     {
                         if (null == m_SqlLiteDataBase)
                         {

@@ -133,7 +133,6 @@ namespace MailBackup.Presenter
         private object CreateAndRegister(ViewNames p_ViewName, Manager p_ManagerObj)
         {
             object l_ObjGotView = null;
-            object l_NewObjView;
             try
             {
                 l_ObjGotView = this.LookUpInHashTable(p_ViewName);
@@ -146,7 +145,7 @@ namespace MailBackup.Presenter
                             m_ObjLoginInfo = new SysFrmLoginInfo(this, m_ObjViewDTO, p_ManagerObj);
                             RegisterLoginInfoEvents(m_ObjLoginInfo);
                             m_HTObjStoreView.Add(p_ViewName.ToString(), m_ObjLoginInfo);
-                            return l_NewObjView = m_ObjLoginInfo;
+                            return m_ObjLoginInfo;
                         case ViewNames.SysFrmBackupHistory:
                             m_ObjBackupHistory = new SysFrmBackupHistory(this, m_ObjViewDTO, p_ManagerObj);
 
@@ -163,7 +162,7 @@ namespace MailBackup.Presenter
                                 m_HTObjStoreView.Add(ViewNames.SysFrmBackupOption.ToString(), m_ObjBackupOption);
                             }
 
-                            return l_NewObjView = m_ObjBackupHistory;
+                            return m_ObjBackupHistory;
                         case ViewNames.SysFrmBackupOption:
                             m_ObjBackupOption = new SysFrmBackupOption(this, m_ObjViewDTO, p_ManagerObj);
 
@@ -174,19 +173,19 @@ namespace MailBackup.Presenter
 
                             RegisterBackupOptionEvents(m_ObjBackupOption);
                             m_HTObjStoreView.Add(p_ViewName.ToString(), m_ObjBackupOption);
-                            return l_NewObjView = m_ObjBackupOption;
+                            return m_ObjBackupOption;
                         case ViewNames.SysFrmThrottlingOption:
                             m_ObjThrottlingOption = new SysFrmThrottlingOption(this, m_ObjViewDTO, p_ManagerObj);
                             m_HTObjStoreView.Add(p_ViewName.ToString(), m_ObjThrottlingOption);
-                            return l_NewObjView = m_ObjThrottlingOption;
+                            return m_ObjThrottlingOption;
                         case ViewNames.SysFrmBackupProgress:
                             m_ObjBackupProgress = new SysFrmBackupProgress(this, m_ObjViewDTO, p_ManagerObj);
                             m_HTObjStoreView.Add(p_ViewName.ToString(), m_ObjBackupProgress);
-                            return l_NewObjView = m_ObjBackupProgress;
+                            return m_ObjBackupProgress;
                         case ViewNames.SysFrmAboutUs:
                             m_ObjAboutUs = new AboutUs();
                             m_HTObjStoreView.Add(p_ViewName.ToString(), m_ObjAboutUs);
-                            return l_NewObjView = m_ObjAboutUs;
+                            return m_ObjAboutUs;
                     }
                 }
             }

@@ -547,7 +547,7 @@ namespace MailBackup.Presenter
             try
             {
                 m_SqlLiteDataBase = SqlLiteDataBase.GetInstance();
-                string path = Path.GetDirectoryName(Application.ExecutablePath) + "\\SqlDataBase.db";
+                string path = Constants.DatabasePath;
                 bool exists = false;
                 if (File.Exists(path))
                 {

@@ -221,7 +221,7 @@ namespace MailBackup.View
                 Constants.IsExporting = true;
                 if (l_Control is Label)
                 {
-                    l_DateTime = Convert.ToDateTime(l_Control.Text.ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                    l_DateTime = Convert.ToDateTime(l_Control.Text).ToString("yyyy-MM-dd HH:mm:ss");
                     m_SysFrmBackupHistoryPresenter.GetSerializePath(l_DateTime);
                 }
             }
