@@ -561,7 +561,7 @@ namespace MailBackup.Model
             int iCounter = 1;
             string f_strDirectoryNwithoutFile = Path.GetDirectoryName(f_strSrcFilepath);
             string f_stroutFilePath = f_strSrcFilepath;
-            string f_strFileNameWithoutExt = Path.GetFileName(f_strSrcFilepath);
+            string f_strFileName = Path.GetFileName(f_strSrcFilepath);
             string f_strExtension = Path.GetExtension(f_strSrcFilepath);
             try
             {
@@ -1222,13 +1222,13 @@ namespace MailBackup.Model
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void DocumentEntryFound(int m_objiDocCount, DOWNLOAD_TYPE p_DownloadType)
+        private void DocumentEntryFound(int p_iItemCount, DOWNLOAD_TYPE p_DownloadType)
         {
             try
             {
                 if (OnOtherItemFound != null)
                 {
-                    OnOtherItemFound(m_objiDocCount, p_DownloadType);
+                    OnOtherItemFound(p_iItemCount, p_DownloadType);
                 }
             }
             catch (Exception ex)
@@ -1542,17 +1542,17 @@ namespace MailBackup.Model
             string p_StrDestinationPath = string.Empty;
             ICloudReader objReader2 = null;
             string strLocalPath = string.Empty;
-            CreateCloudParams objParams1 = new CreateCloudParams();
+            CreateCloudParams objParams = new CreateCloudParams();
             strLocalPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\CDTTemp";
             if (!Directory.Exists(strLocalPath))
             {
                 Directory.CreateDirectory(strLocalPath);
             }
-            objParams1.HostName = AppSettings.ImapServerName;
-            objParams1.PortNumber = Convert.ToInt32(AppSettings.PortNumber);
-            objParams1.m_strDestinationPath = strLocalPath;
-            objParams1.UserName = p_strUserName;
-            objParams1.Password = p_strPassWord;
+            objParams.HostName = AppSettings.ImapServerName;
+            objParams.PortNumber = Convert.ToInt32(AppSettings.PortNumber);
+            objParams.m_strDestinationPath = strLocalPath;
+            objParams.UserName = p_strUserName;
+            objParams.Password = p_strPassWord;
             CheckItemType oCheckItemDisp = new CheckItemType();
             oCheckItemDisp.bChkAll = true;
             oCheckItemDisp.bCkhMail = true;
@@ -1565,7 +1565,7 @@ namespace MailBackup.Model
             downloadParams.IsDownloadAll_MAIL = false;
             m_ObjDownloadParam = downloadParams;
             string strRegNotifyRequestID = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
-            object[] parms = { objParams1, strRegNotifyRequestID };
+            object[] parms = { objParams, strRegNotifyRequestID };
             if (p_bisEmailSelect)
             {
                 try
@@ -2025,7 +2025,7 @@ namespace MailBackup.Model
             string p_VCardPath = string.Empty;
             string p_Title = string.Empty;
 
-            ContactItem obj1 = new ContactItem();
+            ContactItem objContact = new ContactItem();
             try
             {
                 if (OnCurrentFolder != null)
@@ -2039,8 +2039,8 @@ namespace MailBackup.Model
 
                 MessageConst.m_ExceptionLogger.LogInformation("In Contacts");
                 ContactsRequest cr = new ContactsRequest(rs);
-                ContactsService driveRequest = new ContactsService("exampleCo-exampleApp-1");
-                driveRequest.setUserCredentials(p_strUserName, p_strPassword);
+                ContactsService contactsService = new ContactsService("exampleCo-exampleApp-1");
+                contactsService.setUserCredentials(p_strUserName, p_strPassword);
                 if (cr == null)
                 {
                     MessageConst.m_ExceptionLogger.LogInformation(p_strUserName + "=> ContactsRequest object not retrieved");
@@ -2375,7 +2375,7 @@ namespace MailBackup.Model
                                     {
                                         if (oEntry.PhotoEtag != null)
                                         {
-                                            Stream strmDownloadFile = driveRequest.Query(oEntry.PhotoUri);
+                                            Stream strmDownloadFile = contactsService.Query(oEntry.PhotoUri);
                                             System.IO.FileStream fout = new FileStream("test.jpg", FileMode.Create, FileAccess.Write);
                                             int bufferSize = 16384;
                                             byte[] buffer = new byte[bufferSize];
@@ -2763,13 +2763,13 @@ namespace MailBackup.Model
                         }
                         if (dr["Alternate Emails"].ToString() != "")
                         {
-                            string d = dr["Alternate Emails"].ToString().TrimEnd(new char[] { '\0' });
-                            string[] b = d.Split(';');
-                            for (int count = 0; count < b.Length; count++)
+                            string strAlternateEmails = dr["Alternate Emails"].ToString().TrimEnd(new char[] { '\0' });
+                            string[] arrAlternateEmails = strAlternateEmails.Split(';');
+                            for (int count = 0; count < arrAlternateEmails.Length; count++)
                             {
-                                if (b[count] != dr["E-mail Address"].ToString())
+                                if (arrAlternateEmails[count] != dr["E-mail Address"].ToString())
                                 {
-                                    p_Data += Environment.NewLine + "EMAIL;INTERNET;ENCODING=QUOTED-PRINTABLE:" + b[count].TrimEnd(new char[] { '\0' });
+                                    p_Data += Environment.NewLine + "EMAIL;INTERNET;ENCODING=QUOTED-PRINTABLE:" + arrAlternateEmails[count].TrimEnd(new char[] { '\0' });
                                 }
                             }
                         }
@@ -2915,7 +2915,7 @@ namespace MailBackup.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool SaveSingleVCard(string p_strDestination, string p_data, string p_Email, bool p_bIsPST)
         {
-            ContactItem obj1 = new ContactItem();
+            ContactItem objContact = new ContactItem();
             try
             {
                 foreach (char ch in Path.GetInvalidFileNameChars())
@@ -2973,11 +2973,11 @@ namespace MailBackup.Model
                     }
                     if (File.Exists(p_strDestination))
                     {
-                        obj1.VCardPath = p_strDestination;
-                        obj1.m_objIPMClassType = IPMClassType.CONTACT;
+                        objContact.VCardPath = p_strDestination;
+                        objContact.m_objIPMClassType = IPMClassType.CONTACT;
                         CreateParams oCreateParam = new CreateParams();
                         oCreateParam.DestinationFileNameWithoutExtension = p_strDestination;
-                        oCreateParam.objGenericMsgItem = obj1;
+                        oCreateParam.objGenericMsgItem = objContact;
                         if (OnUpdatePstItems != null)
                         {
                             bMoveMails2PST = OnUpdatePstItems(oCreateParam, m_ContactFolder);
@@ -3059,18 +3059,18 @@ namespace MailBackup.Model
             }
             try
             {
-                CalendarService driveRequest = new CalendarService("exampleCo-exampleApp-1");
-                if (driveRequest == null)
+                CalendarService calendarService = new CalendarService("exampleCo-exampleApp-1");
+                if (calendarService == null)
                 {
                     MessageConst.m_ExceptionLogger.LogInformation(p_strUserName + "=> Calendar Service object could not be retrieved");
                 }
-                driveRequest.setUserCredentials(p_strUserName, p_strPassword);
+                calendarService.setUserCredentials(p_strUserName, p_strPassword);
                 CalendarQuery calendarQuery = new CalendarQuery();
                 calendarQuery.Uri = new Uri("https://www.google.com/calendar/feeds/default/allcalendars/full");
                 CalendarFeed resultFeed = null;
                 try
                 {
-                    resultFeed = driveRequest.Query(calendarQuery);
+                    resultFeed = calendarService.Query(calendarQuery);
                 }
                 catch
                 {
@@ -3089,7 +3089,7 @@ namespace MailBackup.Model
                     }
                     else
                     {
-                        resultFeed = driveRequest.Query(calendarQuery);
+                        resultFeed = calendarService.Query(calendarQuery);
                     }
                 }
 
@@ -3133,7 +3133,7 @@ namespace MailBackup.Model
                             EventFeed eventFeed = null;
                             try
                             {
-                                eventFeed = driveRequest.Query(eventQuery);
+                                eventFeed = calendarService.Query(eventQuery);
                             }
                             catch
                             {
@@ -3152,7 +3152,7 @@ namespace MailBackup.Model
                                         }
                                         return;
                                     }
-                                    eventFeed = driveRequest.Query(eventQuery);
+                                    eventFeed = calendarService.Query(eventQuery);
 
                                 }
                             }
@@ -3179,19 +3179,19 @@ namespace MailBackup.Model
                                         if (eventEntry.Recurrence != null && !string.IsNullOrEmpty(eventEntry.Recurrence.Value))
                                         {
                                             //event has recurrance.
-                                            string abc = eventEntry.Recurrence.Value;
+                                            string strRecurrence = eventEntry.Recurrence.Value;
                                             try
                                             {
                                                 DDay.iCal.RecurrencePattern rp = new DDay.iCal.RecurrencePattern(eventEntry.Recurrence.Value);
-                                                if (abc.Contains("UNTIL") && !rp.ToString().Contains("UNTIL"))
+                                                if (strRecurrence.Contains("UNTIL") && !rp.ToString().Contains("UNTIL"))
                                                 {
-                                                    string p = abc.Substring(abc.IndexOf("UNTIL=") + 6, 15);
-                                                    int Year = Convert.ToInt32(p.Substring(0, 4));
-                                                    int mon = Convert.ToInt32(p.Substring(4, 2));
-                                                    int day = Convert.ToInt32(p.Substring(6, 2));
-                                                    int hour = Convert.ToInt32(p.Substring(9, 2));
-                                                    int min = Convert.ToInt32(p.Substring(11, 2));
-                                                    int sec = Convert.ToInt32(p.Substring(13, 2));
+                                                    string strUntil = strRecurrence.Substring(strRecurrence.IndexOf("UNTIL=") + 6, 15);
+                                                    int Year = Convert.ToInt32(strUntil.Substring(0, 4));
+                                                    int mon = Convert.ToInt32(strUntil.Substring(4, 2));
+                                                    int day = Convert.ToInt32(strUntil.Substring(6, 2));
+                                                    int hour = Convert.ToInt32(strUntil.Substring(9, 2));
+                                                    int min = Convert.ToInt32(strUntil.Substring(11, 2));
+                                                    int sec = Convert.ToInt32(strUntil.Substring(13, 2));
                                                     DateTime dt = new DateTime(Year, mon, day, hour, min, sec);
                                                     rp.Until = dt;
                                                 }
@@ -3341,7 +3341,7 @@ namespace MailBackup.Model
                                     if (eventFeed.NextChunk != null)
                                     {
                                         eventQuery = new EventQuery(eventFeed.NextChunk);
-                                        eventFeed = driveRequest.Query(eventQuery);
+                                        eventFeed = calendarService.Query(eventQuery);
                                     }
                                     else
                                     {
@@ -3446,7 +3446,7 @@ namespace MailBackup.Model
                 {
                     Directory.CreateDirectory(p_strDestinationPath);
                 }
-                DDay.iCal.Serialization.iCalendar.iCalendarSerializer obj = new DDay.iCal.Serialization.iCalendar.iCalendarSerializer();
+                DDay.iCal.Serialization.iCalendar.iCalendarSerializer objSerializer = new DDay.iCal.Serialization.iCalendar.iCalendarSerializer();
                 string strFileName = RemoveInvalidChar(p_strFileName);
                 p_objWriteCalenderEntry.m_strFileName = strFileName;
 
@@ -3485,7 +3485,7 @@ namespace MailBackup.Model
                 }
                 try
                 {
-                    obj.Serialize(p_objCalenderEntry, strFileName);
+                    objSerializer.Serialize(p_objCalenderEntry, strFileName);
                     p_bResult = true;
                 }
                 catch
@@ -3575,7 +3575,7 @@ namespace MailBackup.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ArrayList readICS(string p_Path, string f_DestPath)
         {
-            int fileName = 1;
+            int fileNumber = 1;
             ArrayList p_arrItems = new ArrayList();
             System.IO.StreamReader sReader = null;
             System.IO.StreamWriter swriterTemp = null;
@@ -3585,7 +3585,7 @@ namespace MailBackup.Model
             try
             {
 
-                strPath = f_DestPath + "\\" + fileName + ".ics";
+                strPath = f_DestPath + "\\" + fileNumber + ".ics";
 
                 sReader = new System.IO.StreamReader(p_Path);
                 swriterTemp = new StreamWriter(strPath);
@@ -3610,16 +3610,16 @@ namespace MailBackup.Model
                 swriterTemp.Flush();
                 swriterTemp.Close();
                 str = string.Empty;
-                string strFilePath = fileName + ".ics";
+                string strFilePath = fileNumber + ".ics";
                 p_arrItems.Add(strPath);
-                fileName++;
+                fileNumber++;
                 while (!sReader.EndOfStream)
                 {
                     try
                     {
                         str = string.Empty;
                         strPath = string.Empty;
-                        strPath = f_DestPath + "\\" + fileName + ".ics";
+                        strPath = f_DestPath + "\\" + fileNumber + ".ics";
                         swriterTemp = new StreamWriter(strPath);
                         tempLine = string.Empty;
                         str = str + "BEGIN:VCALENDAR" + Environment.NewLine;
@@ -3638,9 +3638,9 @@ namespace MailBackup.Model
                         swriterTemp.WriteLine(str);
                         swriterTemp.Flush();
                         swriterTemp.Close();
-                        strFilePath = fileName + ".ics";
+                        strFilePath = fileNumber + ".ics";
                         p_arrItems.Add(strPath);
-                        fileName++;
+                        fileNumber++;
 
                     }
                     catch (Exception ex)
