@@ -117,7 +117,7 @@ namespace MailBackup.Model
         public bool CreateBackupFile(ExportType p_ExportType, string p_strDestPath)
         {
             bool blnResult = false;
-            string WriterName = string.Empty;
+            string WriterClassName = string.Empty;
             string WriterDLLPath = string.Empty;
             try
             {
@@ -125,7 +125,7 @@ namespace MailBackup.Model
                 switch (p_ExportType)
                 {
                     case ExportType.PST:
-                        GetClassNameFromWriterXMLFile(Constants.WriterName.PSTWriter, out WriterName, out WriterDLLPath);
+                        GetClassNameFromWriterXMLFile(Constants.WriterName.PSTWriter, out WriterClassName, out WriterDLLPath);
                         WriterDLLPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + WriterDLLPath;
                         IWriter objWriter = (IWriter)CreateWriterObject(p_ExportType, WriterDLLPath, p_strDestPath);
                         if (objWriter == null)
@@ -138,13 +138,13 @@ namespace MailBackup.Model
                         }
                         break;
                     case ExportType.MBOX:
-                        GetClassNameFromWriterXMLFile(Constants.WriterName.MBOXWriter, out WriterName, out WriterDLLPath);
+                        GetClassNameFromWriterXMLFile(Constants.WriterName.MBOXWriter, out WriterClassName, out WriterDLLPath);
                         WriterDLLPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + WriterDLLPath;
                         IWriter objMBOXWriter = (IWriter)CreateWriterObject(p_ExportType, WriterDLLPath, p_strDestPath);
                         m_objWriter = objMBOXWriter;
                         break;
                     case ExportType.MSG:
-                        GetClassNameFromWriterXMLFile(Constants.WriterName.MSGWriter, out WriterName, out WriterDLLPath);
+                        GetClassNameFromWriterXMLFile(Constants.WriterName.MSGWriter, out WriterClassName, out WriterDLLPath);
                         WriterDLLPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + WriterDLLPath;
                         IWriter objMSGWriter = (IWriter)CreateWriterObject(p_ExportType, WriterDLLPath, p_strDestPath);
                         objMSGWriter.DiskFullContinue = true;
@@ -228,10 +228,10 @@ namespace MailBackup.Model
                     ctVal = oRegKey.GetValue("", "Outlook.Application.9").ToString();
 
                     oRegKey.Close();
-                    int vals = ctVal.LastIndexOf(".");
-                    if (vals >= 0)
+                    int iDotIndex = ctVal.LastIndexOf(".");
+                    if (iDotIndex >= 0)
                     {
-                        ctVal = ctVal.Remove(0, vals + 1);
+                        ctVal = ctVal.Remove(0, iDotIndex + 1);
                         if (ctVal.Equals("9"))
                         {
                             return 2000;
@@ -376,7 +376,7 @@ namespace MailBackup.Model
                         {
                             if (asmType.BaseType != null && asmType.BaseType.IsAbstract)
                             {
-                                resWriterObj = process(asmType, "CreateInstance", p_objParams);
+                                resWriterObj = CreateAndInvoke(asmType, "CreateInstance", p_objParams);
                                 break;
                             }
                         }
@@ -390,13 +390,13 @@ namespace MailBackup.Model
             return resWriterObj;
         }
 
-        private object process(Type p_Type, string p_MethodName, object[] p_ParameterForMethod)
+        private object CreateAndInvoke(Type p_Type, string p_MethodName, object[] p_ParameterForMethod)
         {
             Type[] types = null;
             MethodInfo mi = null;
             ConstructorInfo objConstructorInfo = null;
             Type type = null;
-            object objformsObject = null;
+            object objFactory = null;
             object result = null;
             int i = 0;
             try
@@ -413,23 +413,23 @@ namespace MailBackup.Model
                     }
                     catch (Exception ex)
                     {
-                        MessageConst.m_ExceptionLogger.LogError("WritingManager", "process", ex);
+                        MessageConst.m_ExceptionLogger.LogError("WritingManager", "CreateAndInvoke", ex);
                     }
                 }
                 mi = type.GetMethod(p_MethodName, types);
                 objConstructorInfo = type.GetConstructor(System.Type.EmptyTypes);
-                objformsObject = objConstructorInfo.Invoke(null);
-                result = mi.Invoke(objformsObject, p_ParameterForMethod);
+                objFactory = objConstructorInfo.Invoke(null);
+                result = mi.Invoke(objFactory, p_ParameterForMethod);
             }
             catch (Exception ex)
             {
-                MessageConst.m_ExceptionLogger.LogError("WritingManager", "process", ex);
+                MessageConst.m_ExceptionLogger.LogError("WritingManager", "CreateAndInvoke", ex);
             }
             finally
             {
                 mi = null;
                 objConstructorInfo = null;
-                objformsObject = null;
+                objFactory = null;
                 type = null;
                 types = null;
             }
@@ -660,10 +660,10 @@ namespace MailBackup.Model
                         objCreateParam = new CreateParams();
                         if (string.IsNullOrEmpty(p_ObjMail.Subject))
                             p_ObjMail.Subject = "no subject";
-                        string strNAvoided = RemoveInvalidChar(p_ObjMail.m_strFolderPath);
+                        string strValidFolderPath = RemoveInvalidChar(p_ObjMail.m_strFolderPath);
                         objCreateParam.objGenericMsgItem = p_ObjMail;
                         objCreateParam.DestinationFileNameWithoutExtension = p_ObjMail.Subject;
-                        objCreateParam.DestinationFolderPath = p_strDestPathWithUser + "\\" + strNAvoided.TrimStart('\\');
+                        objCreateParam.DestinationFolderPath = p_strDestPathWithUser + "\\" + strValidFolderPath.TrimStart('\\');
                         objCreateParam.ShortFolderPath = p_strDestPathWithUser; //"Path to Folder where long filenames are thrown in ones are retried... "
 
                         //Create seperate Folder if not created
