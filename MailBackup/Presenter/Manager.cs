@@ -366,7 +366,7 @@ namespace MailBackup.Presenter
                 p_ReadThreadData.m_strUserName = m_ObjViewDTO.m_ObjSysFrmLoginInfoDTO.m_strUserName;
                 p_ReadThreadData.m_strPassWord = m_ObjViewDTO.m_ObjSysFrmLoginInfoDTO.m_strPassword;
 
-                ReadMaibox(p_ReadThreadData);
+                ReadMailbox(p_ReadThreadData);
             }
             catch (Exception exp)
             {
@@ -523,12 +523,12 @@ namespace MailBackup.Presenter
             {
                 IsChanged = true;
                 int value = 1;
-                string temp = f_strDestPathUser;
-                while (Directory.Exists(temp) || File.Exists(temp))
+                string strNewPath = f_strDestPathUser;
+                while (Directory.Exists(strNewPath) || File.Exists(strNewPath))
                 {
-                    temp = f_strDestPathUser + "(" + ++value + ")";
+                    strNewPath = f_strDestPathUser + "(" + ++value + ")";
                 }
-                f_strDestPathUser = temp;
+                f_strDestPathUser = strNewPath;
                 Directory.CreateDirectory(f_strDestPathUser);
             }
             return f_strDestPathUser;
@@ -750,7 +750,7 @@ namespace MailBackup.Presenter
         /// This method will call while starting the reader thread
         /// </summary>
         /// <param name="p_ObjThreadData"></param>
-        internal void ReadMaibox(object p_ObjThreadData)
+        internal void ReadMailbox(object p_ObjThreadData)
         {
             string p_strUserName = string.Empty;
             string p_strPassWord = string.Empty;
@@ -773,8 +773,8 @@ namespace MailBackup.Presenter
             }
             catch (Exception exp)
             {
-                MessageConst.m_ExceptionLogger.LogError("Manager", "ReadMaibox", exp.Message);
-                MessageConst.m_ExceptionLogger.LogError("Manager", "ReadMaibox", exp.StackTrace);
+                MessageConst.m_ExceptionLogger.LogError("Manager", "ReadMailbox", exp.Message);
+                MessageConst.m_ExceptionLogger.LogError("Manager", "ReadMailbox", exp.StackTrace);
             }
         }
         /// <summary>
@@ -853,7 +853,7 @@ namespace MailBackup.Presenter
             object p_objItem = null;
             try
             {
-                ManualResetEvent event1 = new ManualResetEvent(false);
+                ManualResetEvent objWaitEvent = new ManualResetEvent(false);
                 p_strUserName = m_ObjViewDTO.m_ObjSysFrmLoginInfoDTO.m_strUserName;
                 p_strDestPathUser = m_ObjViewDTO.m_ObjSysFrmBackupOptionDTO.m_strDestPath;
                 if (m_HTUserIdNQue.ContainsKey(p_strUserName))
@@ -866,7 +866,7 @@ namespace MailBackup.Presenter
                     {
                         while (((p_Que != null) && (0 == p_Que.Count)) && Constants.IsExporting)
                         {
-                            event1.WaitOne(500, false);
+                            objWaitEvent.WaitOne(500, false);
                         }
                         lock (m_HTUserIdNQue)
                         {
