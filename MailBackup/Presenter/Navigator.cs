@@ -205,12 +205,12 @@ namespace MailBackup.Presenter
         /// <returns>Found object or Null</returns>
         internal object LookUpInHashTable(ViewNames p_ViewName)
         {
-            object l_ObjNo = null;
+            object l_ObjFoundView = null;
             try
             {
                 if (m_HTObjStoreView.ContainsKey(p_ViewName.ToString()) == true)
                 {
-                    l_ObjNo = m_HTObjStoreView[p_ViewName.ToString()];
+                    l_ObjFoundView = m_HTObjStoreView[p_ViewName.ToString()];
 
                 }
             }
@@ -220,7 +220,7 @@ namespace MailBackup.Presenter
                 MessageConst.m_ExceptionLogger.LogError("Navigator", "LookUpInHashTable", e.StackTrace);
             }
 
-            return l_ObjNo;
+            return l_ObjFoundView;
 
         }
 

@@ -11,7 +11,7 @@ namespace MailBackup.Presenter
         private Manager m_ObjManager = null;
         private SysFrmBackupProgress m_ObjSysFrmBackupProgress = null;
         private DataTable m_DataTableObj = null;
-        private int m_OldExoirtedItemCount;
+        private int m_OldExportedItemCount;
 
         internal event FolderObjectFound OnFolderObjectFound;
         internal event ItemFound OnItemFound;
@@ -52,7 +52,7 @@ namespace MailBackup.Presenter
             this.m_ObjManager = p_ObjManager;
             this.m_ObjSysFrmBackupProgress = p_ObjSysFrmBackupProgress;
             this.m_DataTableObj = new DataTable();
-            this.m_OldExoirtedItemCount = p_oldExportedItemCount;
+            this.m_OldExportedItemCount = p_oldExportedItemCount;
 
             //Add columns to Datatable to hold original and changed file paths
             this.m_DataTableObj.Columns.Add("Original File Path", typeof(string));
@@ -253,7 +253,7 @@ namespace MailBackup.Presenter
             {
                 decimal iSeconds = (decimal)Math.Floor((DateTime.Now - p_StartTime).TotalSeconds);
 
-                iRatePerMinute = ((decimal)p_TotalExportExportedItem - m_OldExoirtedItemCount) * 60 / (iSeconds);
+                iRatePerMinute = ((decimal)p_TotalExportExportedItem - m_OldExportedItemCount) * 60 / (iSeconds);
                 iRatePerMinute = Math.Round(iRatePerMinute, 2);
             }
             catch (Exception ex)
@@ -264,7 +264,7 @@ namespace MailBackup.Presenter
             return iRatePerMinute.ToString();
         }
 
-        internal delegate void ChangedDestPath(string p_objDataTable);
+        internal delegate void ChangedDestPath(string p_strChangedDestPath);
         internal delegate void DownloadComplete(DataTable p_objDataTable);
         internal delegate void DownloadedFolder();
         internal delegate void DownloadingStatus(string p_status);

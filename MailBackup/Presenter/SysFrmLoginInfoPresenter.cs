@@ -294,21 +294,21 @@ namespace MailBackup.Presenter
                     }
                     #endregion
 
-                    System.ComponentModel.BackgroundWorker mThread;
+                    System.ComponentModel.BackgroundWorker objBackWorker;
 
 
                     if (AutheticateSigleUserForBackUp(p_strUserName, p_strPassword))
                     {
 
                         isValidUser = true;
-                        mThread = new System.ComponentModel.BackgroundWorker();
-                        mThread.WorkerReportsProgress = true;
-                        mThread.WorkerSupportsCancellation = true;
-                        mThread.DoWork += new DoWorkEventHandler(f_objBackWorker_DoWork);
-                        mThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objBackWorker_RunWorkerCompleted);
-                        if (!mThread.IsBusy)
+                        objBackWorker = new System.ComponentModel.BackgroundWorker();
+                        objBackWorker.WorkerReportsProgress = true;
+                        objBackWorker.WorkerSupportsCancellation = true;
+                        objBackWorker.DoWork += new DoWorkEventHandler(f_objBackWorker_DoWork);
+                        objBackWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objBackWorker_RunWorkerCompleted);
+                        if (!objBackWorker.IsBusy)
                         {
-                            mThread.RunWorkerAsync();
+                            objBackWorker.RunWorkerAsync();
                         }
 
                         if (p_RememberMe)
@@ -343,10 +343,10 @@ namespace MailBackup.Presenter
             try
             {
                 m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_CreateHistoryTable, m_SqlLiteDataBase.m_oSQLiteConnection);
-                List<History> r = m_SqlLiteDataBase.GetRecentHistory("select * from History where Username ='" + p_Username.ToLower().Replace("'", "''") + "'");
-                if (r.Count > 0)
+                List<History> lstHistory = m_SqlLiteDataBase.GetRecentHistory("select * from History where Username ='" + p_Username.ToLower().Replace("'", "''") + "'");
+                if (lstHistory.Count > 0)
                 {
-                    p_ViewDto.m_HistoryDto = r;
+                    p_ViewDto.m_HistoryDto = lstHistory;
                     m_ObjNavigator.NavigateToView(ViewNames.SysFrmBackupHistory, m_ObjManager);
                     return true;
                 }
