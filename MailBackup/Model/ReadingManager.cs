@@ -304,7 +304,7 @@ namespace MailBackup.Model
             }
         }
 
-        internal void writeToFile(string UserName, string DocumentName, string reason, string p_FolerName, string Uid)
+        internal void writeToFile(string UserName, string DocumentName, string reason, string p_FolderName, string Uid)
         {
             TextWriter tw = null;
             string strFilePath = null;
@@ -319,7 +319,7 @@ namespace MailBackup.Model
                     tw.WriteLine("UserName," + "Document Name," + "Reason");
                 }
                 else tw = new StreamWriter(strFilePath, true);
-                tw.WriteLine(UserName + ',' + DocumentName + ',' + reason + ',' + p_FolerName + ',' + Uid);
+                tw.WriteLine(UserName + ',' + DocumentName + ',' + reason + ',' + p_FolderName + ',' + Uid);
                 tw.Close();
                 tw = null;
             }
@@ -501,10 +501,10 @@ namespace MailBackup.Model
                             {
                                 if (!Constants.IsPause)
                                 {
-                                    DocumentsListQuery Query1 = new DocumentsListQuery();
-                                    Query1.Uri = new Uri(feed.NextChunk);
-                                    Query1.BaseAddress = feed.NextChunk;
-                                    feed = m_objDocumentService.Query(Query1);
+                                    DocumentsListQuery NextQuery = new DocumentsListQuery();
+                                    NextQuery.Uri = new Uri(feed.NextChunk);
+                                    NextQuery.BaseAddress = feed.NextChunk;
+                                    feed = m_objDocumentService.Query(NextQuery);
                                     if (feed.NextChunk == null)
                                     {
                                         ProcessTheFeedForFindingDocuments(feed);
@@ -559,7 +559,7 @@ namespace MailBackup.Model
         private string getNewFileSequence(string f_strSrcFilepath)
         {
             int iCounter = 1;
-            string f_strDirectoryNwithoutFile = Path.GetDirectoryName(f_strSrcFilepath);
+            string f_strDirectory = Path.GetDirectoryName(f_strSrcFilepath);
             string f_stroutFilePath = f_strSrcFilepath;
             string f_strFileName = Path.GetFileName(f_strSrcFilepath);
             string f_strExtension = Path.GetExtension(f_strSrcFilepath);
@@ -569,7 +569,7 @@ namespace MailBackup.Model
                 {
                     f_stroutFilePath = Path.GetFileNameWithoutExtension(f_strSrcFilepath);
                     f_stroutFilePath = f_stroutFilePath + '(' + iCounter + ')';
-                    f_stroutFilePath = f_strDirectoryNwithoutFile + "\\" + f_stroutFilePath + f_strExtension;
+                    f_stroutFilePath = f_strDirectory + "\\" + f_stroutFilePath + f_strExtension;
                     iCounter++;
 
                 }
@@ -1339,11 +1339,11 @@ namespace MailBackup.Model
                 xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
                 xmlDoc.LoadXml(strDecrypedString);
-                XmlNodeList SysPluginNode = xmlDoc.SelectNodes("//Reader");
+                XmlNodeList ReaderNodes = xmlDoc.SelectNodes("//Reader");
                 string strName = string.Empty;
                 string strDllName = string.Empty;
                 string strClassName = string.Empty;
-                foreach (XmlNode readerNode in SysPluginNode)
+                foreach (XmlNode readerNode in ReaderNodes)
                 {
                     strName = readerNode.Attributes["Name"].Value;
                     strDllName = readerNode.Attributes["Dll"].Value;
@@ -3166,14 +3166,14 @@ namespace MailBackup.Model
                                 {
                                     try
                                     {
-                                        DDay.iCal.Event obj = objCal.Create<DDay.iCal.Event>();
+                                        DDay.iCal.Event objEvent = objCal.Create<DDay.iCal.Event>();
                                         if (eventEntry.Times.Count > 0)
                                         {
-                                            obj.Start = new DDay.iCal.iCalDateTime(eventEntry.Times[0].StartTime);
-                                            obj.End = new DDay.iCal.iCalDateTime(eventEntry.Times[0].EndTime);
+                                            objEvent.Start = new DDay.iCal.iCalDateTime(eventEntry.Times[0].StartTime);
+                                            objEvent.End = new DDay.iCal.iCalDateTime(eventEntry.Times[0].EndTime);
                                             if (eventEntry.Times[0].AllDay)
                                             {
-                                                obj.IsAllDay = true;
+                                                objEvent.IsAllDay = true;
                                             }
                                         }
                                         if (eventEntry.Recurrence != null && !string.IsNullOrEmpty(eventEntry.Recurrence.Value))
@@ -3195,52 +3195,52 @@ namespace MailBackup.Model
                                                     DateTime dt = new DateTime(Year, mon, day, hour, min, sec);
                                                     rp.Until = dt;
                                                 }
-                                                obj.RecurrenceRules.Add(rp);
+                                                objEvent.RecurrenceRules.Add(rp);
                                             }
                                             catch
                                             {
 
                                             }
-                                            string testRecurance = eventEntry.Recurrence.Value;
+                                            string strRecurrenceText = eventEntry.Recurrence.Value;
                                             string tzid = "";
-                                            if (testRecurance.Contains("TZID"))
+                                            if (strRecurrenceText.Contains("TZID"))
                                             {
 
-                                                tzid = testRecurance.Substring(testRecurance.IndexOf("TZID:") + 5);
+                                                tzid = strRecurrenceText.Substring(strRecurrenceText.IndexOf("TZID:") + 5);
                                                 tzid = tzid.Substring(0, tzid.IndexOf("\r\n"));
                                             }
-                                            string dtstart = testRecurance.Substring(testRecurance.IndexOf(":") + 1, testRecurance.IndexOf("\r\n") - (testRecurance.IndexOf(":") + 1));
+                                            string dtstart = strRecurrenceText.Substring(strRecurrenceText.IndexOf(":") + 1, strRecurrenceText.IndexOf("\r\n") - (strRecurrenceText.IndexOf(":") + 1));
                                             if (dtstart.Contains("T"))
                                             {
-                                                obj.Start = new DDay.iCal.iCalDateTime(dtstart);
+                                                objEvent.Start = new DDay.iCal.iCalDateTime(dtstart);
                                             }
                                             else
                                             {
-                                                obj.Start = new DDay.iCal.iCalDateTime(Convert.ToInt32(dtstart.Substring(0, 4)), Convert.ToInt32(dtstart.Substring(4, 2)), Convert.ToInt32(dtstart.Substring(6, 2)));
+                                                objEvent.Start = new DDay.iCal.iCalDateTime(Convert.ToInt32(dtstart.Substring(0, 4)), Convert.ToInt32(dtstart.Substring(4, 2)), Convert.ToInt32(dtstart.Substring(6, 2)));
 
                                             }
-                                            int indexOfEnd = testRecurance.IndexOf("DTEND");
-                                            testRecurance = testRecurance.Substring(indexOfEnd);
-                                            string dtend = testRecurance.Substring(testRecurance.IndexOf(":") + 1, testRecurance.IndexOf("\r\n") - (testRecurance.IndexOf(":") + 1));
+                                            int indexOfEnd = strRecurrenceText.IndexOf("DTEND");
+                                            strRecurrenceText = strRecurrenceText.Substring(indexOfEnd);
+                                            string dtend = strRecurrenceText.Substring(strRecurrenceText.IndexOf(":") + 1, strRecurrenceText.IndexOf("\r\n") - (strRecurrenceText.IndexOf(":") + 1));
                                             if (dtend.Contains("T"))
                                             {
-                                                obj.End = new DDay.iCal.iCalDateTime(dtend);
+                                                objEvent.End = new DDay.iCal.iCalDateTime(dtend);
 
                                             }
                                             else
                                             {
-                                                obj.End = new DDay.iCal.iCalDateTime(Convert.ToInt32(dtend.Substring(0, 4)), Convert.ToInt32(dtend.Substring(4, 2)), Convert.ToInt32(dtend.Substring(6, 2)));
+                                                objEvent.End = new DDay.iCal.iCalDateTime(Convert.ToInt32(dtend.Substring(0, 4)), Convert.ToInt32(dtend.Substring(4, 2)), Convert.ToInt32(dtend.Substring(6, 2)));
                                             }
                                             if (!dtstart.Contains("T") && !dtend.Contains("T"))
                                             {
-                                                obj.IsAllDay = true;
+                                                objEvent.IsAllDay = true;
                                             }
                                             else
                                             {
                                                 if (tzid != "")
                                                 {
-                                                    obj.Start.TZID = tzid;
-                                                    obj.End.TZID = tzid;
+                                                    objEvent.Start.TZID = tzid;
+                                                    objEvent.End.TZID = tzid;
                                                 }
                                             }
 
@@ -3248,7 +3248,7 @@ namespace MailBackup.Model
                                         }
                                         if (eventEntry.EventVisibility.Value.Contains("private"))
                                         {
-                                            obj.Class = "PRIVATE";
+                                            objEvent.Class = "PRIVATE";
                                         }
                                         foreach (Google.GData.Extensions.Reminder eventReminder in eventEntry.Reminders)
                                         {
@@ -3276,7 +3276,7 @@ namespace MailBackup.Model
                                                 {
                                                     alarm.Trigger = new DDay.iCal.Trigger(TimeSpan.FromDays(-eventReminder.Days));
                                                 }
-                                                obj.Alarms.Add(alarm);
+                                                objEvent.Alarms.Add(alarm);
                                             }
                                             catch (Exception Ex)
                                             {
@@ -3294,11 +3294,11 @@ namespace MailBackup.Model
                                                         DDay.iCal.Organizer organiser = new DDay.iCal.Organizer("MailTo:" + who.Email);
                                                         organiser.CommonName = who.Email;
                                                         organiser.SentBy = new Uri("MailTo:" + who.Email);
-                                                        obj.Organizer = organiser;
+                                                        objEvent.Organizer = organiser;
                                                     }
                                                     if (who.Rel.Contains("attendee"))
                                                     {
-                                                        obj.Attendees.Add(new DDay.iCal.Attendee(new Uri("mailto:" + who.Email)));
+                                                        objEvent.Attendees.Add(new DDay.iCal.Attendee(new Uri("mailto:" + who.Email)));
                                                     }
                                                 }
                                                 catch (Exception Ex)
@@ -3308,14 +3308,14 @@ namespace MailBackup.Model
 
                                             }
                                         }
-                                        obj.Summary = eventEntry.Title.Text;
-                                        obj.Description = eventEntry.Content.Content;
+                                        objEvent.Summary = eventEntry.Title.Text;
+                                        objEvent.Description = eventEntry.Content.Content;
                                         if (eventEntry.Locations.Count > 0)
                                         {
-                                            obj.Location = eventEntry.Locations[0].ValueString;
-                                            if (obj.Location == null)
+                                            objEvent.Location = eventEntry.Locations[0].ValueString;
+                                            if (objEvent.Location == null)
                                             {
-                                                obj.Location = "";
+                                                objEvent.Location = "";
                                             }
                                         }
                                     }
