@@ -510,12 +510,12 @@ namespace MailBackup.Model
         internal string GetShortFilePathIfExceedsLongPath(string ShortFolderPath, string DestinationFilePath)
         {
             bool blnNeedShortName = false;
-            String strNFolderPath = DestinationFilePath;
+            String strNewFilePath = DestinationFilePath;
             string Filename = null;
             string Extension = null;
             try
             {
-                if (!String.IsNullOrEmpty(strNFolderPath))
+                if (!String.IsNullOrEmpty(strNewFilePath))
                 {
                     Filename = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf('\\') + 1);
                     Filename = Filename.Substring(0, Filename.LastIndexOf('.'));
@@ -549,28 +549,28 @@ namespace MailBackup.Model
                         }
 
                         //filename is longer than what defined by first assumption, so compromise with lesser file name
-                        strNFolderPath = ShortFolderPath.TrimEnd('\\') + "\\" + Filename;
+                        strNewFilePath = ShortFolderPath.TrimEnd('\\') + "\\" + Filename;
                         int i = Filename.Length;
-                        if (strNFolderPath.Length > 242)
+                        if (strNewFilePath.Length > 242)
                         {
-                            while (strNFolderPath.Length > 242)
+                            while (strNewFilePath.Length > 242)
                             {
                                 if (i == 1)
                                     break;
-                                strNFolderPath = ShortFolderPath.TrimEnd('\\') + "\\" + Filename.Substring(0, i - 1);
+                                strNewFilePath = ShortFolderPath.TrimEnd('\\') + "\\" + Filename.Substring(0, i - 1);
                                 i--;
                             }
                         }
-                        strNFolderPath += Extension;
-                        strNFolderPath = getNewFileSequence(strNFolderPath);
-                        objFileInfo.ChangedFileName = strNFolderPath;
+                        strNewFilePath += Extension;
+                        strNewFilePath = getNewFileSequence(strNewFilePath);
+                        objFileInfo.ChangedFileName = strNewFilePath;
                         if (eFileNameChanged != null)
                             eFileNameChanged(objFileInfo);
                     }
                     #endregion
                     else
                     {
-                        strNFolderPath = DestinationFilePath;
+                        strNewFilePath = DestinationFilePath;
                     }
                 }
             }
@@ -578,7 +578,7 @@ namespace MailBackup.Model
             {
                 MessageConst.m_ExceptionLogger.LogError("WritingManager", "GetShortFilePathIfExceedsLongPath", ex);
             }
-            return strNFolderPath;
+            return strNewFilePath;
         }
 
         internal void AddItem(object p_ItemObj, string p_strDestPathWithUser)
