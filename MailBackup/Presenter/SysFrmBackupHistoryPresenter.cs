@@ -139,8 +139,7 @@ namespace MailBackup.Presenter
         /// <param name="p_ExportType"></param>
         private void SetWriterType(int p_ExportType)
         {
-            int l_iExportType = p_ExportType;
-            switch (l_iExportType)
+            switch (p_ExportType)
             {
                 case (int)ExportType.EML:
                     m_objViewDTO.m_ObjSysFrmBackupOptionDTO.m_bisRBEML = true;
