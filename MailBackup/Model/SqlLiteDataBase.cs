@@ -247,7 +247,7 @@ namespace MailBackup.Model
 
         internal List<MailBackup.Common.History> GetRecentHistory(string p_Query)
         {
-            List<MailBackup.Common.History> m_HistoryDetails = null;
+            List<MailBackup.Common.History> lstHistoryDetails = null;
             IDataReader objDataReader = null;
             SQLiteCommand oCmd = null;            
 
@@ -259,22 +259,22 @@ namespace MailBackup.Model
                 objDataReader = oCmd.ExecuteReader();
 
                 int i = 0;
-                m_HistoryDetails = new List<History>();
+                lstHistoryDetails = new List<History>();
                 
 
                 while (objDataReader.Read())
                 {
-                    m_HistoryDetails.Add(new History());
+                    lstHistoryDetails.Add(new History());
 
-                    m_HistoryDetails[i].UserName = (string)objDataReader["Username"];
-                    m_HistoryDetails[i].DestinationPath = (string)objDataReader["DestinationPath"];
-                    m_HistoryDetails[i].DateTime = (DateTime)objDataReader["DateTime"];
-                    m_HistoryDetails[i].Percentage = (int)objDataReader["Percentage"];
-                    m_HistoryDetails[i].EmailCount = (int)objDataReader["EmailCount"];
-                    m_HistoryDetails[i].CalendarCount = (int)objDataReader["CalendarCount"];
-                    m_HistoryDetails[i].ContactCount = (int)objDataReader["ContactCount"];
-                    m_HistoryDetails[i].DocumentCount = (int)objDataReader["DocumentCount"];
-                    m_HistoryDetails[i].IncrementVal = (float)(double) objDataReader["IncrementVal"];
+                    lstHistoryDetails[i].UserName = (string)objDataReader["Username"];
+                    lstHistoryDetails[i].DestinationPath = (string)objDataReader["DestinationPath"];
+                    lstHistoryDetails[i].DateTime = (DateTime)objDataReader["DateTime"];
+                    lstHistoryDetails[i].Percentage = (int)objDataReader["Percentage"];
+                    lstHistoryDetails[i].EmailCount = (int)objDataReader["EmailCount"];
+                    lstHistoryDetails[i].CalendarCount = (int)objDataReader["CalendarCount"];
+                    lstHistoryDetails[i].ContactCount = (int)objDataReader["ContactCount"];
+                    lstHistoryDetails[i].DocumentCount = (int)objDataReader["DocumentCount"];
+                    lstHistoryDetails[i].IncrementVal = (float)(double) objDataReader["IncrementVal"];
 
                     i++;
                 }              
@@ -285,8 +285,8 @@ namespace MailBackup.Model
                 MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "GetRecentHistory", Ex);
             }
 
-            if (m_HistoryDetails != null) m_HistoryDetails.Reverse();
-            return m_HistoryDetails;
+            if (lstHistoryDetails != null) lstHistoryDetails.Reverse();
+            return lstHistoryDetails;
         }
 
         internal List<Folder> GetFolderIdFromDB(string p_SelectQuery)

@@ -25,18 +25,18 @@ namespace MailBackup.Presenter
         /// </summary>
         internal void ReadResources()
         {
-            PelneFen.ClassResourceManager m_ObjResManager = Common.GetResourceManager();
+            PelneFen.ClassResourceManager l_ObjResManager = Common.GetResourceManager();
 
-            this.m_ObjSysFrmBackupProgress.LblCountsText = m_ObjResManager.GetString("BACKUPPROGRESS_COUNT", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.LblCurrentFolderNameText = m_ObjResManager.GetString("BACKUPPROGRESS_CUREENT_FOLDER_NAME", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.LblRateText = m_ObjResManager.GetString("BACKUPPROGRESS_RATE", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.BtnPauseText = m_ObjResManager.GetString("PROGRESS_PAUSE_TEXT", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.LblProgressText = m_ObjResManager.GetString("BACKUPPROGRESS_LBL_PROGRESS", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.LblStatusText = m_ObjResManager.GetString("FOLDERVIEW_LBL_STATUS", AppSettings.AppLanguage) + "     |     " + m_ObjResManager.GetString("FOLDERVIEW_LBL_STATUS_CONNECTED_VALUE", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.LblUnitText = m_ObjResManager.GetString("PROGRESS_RATE_UNIT", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.DgvColItemName = m_ObjResManager.GetString("BACKUPPROGRESS_GRID_COL_ITEMNAME", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.DgvColItemCount = m_ObjResManager.GetString("BACKUPPROGRESS_GRID_COL_COUNT", AppSettings.AppLanguage);
-            this.m_ObjSysFrmBackupProgress.DestinationPathHeader = m_ObjResManager.GetString("BACKUPPROGRESS_DESTINATION_PATH", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.LblCountsText = l_ObjResManager.GetString("BACKUPPROGRESS_COUNT", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.LblCurrentFolderNameText = l_ObjResManager.GetString("BACKUPPROGRESS_CUREENT_FOLDER_NAME", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.LblRateText = l_ObjResManager.GetString("BACKUPPROGRESS_RATE", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.BtnPauseText = l_ObjResManager.GetString("PROGRESS_PAUSE_TEXT", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.LblProgressText = l_ObjResManager.GetString("BACKUPPROGRESS_LBL_PROGRESS", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.LblStatusText = l_ObjResManager.GetString("FOLDERVIEW_LBL_STATUS", AppSettings.AppLanguage) + "     |     " + l_ObjResManager.GetString("FOLDERVIEW_LBL_STATUS_CONNECTED_VALUE", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.LblUnitText = l_ObjResManager.GetString("PROGRESS_RATE_UNIT", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.DgvColItemName = l_ObjResManager.GetString("BACKUPPROGRESS_GRID_COL_ITEMNAME", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.DgvColItemCount = l_ObjResManager.GetString("BACKUPPROGRESS_GRID_COL_COUNT", AppSettings.AppLanguage);
+            this.m_ObjSysFrmBackupProgress.DestinationPathHeader = l_ObjResManager.GetString("BACKUPPROGRESS_DESTINATION_PATH", AppSettings.AppLanguage);
         }
 
         /// <summary>

@@ -543,7 +543,7 @@ namespace MailBackup.Presenter
 
         internal List<string> GetUserNames()
         {
-            List<string> m_lst = null;
+            List<string> lstUserNames = null;
             try
             {
                 m_SqlLiteDataBase = SqlLiteDataBase.GetInstance();
@@ -553,11 +553,11 @@ namespace MailBackup.Presenter
                 {
                     exists = true;
                 }
-                SQLiteConnection m_oConnection = m_SqlLiteDataBase.GetConnection(path);
-                m_SqlLiteDataBase.OpenConnection(m_oConnection);
+                SQLiteConnection oConnection = m_SqlLiteDataBase.GetConnection(path);
+                m_SqlLiteDataBase.OpenConnection(oConnection);
                 if (exists)
                 {
-                    m_lst = m_SqlLiteDataBase.GetUserNames("select * from Login", m_oConnection);
+                    lstUserNames = m_SqlLiteDataBase.GetUserNames("select * from Login", oConnection);
                 }
             }
             catch (Exception e)
@@ -565,25 +565,25 @@ namespace MailBackup.Presenter
                 MessageConst.m_ExceptionLogger.LogError(this.GetType().Name, "GetDataTable", e);
 
             }
-            return m_lst;
+            return lstUserNames;
         }
 
         internal List<string> GetUserNamePass()
         {
-            List<string> m_lst = null;
+            List<string> lstCredentials = null;
             try
             {
                 m_SqlLiteDataBase = SqlLiteDataBase.GetInstance();
-                SQLiteConnection m_oConnection = m_SqlLiteDataBase.GetConnection(Constants.DatabasePath);
-                m_SqlLiteDataBase.OpenConnection(m_oConnection);
-                m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_CreateLoginTable, m_oConnection);
-                m_lst = m_SqlLiteDataBase.GetUserNamePass("select * from Login");
+                SQLiteConnection oConnection = m_SqlLiteDataBase.GetConnection(Constants.DatabasePath);
+                m_SqlLiteDataBase.OpenConnection(oConnection);
+                m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_CreateLoginTable, oConnection);
+                lstCredentials = m_SqlLiteDataBase.GetUserNamePass("select * from Login");
             }
             catch (Exception ex)
             {
                 MessageConst.m_ExceptionLogger.LogError(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex);
             }
-            return m_lst;
+            return lstCredentials;
         }
 
 
