@@ -178,9 +178,9 @@ namespace MailBackup.View
                 var l_PnlCount = new Panel();
                 l_PnlCount.Margin = new Padding(0);
                 l_PnlCount.Dock = DockStyle.Fill;
-                if ((Constants.ProductName == 0) || (Constants.ProductName == Product.SingleUserGoogleApps))
+                if ((Constants.ProductName == Product.GmailBackup) || (Constants.ProductName == Product.SingleUserGoogleApps))
                 {                    
-                    var l_ObjFrmCount = new SysFrmCount1(m_ViewDTO.m_HistoryDto[l_RowCount].EmailCount,
+                    var l_ObjFrmCount = new SysFrmGoogleCount(m_ViewDTO.m_HistoryDto[l_RowCount].EmailCount,
                         m_ViewDTO.m_HistoryDto[l_RowCount].CalendarCount,
                         m_ViewDTO.m_HistoryDto[l_RowCount].ContactCount,
                        m_ViewDTO.m_HistoryDto[l_RowCount].DocumentCount);
@@ -221,7 +221,7 @@ namespace MailBackup.View
                 Constants.IsExporting = true;
                 if (l_Control is Label)
                 {
-                    l_DateTime = Convert.ToDateTime(l_Control.Text.ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                    l_DateTime = Convert.ToDateTime(l_Control.Text).ToString("yyyy-MM-dd HH:mm:ss");
                     m_SysFrmBackupHistoryPresenter.GetSerializePath(l_DateTime);
                 }
             }

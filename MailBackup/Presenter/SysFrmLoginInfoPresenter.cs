@@ -294,21 +294,21 @@ namespace MailBackup.Presenter
                     }
                     #endregion
 
-                    System.ComponentModel.BackgroundWorker mThread;
+                    System.ComponentModel.BackgroundWorker objBackWorker;
 
 
                     if (AutheticateSigleUserForBackUp(p_strUserName, p_strPassword))
                     {
 
                         isValidUser = true;
-                        mThread = new System.ComponentModel.BackgroundWorker();
-                        mThread.WorkerReportsProgress = true;
-                        mThread.WorkerSupportsCancellation = true;
-                        mThread.DoWork += new DoWorkEventHandler(f_objBackWorker_DoWork);
-                        mThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objBackWorker_RunWorkerCompleted);
-                        if (!mThread.IsBusy)
+                        objBackWorker = new System.ComponentModel.BackgroundWorker();
+                        objBackWorker.WorkerReportsProgress = true;
+                        objBackWorker.WorkerSupportsCancellation = true;
+                        objBackWorker.DoWork += new DoWorkEventHandler(f_objBackWorker_DoWork);
+                        objBackWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objBackWorker_RunWorkerCompleted);
+                        if (!objBackWorker.IsBusy)
                         {
-                            mThread.RunWorkerAsync();
+                            objBackWorker.RunWorkerAsync();
                         }
 
                         if (p_RememberMe)
@@ -343,10 +343,10 @@ namespace MailBackup.Presenter
             try
             {
                 m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_CreateHistoryTable, m_SqlLiteDataBase.m_oSQLiteConnection);
-                List<History> r = m_SqlLiteDataBase.GetRecentHistory("select * from History where Username ='" + p_Username.ToLower().Replace("'", "''") + "'");
-                if (r.Count > 0)
+                List<History> lstHistory = m_SqlLiteDataBase.GetRecentHistory("select * from History where Username ='" + p_Username.ToLower().Replace("'", "''") + "'");
+                if (lstHistory.Count > 0)
                 {
-                    p_ViewDto.m_HistoryDto = r;
+                    p_ViewDto.m_HistoryDto = lstHistory;
                     m_ObjNavigator.NavigateToView(ViewNames.SysFrmBackupHistory, m_ObjManager);
                     return true;
                 }
@@ -543,21 +543,21 @@ namespace MailBackup.Presenter
 
         internal List<string> GetUserNames()
         {
-            List<string> m_lst = null;
+            List<string> lstUserNames = null;
             try
             {
                 m_SqlLiteDataBase = SqlLiteDataBase.GetInstance();
-                string path = Path.GetDirectoryName(Application.ExecutablePath) + "\\SqlDataBase.db";
+                string path = Constants.DatabasePath;
                 bool exists = false;
                 if (File.Exists(path))
                 {
                     exists = true;
                 }
-                SQLiteConnection m_oConnection = m_SqlLiteDataBase.GetConnection(path);
-                m_SqlLiteDataBase.OpenConnection(m_oConnection);
+                SQLiteConnection oConnection = m_SqlLiteDataBase.GetConnection(path);
+                m_SqlLiteDataBase.OpenConnection(oConnection);
                 if (exists)
                 {
-                    m_lst = m_SqlLiteDataBase.GetUserNames("select * from Login", m_oConnection);
+                    lstUserNames = m_SqlLiteDataBase.GetUserNames("select * from Login", oConnection);
                 }
             }
             catch (Exception e)
@@ -565,25 +565,25 @@ namespace MailBackup.Presenter
                 MessageConst.m_ExceptionLogger.LogError(this.GetType().Name, "GetDataTable", e);
 
             }
-            return m_lst;
+            return lstUserNames;
         }
 
         internal List<string> GetUserNamePass()
         {
-            List<string> m_lst = null;
+            List<string> lstCredentials = null;
             try
             {
                 m_SqlLiteDataBase = SqlLiteDataBase.GetInstance();
-                SQLiteConnection m_oConnection = m_SqlLiteDataBase.GetConnection(Constants.DatabasePath);
-                m_SqlLiteDataBase.OpenConnection(m_oConnection);
-                m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_CreateLoginTable, m_oConnection);
-                m_lst = m_SqlLiteDataBase.GetUserNamePass("select * from Login");
+                SQLiteConnection oConnection = m_SqlLiteDataBase.GetConnection(Constants.DatabasePath);
+                m_SqlLiteDataBase.OpenConnection(oConnection);
+                m_SqlLiteDataBase.ExecuteQuery(m_SqlLiteDataBase.m_CreateLoginTable, oConnection);
+                lstCredentials = m_SqlLiteDataBase.GetUserNamePass("select * from Login");
             }
             catch (Exception ex)
             {
                 MessageConst.m_ExceptionLogger.LogError(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex);
             }
-            return m_lst;
+            return lstCredentials;
         }
 
 
