@@ -1,5 +1,5 @@
 // Stands in for DevComponents.DotNetBar.Bar, ExplorerBar, BaseItem and LabelItem (commercial WinForms tool bars, not served):
-// plain controls holding the members the designers of 009_MailBackup set; they draw nothing of their own.
+// plain controls holding the members the designers of MailBackup set; they draw nothing of their own.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;

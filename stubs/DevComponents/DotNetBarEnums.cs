@@ -1,5 +1,5 @@
 // Stands in for the style enumerations of DevComponents.DotNetBar (commercial WinForms controls, not served):
-// only the values the designers of 009_MailBackup set.
+// only the values the designers of MailBackup set.
 namespace DevComponents.DotNetBar
 {
     public enum eBorderType { SingleLine }

@@ -1,5 +1,5 @@
 // Stands in for DevComponents.DotNetBar.ElementStyle and ColorEx (commercial WinForms controls, not served):
-// the style settings the designers of 009_MailBackup set; plain holders, the drawing is WinForms' own.
+// the style settings the designers of MailBackup set; plain holders, the drawing is WinForms' own.
 using System.Drawing;
 
 namespace DevComponents.DotNetBar

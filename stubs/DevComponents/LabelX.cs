@@ -1,5 +1,5 @@
 // Stands in for DevComponents.DotNetBar.LabelX (commercial WinForms label, not served): a Label, text vertically centred,
-// with the members the designers of 009_MailBackup set.
+// with the members the designers of MailBackup set.
 using System.Drawing;
 using System.Windows.Forms;
 

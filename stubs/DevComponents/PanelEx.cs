@@ -1,5 +1,5 @@
 // Stands in for DevComponents.DotNetBar.PanelEx (commercial WinForms panel, not served): a Panel with the style members
-// the designers of 009_MailBackup set.
+// the designers of MailBackup set.
 using System.Drawing;
 using System.Windows.Forms;
 

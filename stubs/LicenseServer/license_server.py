@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-# Stands in for the licence server (https://licensing.example/cgi-bin/...) that 008_C's Activate.cs calls: it refuses
+# Stands in for the licence server (https://licensing.example/cgi-bin/...) that LicenseModule's Activate.cs calls: it refuses
 # every request (HTTP 403), so no code activates and the program stays a demo. Listens on 127.0.0.1:8787 (the
 # LicenseServer setting of MailBackup.exe.config). Start: python3 stubs/LicenseServer/license_server.py &
 from http.server import BaseHTTPRequestHandler, HTTPServer
