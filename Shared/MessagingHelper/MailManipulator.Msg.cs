@@ -30,7 +30,7 @@ namespace TORTEZA.MessagingHelper
             Aspose.Email.MailAddress l_mailaddress = null;
 
             SysMessagingItems.Mail l_Email = null;
-            string Plaintext = null;
+            string htmlBody = null;
             string plainTextCharSet = String.Empty;
             bool status = false;
             string strCharSet = "";
@@ -76,7 +76,7 @@ namespace TORTEZA.MessagingHelper
                 if (!string.IsNullOrEmpty(p_emailItem.HTMLBody))
                 {
                     strCharSet = getCharSet(p_emailItem.HTMLBody);
-                    Plaintext = p_emailItem.HTMLBody;
+                    htmlBody = p_emailItem.HTMLBody;
                 }
                 else if (p_emailItem.ByteArrHtmlBody != null && p_emailItem.ByteArrHtmlBody.Length > 0)
                 {
@@ -99,13 +99,13 @@ namespace TORTEZA.MessagingHelper
                             l_mailMsg.BodyEncoding = l_encbady;
                         }
                     }
-                    Plaintext = l_encbady.GetString(p_emailItem.ByteArrHtmlBody);
+                    htmlBody = l_encbady.GetString(p_emailItem.ByteArrHtmlBody);
                 }
                 else if (!string.IsNullOrEmpty(p_emailItem.RTFBody))
                 {
                     try
                     {
-                        Plaintext = p_emailItem.RTFBody;
+                        htmlBody = p_emailItem.RTFBody;
                     }
                     catch (Exception ex)
                     {
@@ -772,7 +772,7 @@ namespace TORTEZA.MessagingHelper
                                     }
                                     break;
                                 case MessageBodyFormat.olFormatHTML:
-                                    l_mapiMsg.SetBodyContent(Plaintext, Aspose.Email.Mapi.BodyContentType.Html);
+                                    l_mapiMsg.SetBodyContent(htmlBody, Aspose.Email.Mapi.BodyContentType.Html);
                                     break;
                                 case MessageBodyFormat.olFormatRichText:
                                     l_mapiMsg.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
@@ -786,9 +786,9 @@ namespace TORTEZA.MessagingHelper
                             {
                                 l_mapiMsg.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
                             }
-                            else if (!string.IsNullOrEmpty(Plaintext))
+                            else if (!string.IsNullOrEmpty(htmlBody))
                             {
-                                l_mapiMsg.SetBodyContent(Plaintext, Aspose.Email.Mapi.BodyContentType.Html);
+                                l_mapiMsg.SetBodyContent(htmlBody, Aspose.Email.Mapi.BodyContentType.Html);
                             }
                             else if (!string.IsNullOrEmpty(p_emailItem.Body))
                             {
