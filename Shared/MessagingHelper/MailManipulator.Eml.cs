@@ -286,13 +286,11 @@ namespace TORTEZA.MessagingHelper
 					email = new Chilkat.Email();
 					if (p_emailItem.SentOn != DateTime.MinValue)
 					{
-						DateTime dt = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
-						email.LocalDate = dt;
+						email.LocalDate = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
 					}
 					else if (p_emailItem.ReceivedDateTime != DateTime.MinValue)
 					{
-						DateTime dt2 = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
-						email.LocalDate = dt2;
+						email.LocalDate = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
 					}
 					if (!string.IsNullOrEmpty(p_emailItem.TransportMessageHeader))
 					{
@@ -361,7 +359,6 @@ namespace TORTEZA.MessagingHelper
 					{
 						try
 						{
-							ProgramSettings programSettings = new ProgramSettings();
 							MapiMessage mapiMessage = new MapiMessage();
 							mapiMessage.SetBodyContent(p_emailItem.RTFBody, BodyContentType.Rtf);
 							p_emailItem.HTMLBody = mapiMessage.BodyHtml;

@@ -31,7 +31,6 @@ namespace TORTEZA.MessagingHelper
 
             SysMessagingItems.Mail l_Email = null;
             string htmlBody = null;
-            string plainTextCharSet = String.Empty;
             bool status = false;
             string strCharSet = "";
             try
@@ -42,13 +41,11 @@ namespace TORTEZA.MessagingHelper
                     l_mailMsg.MessageId = null;
                 if (p_emailItem.SentOn != DateTime.MinValue)
                 {
-                    DateTime l_sentLocal = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
-                    l_mailMsg.Date = l_sentLocal;
+                    l_mailMsg.Date = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
                 }
                 else if (p_emailItem.ReceivedDateTime != DateTime.MinValue)
                 {
-                    DateTime l_receivedLocal = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
-                    l_mailMsg.Date = l_receivedLocal;
+                    l_mailMsg.Date = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
                 }
 
                 if(p_emailItem.m_dictInternetHeaderProps != null && p_emailItem.m_dictInternetHeaderProps.Count > 0)
@@ -806,7 +803,6 @@ namespace TORTEZA.MessagingHelper
                     }
 
                     //=============================Setting Other MapiMessageProperties=================
-                    MessageSensitivity senseivity = p_emailItem.Sensitivity;
                     l_mapiProps = new Aspose.Email.Mapi.MapiProperty(Aspose.Email.Mapi.MapiPropertyTag.PR_SENSITIVITY, BitConverter.GetBytes((int)p_emailItem.Sensitivity));
                     l_mapiMsg.SetProperty(l_mapiProps);
                     l_mapiProps = null;
