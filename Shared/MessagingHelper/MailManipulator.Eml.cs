@@ -384,7 +384,7 @@ namespace TORTEZA.MessagingHelper
 							htmlBody = plainTextBody;
 						}
 					}
-					if (((GenericMessageItem)p_emailItem).Attachments != null && ((GenericMessageItem)p_emailItem).Attachments.Count > 0)
+					if (p_emailItem.Attachments != null && p_emailItem.Attachments.Count > 0)
 					{
 						string attachmentBaseName = string.Empty;
 						string attachmentExtension = string.Empty;
@@ -397,7 +397,7 @@ namespace TORTEZA.MessagingHelper
 						{
 							m_tempPathAttachment = new List<string>();
 						}
-						foreach (TORTEZA.SysMessagingItems.Attachment attachment in ((GenericMessageItem)p_emailItem).Attachments)
+						foreach (TORTEZA.SysMessagingItems.Attachment attachment in p_emailItem.Attachments)
 						{
 							if (attachment == null)
 							{
