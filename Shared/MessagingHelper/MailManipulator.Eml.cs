@@ -192,10 +192,10 @@ namespace TORTEZA.MessagingHelper
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public bool addDictValuesToMsgHeader(Dictionary<string, ArrayList> p_dictInternetHeadProps, ref MailMessage f_createMSG, bool p_bAddContenTypeToHeader)
+		public bool addDictValuesToMsgHeader(Dictionary<string, ArrayList> p_dictInternetHeadProps, ref MailMessage p_objMailMsg, bool p_bAddContenTypeToHeader)
 		{
 			bool result;
-			if (f_createMSG == null || string.IsNullOrEmpty(f_createMSG.Headers.ToString()))
+			if (p_objMailMsg == null || string.IsNullOrEmpty(p_objMailMsg.Headers.ToString()))
 			{
 				result = false;
 			}
@@ -233,12 +233,12 @@ namespace TORTEZA.MessagingHelper
 										{
 											continue;
 										}
-										f_createMSG.Headers.Add_(item.Key, (string)item.Value[0]);
+										p_objMailMsg.Headers.Add_(item.Key, (string)item.Value[0]);
 										if (item.Value.Count > 1)
 										{
 											for (int index = 1; index < item.Value.Count; index++)
 											{
-												f_createMSG.Headers.Add_(item.Key, (string)item.Value[index]);
+												p_objMailMsg.Headers.Add_(item.Key, (string)item.Value[index]);
 											}
 										}
 									}
@@ -248,7 +248,7 @@ namespace TORTEZA.MessagingHelper
 								}
 								else if (item.Key == "Message-ID")
 								{
-									f_createMSG.MessageId = (string)item.Value[0];
+									p_objMailMsg.MessageId = (string)item.Value[0];
 								}
 								isAdded = true;
 							}
