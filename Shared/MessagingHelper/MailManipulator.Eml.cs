@@ -233,12 +233,12 @@ namespace TORTEZA.MessagingHelper
 										{
 											continue;
 										}
-										p_objMailMsg.Headers.Add_(item.Key, (string)item.Value[0]);
+										p_objMailMsg.Headers.Add(item.Key, (string)item.Value[0]);
 										if (item.Value.Count > 1)
 										{
 											for (int index = 1; index < item.Value.Count; index++)
 											{
-												p_objMailMsg.Headers.Add_(item.Key, (string)item.Value[index]);
+												p_objMailMsg.Headers.Add(item.Key, (string)item.Value[index]);
 											}
 										}
 									}

@@ -109,7 +109,7 @@ namespace Aspose.Email
             m_objHeaders = p_objHeaders;
         }
 
-        public void Add_(string p_strName, string p_strValue)
+        public void Add(string p_strName, string p_strValue)
         {
             m_objHeaders.Add(p_strName, p_strValue);
         }
