@@ -18,13 +18,6 @@ namespace TORTEZA.MailExaminerCommon
     }
 
     /// <summary>
-    /// Program wide settings of the messaging helpers
-    /// </summary>
-    public class ProgramSettings
-    {
-    }
-
-    /// <summary>
     /// Calculates the hash of an item from the values of its properties
     /// (the listed ones, or all public ones when no list is given)
     /// </summary>
