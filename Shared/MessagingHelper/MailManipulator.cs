@@ -7,7 +7,7 @@ using log4net;
 namespace TORTEZA.MessagingHelper
 {
     /// <summary>
-    /// The members that the two MailManipulator pieces call and neither holds.
+    /// The fields and helpers that the MSG and EML conversions share.
     /// </summary>
     public partial class MailManipulator
     {
