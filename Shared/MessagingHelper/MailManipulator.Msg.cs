@@ -30,8 +30,7 @@ namespace TORTEZA.MessagingHelper
             Aspose.Email.MailAddress l_mailaddress = null;
 
             SysMessagingItems.Mail l_Email = null;
-            string Plaintext = null;
-            string plainTextCharSet = String.Empty;
+            string htmlBody = null;
             bool status = false;
             string strCharSet = "";
             try
@@ -42,13 +41,11 @@ namespace TORTEZA.MessagingHelper
                     l_mailMsg.MessageId = null;
                 if (p_emailItem.SentOn != DateTime.MinValue)
                 {
-                    DateTime l_sentLocal = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
-                    l_mailMsg.Date = l_sentLocal;
+                    l_mailMsg.Date = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
                 }
                 else if (p_emailItem.ReceivedDateTime != DateTime.MinValue)
                 {
-                    DateTime l_receivedLocal = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
-                    l_mailMsg.Date = l_receivedLocal;
+                    l_mailMsg.Date = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
                 }
 
                 if(p_emailItem.m_dictInternetHeaderProps != null && p_emailItem.m_dictInternetHeaderProps.Count > 0)
@@ -76,7 +73,7 @@ namespace TORTEZA.MessagingHelper
                 if (!string.IsNullOrEmpty(p_emailItem.HTMLBody))
                 {
                     strCharSet = getCharSet(p_emailItem.HTMLBody);
-                    Plaintext = p_emailItem.HTMLBody;
+                    htmlBody = p_emailItem.HTMLBody;
                 }
                 else if (p_emailItem.ByteArrHtmlBody != null && p_emailItem.ByteArrHtmlBody.Length > 0)
                 {
@@ -99,13 +96,13 @@ namespace TORTEZA.MessagingHelper
                             l_mailMsg.BodyEncoding = l_encbady;
                         }
                     }
-                    Plaintext = l_encbady.GetString(p_emailItem.ByteArrHtmlBody);
+                    htmlBody = l_encbady.GetString(p_emailItem.ByteArrHtmlBody);
                 }
                 else if (!string.IsNullOrEmpty(p_emailItem.RTFBody))
                 {
                     try
                     {
-                        Plaintext = p_emailItem.RTFBody;
+                        htmlBody = p_emailItem.RTFBody;
                     }
                     catch (Exception ex)
                     {
@@ -772,7 +769,7 @@ namespace TORTEZA.MessagingHelper
                                     }
                                     break;
                                 case MessageBodyFormat.olFormatHTML:
-                                    l_mapiMsg.SetBodyContent(Plaintext, Aspose.Email.Mapi.BodyContentType.Html);
+                                    l_mapiMsg.SetBodyContent(htmlBody, Aspose.Email.Mapi.BodyContentType.Html);
                                     break;
                                 case MessageBodyFormat.olFormatRichText:
                                     l_mapiMsg.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
@@ -786,9 +783,9 @@ namespace TORTEZA.MessagingHelper
                             {
                                 l_mapiMsg.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
                             }
-                            else if (!string.IsNullOrEmpty(Plaintext))
+                            else if (!string.IsNullOrEmpty(htmlBody))
                             {
-                                l_mapiMsg.SetBodyContent(Plaintext, Aspose.Email.Mapi.BodyContentType.Html);
+                                l_mapiMsg.SetBodyContent(htmlBody, Aspose.Email.Mapi.BodyContentType.Html);
                             }
                             else if (!string.IsNullOrEmpty(p_emailItem.Body))
                             {
@@ -806,7 +803,6 @@ namespace TORTEZA.MessagingHelper
                     }
 
                     //=============================Setting Other MapiMessageProperties=================
-                    MessageSensitivity senseivity = p_emailItem.Sensitivity;
                     l_mapiProps = new Aspose.Email.Mapi.MapiProperty(Aspose.Email.Mapi.MapiPropertyTag.PR_SENSITIVITY, BitConverter.GetBytes((int)p_emailItem.Sensitivity));
                     l_mapiMsg.SetProperty(l_mapiProps);
                     l_mapiProps = null;

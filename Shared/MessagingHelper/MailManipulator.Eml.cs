@@ -192,10 +192,10 @@ namespace TORTEZA.MessagingHelper
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public bool addDictValuesToMsgHeader(Dictionary<string, ArrayList> p_dictInternetHeadProps, ref MailMessage f_createMSG, bool p_bAddContenTypeToHeader)
+		public bool addDictValuesToMsgHeader(Dictionary<string, ArrayList> p_dictInternetHeadProps, ref MailMessage p_objMailMsg, bool p_bAddContenTypeToHeader)
 		{
 			bool result;
-			if (f_createMSG == null || string.IsNullOrEmpty(f_createMSG.Headers.ToString()))
+			if (p_objMailMsg == null || string.IsNullOrEmpty(p_objMailMsg.Headers.ToString()))
 			{
 				result = false;
 			}
@@ -233,12 +233,12 @@ namespace TORTEZA.MessagingHelper
 										{
 											continue;
 										}
-										f_createMSG.Headers.Add_(item.Key, (string)item.Value[0]);
+										p_objMailMsg.Headers.Add(item.Key, (string)item.Value[0]);
 										if (item.Value.Count > 1)
 										{
 											for (int index = 1; index < item.Value.Count; index++)
 											{
-												f_createMSG.Headers.Add_(item.Key, (string)item.Value[index]);
+												p_objMailMsg.Headers.Add(item.Key, (string)item.Value[index]);
 											}
 										}
 									}
@@ -248,7 +248,7 @@ namespace TORTEZA.MessagingHelper
 								}
 								else if (item.Key == "Message-ID")
 								{
-									f_createMSG.MessageId = (string)item.Value[0];
+									p_objMailMsg.MessageId = (string)item.Value[0];
 								}
 								isAdded = true;
 							}
@@ -286,13 +286,11 @@ namespace TORTEZA.MessagingHelper
 					email = new Chilkat.Email();
 					if (p_emailItem.SentOn != DateTime.MinValue)
 					{
-						DateTime dt = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
-						email.LocalDate = dt;
+						email.LocalDate = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
 					}
 					else if (p_emailItem.ReceivedDateTime != DateTime.MinValue)
 					{
-						DateTime dt2 = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
-						email.LocalDate = dt2;
+						email.LocalDate = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
 					}
 					if (!string.IsNullOrEmpty(p_emailItem.TransportMessageHeader))
 					{
@@ -361,7 +359,6 @@ namespace TORTEZA.MessagingHelper
 					{
 						try
 						{
-							ProgramSettings programSettings = new ProgramSettings();
 							MapiMessage mapiMessage = new MapiMessage();
 							mapiMessage.SetBodyContent(p_emailItem.RTFBody, BodyContentType.Rtf);
 							p_emailItem.HTMLBody = mapiMessage.BodyHtml;
@@ -387,7 +384,7 @@ namespace TORTEZA.MessagingHelper
 							htmlBody = plainTextBody;
 						}
 					}
-					if (((GenericMessageItem)p_emailItem).Attachments != null && ((GenericMessageItem)p_emailItem).Attachments.Count > 0)
+					if (p_emailItem.Attachments != null && p_emailItem.Attachments.Count > 0)
 					{
 						string attachmentBaseName = string.Empty;
 						string attachmentExtension = string.Empty;
@@ -400,7 +397,7 @@ namespace TORTEZA.MessagingHelper
 						{
 							m_tempPathAttachment = new List<string>();
 						}
-						foreach (TORTEZA.SysMessagingItems.Attachment attachment in ((GenericMessageItem)p_emailItem).Attachments)
+						foreach (TORTEZA.SysMessagingItems.Attachment attachment in p_emailItem.Attachments)
 						{
 							if (attachment == null)
 							{
@@ -850,7 +847,7 @@ namespace TORTEZA.MessagingHelper
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void convertMailToMSG_2(string MSGFileName, string EMLFileName)
+		private void convertEmlToMsg(string MSGFileName, string EMLFileName)
 		{
 			MailMessage mailMessage = null;
 			try
