@@ -77,8 +77,7 @@ namespace PelneFen
                 // Passing string to resource manager to get translation from the corresponding resx file
                 CultureInfo ci = new CultureInfo(p_strSelectedLanguage);
 
-                var ResultString = p_objResourceManager.GetString(p_strName, ci);
-                return ResultString;
+                return p_objResourceManager.GetString(p_strName, ci);
             }
             catch (Exception)
             {
