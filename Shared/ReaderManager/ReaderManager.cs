@@ -64,12 +64,11 @@ namespace TORTEZA.ReaderManager
 			{
 				return null;
 			}
-            Type[] readerClass = objReaderAssemly.GetTypes();
-            foreach (Type objType in readerClass)
+            foreach (Type objType in objReaderAssemly.GetTypes())
 			{
 				try
 				{
-                    if (objType.Name.ToString().Equals(FactoryClassName))
+                    if (objType.Name.Equals(FactoryClassName))
 					{
 						// This is our class
 						if(!objType.IsInterface && objType.IsClass)
@@ -79,8 +78,7 @@ namespace TORTEZA.ReaderManager
 							{
 								if(objType.BaseType.IsAbstract)
 								{
-									object objReader= Process(objType,objType.Name,"CreateInstance",p_objParams);
-									return objReader;
+									return Process(objType,objType.Name,"CreateInstance",p_objParams);
 								}
 							}
 						}
