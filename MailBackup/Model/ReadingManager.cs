@@ -58,7 +58,7 @@ namespace MailBackup.Model
 
         private string m_StrSerializePath;
         internal Hashtable m_HTUserNameNReaderObj;
-        public delegate void OnInvalidLogin(string p_uerName);
+        public delegate void OnInvalidLogin(string p_userName);
         private DownloadParams m_ObjDownloadParam;
         public delegate void Status(string p_StatusVal);
         bool m_bStopExplicitly;
