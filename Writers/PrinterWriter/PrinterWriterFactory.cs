@@ -15,8 +15,9 @@ namespace PrinterWriter
             {
                 objPrinter = new Printer();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Printer.m_objLogFile.LogError("PrinterWriterFactory", "--CreateInstance--", e);
             }
             return objPrinter;
         }
