@@ -520,9 +520,10 @@ namespace PrinterWriter
                 {
                     m_objLogFile.LogError("", "", "license file exception");
                 }
+                PdfViewer viewer = null;
                 try
                 {
-                    var viewer = new PdfViewer();
+                    viewer = new PdfViewer();
 
                     // open document
                     viewer.BindPdf(FileToPrint);
@@ -539,14 +540,17 @@ namespace PrinterWriter
                     pgset.Margins = new System.Drawing.Printing.Margins(0, 0, 0, 0);
 
                     viewer.PrintDocumentWithSettings(pgset, prtSetting);
-
-                    // close the stream
-                    viewer.Close();
                     IsSuccessful = true;
                 }
                 catch (Exception e)
                 {
                     m_objLogFile.LogError("Printer", "--PrintFile--", e);
+                }
+                finally
+                {
+                    // close the stream
+                    if (viewer != null)
+                        viewer.Close();
                 }
             }
             
