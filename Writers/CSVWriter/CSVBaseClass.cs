@@ -249,7 +249,7 @@ namespace CSVWriter
                                 string extension = Path.GetExtension(attachment.FileName);
                                 if (string.IsNullOrEmpty(extension) && attachment.FileName == "ContactPhoto")
                                     attachment.FileName = attachment.FileName + ".jpg";
-                                string itemType = attachment.GetType().ToString().ToLower();
+                                string itemType = attachment.EmbeddedMessage != null ? attachment.EmbeddedMessage.GetType().ToString().ToLower() : string.Empty;
                                 if (itemType.Equals("torteza.sysmessagingitems.contactitem"))
                                     attachment.Extension = ".Vcf";
                                 else if (itemType.Equals("torteza.sysmessagingitems.appointmentitem"))
