@@ -279,6 +279,8 @@ namespace CSVWriter
                                         {
                                             objAttach = attachMailCol[j];
                                         }
+                                        else
+                                            continue;
                                         string attachmentext = System.IO.Path.GetExtension(objAttach.Filename);
 
                                         if (!string.IsNullOrEmpty(objAttach.Filename))
