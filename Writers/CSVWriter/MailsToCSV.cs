@@ -140,7 +140,7 @@ namespace CSVWriter
             PlainTextBody2 = string.Empty;
             PlainTextBody3 = string.Empty;
 
-            Aspose.Email.MailMessage msg = new Aspose.Email.MailMessage();
+            Aspose.Email.MailMessage msg = null;
             Aspose.Email.Mime.HeaderCollection headers = null;
 
             msg = Aspose.Email.MailMessage.Load(eml_file_path);
@@ -536,6 +536,7 @@ namespace CSVWriter
                 }
             }
             SavedFilePath = m_Saved_file_path;
+            msg.Dispose();
             return isSavedSuccess;
         }
     }
