@@ -630,7 +630,7 @@ namespace CSVWriter
                 else
                 {
                     DirPath = PathToCreateFolder_FolderName;
-                    FolderCreated = true;
+                    FolderCreated = System.IO.Directory.Exists(PathToCreateFolder_FolderName);
                 }
             }
             catch (System.IO.IOException IOexp)
