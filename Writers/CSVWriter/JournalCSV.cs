@@ -191,7 +191,7 @@ namespace CSVWriter
                             field_value = get_rtf_content_to_plaint_text(params_type.GetProperty("RTFBody").GetValue(p_objParams.objGenericMsgItem, null));
 
                         }
-                        else if (Body.ToString().Contains("=0D=0A=") || Body.ToString().Contains("=3D") || Body.ToString().Contains("=0D=0A=\n"))
+                        else if (Body != null && (Body.ToString().Contains("=0D=0A=") || Body.ToString().Contains("=3D") || Body.ToString().Contains("=0D=0A=\n")))
                         {
                             Body = Body.ToString().Replace("=0D=0A=\n", Environment.NewLine);
                             Body = Body.ToString().Replace("=0D=0A=", Environment.NewLine);
