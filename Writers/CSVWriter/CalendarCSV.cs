@@ -57,7 +57,7 @@ namespace CSVWriter
                 Subject = "No Subject";
             }
             if (p_objParams.DestinationFolderPath.Contains("\\\\"))
-                DestinationFolderPath = p_objParams.DestinationFolderPath.Replace("\\\\", "\\");
+                DestinationFolderPath = System.Text.RegularExpressions.Regex.Replace(p_objParams.DestinationFolderPath, @"(?<=\S)\\\\", @"\");
 
             createCSVFiles("APPOINTMENT", p_objFolder, _object_WriterParams, exportInstance);
             exportInstance.TryGetValue("APPOINTMENT", out m_add_item_csv_export);
@@ -104,7 +104,7 @@ namespace CSVWriter
                                 }
                             }
                             if (temp_data.ToString().Contains("\\\\"))
-                                temp_data = temp_data.ToString().Replace("\\\\", "\\");
+                                temp_data = System.Text.RegularExpressions.Regex.Replace(temp_data.ToString(), @"(?<=\S)\\\\", @"\");
 
                             SaveAllAttachmentsToDestFolder(p_objParams, true);
                         }
@@ -160,7 +160,7 @@ namespace CSVWriter
                         if (!string.IsNullOrEmpty(p_objParams.DestinationFolderPath))
                             temp_data = p_objParams.DestinationFolderPath + "\\" + p_objFolder.m_folderPath + "_Calendars.csv";
                         if (temp_data.ToString().Contains("\\\\"))
-                            temp_data = temp_data.ToString().Replace("\\\\", "\\");
+                            temp_data = System.Text.RegularExpressions.Regex.Replace(temp_data.ToString(), @"(?<=\S)\\\\", @"\");
 
                     }
                     else if (wKey == "HTMLBody")

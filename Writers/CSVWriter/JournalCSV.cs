@@ -109,7 +109,7 @@ namespace CSVWriter
             DestinationFolderPath = p_objParams.DestinationFolderPath;
 
             if (p_objParams.DestinationFolderPath.Contains(@"\\"))
-                DestinationFolderPath = p_objParams.DestinationFolderPath.Replace(@"\\", @"\");
+                DestinationFolderPath = System.Text.RegularExpressions.Regex.Replace(p_objParams.DestinationFolderPath, @"(?<=\S)\\\\", @"\");
 
             AttachmentFolder = p_objParams.DestinationFileNameWithoutExtension;
             JournalItem objJournalItem = (JournalItem)p_objParams.objGenericMsgItem;
@@ -169,7 +169,7 @@ namespace CSVWriter
 
                             if (field_value.ToString().Contains(@"\\"))
 
-                                field_value = field_value.ToString().Replace(@"\\", @"\");
+                                field_value = System.Text.RegularExpressions.Regex.Replace(field_value.ToString(), @"(?<=\S)\\\\", @"\");
                         }
                         SaveAllAttachmentsToDestFolder(p_objParams, true);
 
@@ -182,7 +182,7 @@ namespace CSVWriter
 
                         if (field_value.ToString().Contains(@"\\"))
 
-                            field_value = field_value.ToString().Replace(@"\\", @"\");
+                            field_value = System.Text.RegularExpressions.Regex.Replace(field_value.ToString(), @"(?<=\S)\\\\", @"\");
                     }
                     else if (item == "Body")
                     {

@@ -159,7 +159,7 @@ namespace CSVWriter
 
             if (p_objParams.DestinationFolderPath.Contains(@"\\"))
 
-                DestinationFolderPath = p_objParams.DestinationFolderPath.Replace(@"\\", @"\");
+                DestinationFolderPath = System.Text.RegularExpressions.Regex.Replace(p_objParams.DestinationFolderPath, @"(?<=\S)\\\\", @"\");
 
             while (message_mime.GetTo(i) != null)
             {
