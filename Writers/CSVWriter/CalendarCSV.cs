@@ -205,7 +205,7 @@ namespace CSVWriter
                     {
                         try
                         {
-                            string recipients = type.GetProperty(wKey).GetValue(p_objParams.objGenericMsgItem, null).ToString();
+                            string recipients = Convert.ToString(type.GetProperty(wKey).GetValue(p_objParams.objGenericMsgItem, null));
                             if (recipients != null && recipients.Contains(';'))
                             {
                                 string[] recipientList = recipients.Split(';');
@@ -224,8 +224,9 @@ namespace CSVWriter
                                 temp_data = type.GetProperty(wKey).GetValue(p_objParams.objGenericMsgItem, null);
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            m_objLogFile.LogError(CLASS_NAME, "->" + funName + " :: ", ex);
                         }
                     }
                     else
