@@ -37,6 +37,8 @@ namespace PrinoVex.Archiving.Engine
             this.m_ConnectionString = ConnectString;
             this.m_DatabaseType = Database;
             this.m_ConnectionString = CreateConnectionString(ConnectString, PassWord, Database);
+            if (string.IsNullOrEmpty(this.m_ConnectionString))
+                this.m_ConnectionString = ConnectString;
             log4net.Config.XmlConfigurator.Configure();
         }
 
