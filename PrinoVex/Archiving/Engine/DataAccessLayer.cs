@@ -740,9 +740,13 @@ namespace PrinoVex.Archiving.Engine
             {
                 //To limit the record output to 1 for giving SELECT * FROM can consume much time/memory. 
                 //So that we will retrieve schema of first record.
-                if (m_DatabaseType == StoreType.MSAccess)
+                if (m_DatabaseType == StoreType.MSAccess || m_DatabaseType == StoreType.SqlServer)
                 {
                     commandText = "SELECT TOP 1 * FROM " + tableName;
+                }
+                else if (m_DatabaseType == StoreType.Oracle)
+                {
+                    commandText = "SELECT * FROM " + tableName + " WHERE ROWNUM <= 1";
                 }
                 else
                 {
