@@ -366,6 +366,7 @@ namespace PrinoVex.Archiving.Engine
                 ADOX.CatalogClass cat = new ADOX.CatalogClass();
                 
                 cat.Create("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + p_strDatabasePath + ";" + "Jet OLEDB:Database Password=" + DBPassword + ";" + "Jet OLEDB:Engine Type  =   5");
+                ((ADODB.Connection)cat.ActiveConnection).Close();
                 
                 m_objLogFile.Debug("Class : DatabaseAccessLayer , Fun : CreateDataBase , Msg : DataBase created successfully");
 
