@@ -109,7 +109,7 @@ namespace CSVWriter
             DestinationFolderPath = p_objParams.DestinationFolderPath;
 
             if (p_objParams.DestinationFolderPath.Contains(@"\\"))
-                DestinationFolderPath = p_objParams.DestinationFolderPath.Replace(@"\\", @"\");
+                DestinationFolderPath = System.Text.RegularExpressions.Regex.Replace(p_objParams.DestinationFolderPath, @"(?<=\S)\\\\", @"\");
 
             AttachmentFolder = p_objParams.DestinationFileNameWithoutExtension;
             JournalItem objJournalItem = (JournalItem)p_objParams.objGenericMsgItem;
@@ -169,7 +169,7 @@ namespace CSVWriter
 
                             if (field_value.ToString().Contains(@"\\"))
 
-                                field_value = field_value.ToString().Replace(@"\\", @"\");
+                                field_value = System.Text.RegularExpressions.Regex.Replace(field_value.ToString(), @"(?<=\S)\\\\", @"\");
                         }
                         SaveAllAttachmentsToDestFolder(p_objParams, true);
 
@@ -182,7 +182,7 @@ namespace CSVWriter
 
                         if (field_value.ToString().Contains(@"\\"))
 
-                            field_value = field_value.ToString().Replace(@"\\", @"\");
+                            field_value = System.Text.RegularExpressions.Regex.Replace(field_value.ToString(), @"(?<=\S)\\\\", @"\");
                     }
                     else if (item == "Body")
                     {
@@ -191,7 +191,7 @@ namespace CSVWriter
                             field_value = get_rtf_content_to_plaint_text(params_type.GetProperty("RTFBody").GetValue(p_objParams.objGenericMsgItem, null));
 
                         }
-                        else if (Body.ToString().Contains("=0D=0A=") || Body.ToString().Contains("=3D") || Body.ToString().Contains("=0D=0A=\n"))
+                        else if (Body != null && (Body.ToString().Contains("=0D=0A=") || Body.ToString().Contains("=3D") || Body.ToString().Contains("=0D=0A=\n")))
                         {
                             Body = Body.ToString().Replace("=0D=0A=\n", Environment.NewLine);
                             Body = Body.ToString().Replace("=0D=0A=", Environment.NewLine);

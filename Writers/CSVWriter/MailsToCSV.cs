@@ -140,7 +140,7 @@ namespace CSVWriter
             PlainTextBody2 = string.Empty;
             PlainTextBody3 = string.Empty;
 
-            Aspose.Email.MailMessage msg = new Aspose.Email.MailMessage();
+            Aspose.Email.MailMessage msg = null;
             Aspose.Email.Mime.HeaderCollection headers = null;
 
             msg = Aspose.Email.MailMessage.Load(eml_file_path);
@@ -159,7 +159,7 @@ namespace CSVWriter
 
             if (p_objParams.DestinationFolderPath.Contains(@"\\"))
 
-                DestinationFolderPath = p_objParams.DestinationFolderPath.Replace(@"\\", @"\");
+                DestinationFolderPath = System.Text.RegularExpressions.Regex.Replace(p_objParams.DestinationFolderPath, @"(?<=\S)\\\\", @"\");
 
             while (message_mime.GetTo(i) != null)
             {
@@ -279,6 +279,8 @@ namespace CSVWriter
                                         {
                                             objAttach = attachMailCol[j];
                                         }
+                                        else
+                                            continue;
                                         string attachmentext = System.IO.Path.GetExtension(objAttach.Filename);
 
                                         if (!string.IsNullOrEmpty(objAttach.Filename))
@@ -534,6 +536,7 @@ namespace CSVWriter
                 }
             }
             SavedFilePath = m_Saved_file_path;
+            msg.Dispose();
             return isSavedSuccess;
         }
     }

@@ -37,6 +37,8 @@ namespace PrinoVex.Archiving.Engine
             this.m_ConnectionString = ConnectString;
             this.m_DatabaseType = Database;
             this.m_ConnectionString = CreateConnectionString(ConnectString, PassWord, Database);
+            if (string.IsNullOrEmpty(this.m_ConnectionString))
+                this.m_ConnectionString = ConnectString;
             log4net.Config.XmlConfigurator.Configure();
         }
 
@@ -364,6 +366,7 @@ namespace PrinoVex.Archiving.Engine
                 ADOX.CatalogClass cat = new ADOX.CatalogClass();
                 
                 cat.Create("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + p_strDatabasePath + ";" + "Jet OLEDB:Database Password=" + DBPassword + ";" + "Jet OLEDB:Engine Type  =   5");
+                ((ADODB.Connection)cat.ActiveConnection).Close();
                 
                 m_objLogFile.Debug("Class : DatabaseAccessLayer , Fun : CreateDataBase , Msg : DataBase created successfully");
 
@@ -738,9 +741,13 @@ namespace PrinoVex.Archiving.Engine
             {
                 //To limit the record output to 1 for giving SELECT * FROM can consume much time/memory. 
                 //So that we will retrieve schema of first record.
-                if (m_DatabaseType == StoreType.MSAccess)
+                if (m_DatabaseType == StoreType.MSAccess || m_DatabaseType == StoreType.SqlServer)
                 {
                     commandText = "SELECT TOP 1 * FROM " + tableName;
+                }
+                else if (m_DatabaseType == StoreType.Oracle)
+                {
+                    commandText = "SELECT * FROM " + tableName + " WHERE ROWNUM <= 1";
                 }
                 else
                 {
