@@ -201,7 +201,7 @@ namespace PSTWriter
                         objRTask.FlagDueBy = objTask.FlagDueBy;
 
                     objRTask.FlagIcon = objTask.FlagIcon;
-                    objTask.FlagRequest = objTask.FlagRequest;
+                    objRTask.FlagRequest = objTask.FlagRequest;
                     objRTask.FlagStatus = objTask.FlagStatus;
                     objRTask.HidePaperClip = objTask.HidePaperClip;
                     if (!string.IsNullOrEmpty(objTask.HTMLBody) && boolBodySet == false)
