@@ -59,7 +59,7 @@ namespace PSTWriter
                    if (objAppoInfo.FlagDueBy != System.DateTime.MinValue && objAppoInfo.FlagDueBy != System.DateTime.MaxValue)
                        rdoAppointmentItem.FlagDueBy = objAppoInfo.FlagDueBy;
                    rdoAppointmentItem.FlagIcon = objAppoInfo.FlagIcon;
-                   objAppoInfo.FlagRequest = objAppoInfo.FlagRequest;
+                   rdoAppointmentItem.FlagRequest = objAppoInfo.FlagRequest;
                    rdoAppointmentItem.FlagStatus = objAppoInfo.FlagStatus;
                    rdoAppointmentItem.GlobalAppointmentID = objAppoInfo.GlobalAppointmentID;
                    rdoAppointmentItem.HidePaperClip = objAppoInfo.HidePaperClip;
