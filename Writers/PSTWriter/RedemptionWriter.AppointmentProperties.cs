@@ -101,10 +101,12 @@ namespace PSTWriter
                            rdoAppointmentItem.ReminderSet = objAppoInfo.ReminderSet;
                            rdoAppointmentItem.ReminderSoundFile = objAppoInfo.ReminderSoundFile;
                            if (objAppoInfo.ReminderTime != System.DateTime.MinValue && objAppoInfo.ReminderTime != System.DateTime.MaxValue)
-                               rdoAppointmentItem.ReminderMinutesBeforeStart = objAppoInfo.ReminderMinutesBeforeStart;
+                               rdoAppointmentItem.ReminderTime = objAppoInfo.ReminderTime;
                        }
                        catch (Exception ex)
-                       { }
+                       {
+                           m_objLogFile.LogError(CLASS_NAME, methodName, "error in setting reminder", ex);
+                       }
                    }
                    if (objAppoInfo.ReplyTime != System.DateTime.MinValue && objAppoInfo.ReplyTime != System.DateTime.MaxValue)
                        rdoAppointmentItem.ReplyTime = objAppoInfo.ReplyTime;
