@@ -157,6 +157,7 @@ namespace PSTWriter
                {
                    RDOAttachment rdoAttachment = null;
                    RDOAttachments rdoAttachments = null;
+                   string strPath = null;
                    for (int i = 0; i < objAppoInfo.Attachments.Count; i++)
                    {
                        try
@@ -167,7 +168,7 @@ namespace PSTWriter
                                //Create file from attachment binary
                                if (!objAttLoc.IsEmbeded || objAttLoc.IsOLEObject)
                                {
-                                   string strPath = m_strTempFolderPath;
+                                   strPath = m_strTempFolderPath;
                                    if (objAttLoc.FileName != null)
                                    {
                                        // Change it to remove NULL, common characters.
@@ -227,6 +228,13 @@ namespace PSTWriter
                                System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachments);
                                rdoAttachments = null;
                            }
+                           if (rdoAttachment != null)
+                           {
+                               System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachment);
+                               rdoAttachment = null;
+                           }
+                           if (!string.IsNullOrEmpty(strPath) && System.IO.File.Exists(strPath))
+                               System.IO.File.Delete(strPath);
                        }
                    }
 
