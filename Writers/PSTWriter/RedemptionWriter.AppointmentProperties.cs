@@ -356,6 +356,7 @@ namespace PSTWriter
                                }
                                catch (Exception ex2)
                                {
+                                   m_objLogFile.LogError(CLASS_NAME, methodName, " Exception(daily) :" + ex2);
                                }
                                while (DiskFullContinue)
                                {
