@@ -588,25 +588,25 @@ namespace PSTWriter
                                                        switch (day_string)
                                                        {
                                                            case "1":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowMonday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowMonday;
                                                                break;
                                                            case "2":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowTuesday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowTuesday;
                                                                break;
                                                            case "3":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowWednesday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowWednesday;
                                                                break;
                                                            case "4":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowThursday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowThursday;
                                                                break;
                                                            case "5":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowFriday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowFriday;
                                                                break;
                                                            case "6":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowSaturday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowSaturday;
                                                                break;
                                                            case "0":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowSunday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowSunday;
                                                                break;
                                                        }
                                                    }
