@@ -503,6 +503,7 @@ namespace PSTWriter
 			{
 				m_objLogFile.LogInformation(Ex.Message);
 				m_objLogFile.LogInformation(Ex.StackTrace);
+				return false;
 			}
 		
 			return true;
