@@ -267,6 +267,7 @@ namespace PSTWriter
             {
                 m_objLogFile.LogInformation(ex.Message);
                 m_objLogFile.LogInformation(ex.StackTrace);
+                return false;
             }
             return(true);
         }
