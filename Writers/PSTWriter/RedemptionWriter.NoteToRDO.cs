@@ -262,6 +262,7 @@ catch (Exception) {}
 catch (Exception ex) {
 m_objLogFile.LogInformation(ex.Message);
 m_objLogFile.LogInformation(ex.StackTrace);
+return false;
 }
 return true;
 }
