@@ -237,6 +237,8 @@ namespace PSTWriter
 									reqType = 2;
 								else if (apptItem.Resources != null && apptItem.Resources.IndexOf(listItem.Name) != -1)
 									reqType = 3;
+								else
+									reqType = -1;
 								rdoAppObj.Recipients[iCount+1].set_Fields("http://schemas.microsoft.com/mapi/proptag/0x0C150003", reqType);
 								if (listItem.EmailID != null)
 									rdoAppObj.Recipients[iCount+1].set_Fields("http://schemas.microsoft.com/mapi/proptag/0x3003001E", listItem.EmailID);
