@@ -256,7 +256,7 @@ namespace PSTWriter
                     rdoContObj.HTMLBody = p_ContactItemObj.HTMLBody;
                 if (!string.IsNullOrEmpty(p_ContactItemObj.IMAddress))
                     rdoContObj.IMAddress = p_ContactItemObj.IMAddress;
-                if (p_ContactItemObj.Importance > 0 && p_ContactItemObj.Importance <= 2)
+                if (p_ContactItemObj.Importance >= 0 && p_ContactItemObj.Importance <= 2)
                     rdoContObj.Importance = p_ContactItemObj.Importance;
                 if (!string.IsNullOrEmpty(p_ContactItemObj.Initials))
                     rdoContObj.Initials = p_ContactItemObj.Initials;
