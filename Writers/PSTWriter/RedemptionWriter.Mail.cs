@@ -591,6 +591,10 @@ namespace PSTWriter
                     strFileName = attach.FileName;
                 else if (!string.IsNullOrEmpty(attach.DisplayName))
                     strFileName = attach.DisplayName;
+                else if (!string.IsNullOrEmpty(attach.Extension))
+                    strFileName = "Sys_Recovered" + attach.Extension;
+                else
+                    strFileName = "Sys_Recovered";
                 if (!string.IsNullOrEmpty(strFileName))
                     strFileName = removeInvalidChar(strFileName);
                 attachSavePath = Path.Combine(TempFile, strFileName);
