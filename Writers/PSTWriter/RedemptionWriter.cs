@@ -254,7 +254,7 @@ namespace PSTWriter
                     m_objLogFile.LogError(CLASS_NAME, "SplitPSTIfMaxSizeExceeded", " Exception At Split:" + ex);
                 }
                 /// Check not for last added,size of that item should be add after its added.
-                if (!((pstFile.Length + size) < m_PSTMaxFileSize))
+                if (pstFile != null && !((pstFile.Length + size) < m_PSTMaxFileSize))
                 {
                     try
                     {
