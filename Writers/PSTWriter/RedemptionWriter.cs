@@ -662,9 +662,9 @@ namespace PSTWriter
                 if (m_RDOSessionForDest.LoggedOn)
                 {
                     m_RDOSessionForDest.Logoff();
-                    Marshal.ReleaseComObject(m_RDOSessionForDest);
-                    m_RDOSessionForDest = null;
                 }
+                Marshal.ReleaseComObject(m_RDOSessionForDest);
+                m_RDOSessionForDest = null;
             }
             if (m_RDOPstStoreDest != null)
             {
