@@ -399,8 +399,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
 
                                         }
                                         break;
@@ -475,8 +477,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
                                         }
                                         break;
 
@@ -523,8 +527,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
 
                                         }
                                         break;
@@ -578,8 +584,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
                                         }
                                         break;
                                 }
