@@ -602,7 +602,10 @@ namespace PSTWriter
                                     objRTask.set_Fields("http://schemas.microsoft.com/mapi/id/{00062003-0000-0000-C000-000000000046}/81160102",
                                         objTask.RecurrenceState);
                             }
-                            catch (Exception){}
+                            catch (Exception excep)
+                            {
+                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                            }
                         }
                     }
                 }
