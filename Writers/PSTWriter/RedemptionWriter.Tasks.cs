@@ -658,6 +658,11 @@ namespace PSTWriter
                     Marshal.ReleaseComObject(objRTask);
                     objRTask = null;
                 }
+                if (objRecPattern != null)
+                {
+                    Marshal.ReleaseComObject(objRecPattern);
+                    objRecPattern = null;
+                }
                 objTask = null;
             }
             return blnWriteSuccess;
