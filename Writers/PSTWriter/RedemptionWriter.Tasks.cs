@@ -288,6 +288,7 @@ namespace PSTWriter
                     if (objTask.Attachments != null && objTask.Attachments.Count > 0)
                     {
                         RDOAttachment objRAttach = null;
+                        string strTempFilePath = null;
                         for (int i = 0; i < objTask.Attachments.Count; i++)
                         {
                             try
@@ -298,7 +299,7 @@ namespace PSTWriter
                                     if (!objAttach.IsEmbeded || objAttach.IsOLEObject)
                                     {
                                         //To handle TRR-1045 exception                                   
-                                        string strTempFilePath = m_strTempFolderPath;
+                                        strTempFilePath = m_strTempFolderPath;
                                         objAttach.FileName = objAttach.FileName.Replace("\0", "");
                                         objAttach.FileName = objAttach.FileName.Replace("\r", "");
                                         objAttach.FileName = objAttach.FileName.Replace("\n", "");
@@ -346,6 +347,8 @@ namespace PSTWriter
                                     Marshal.ReleaseComObject(objRAttach);
                                     objRAttach = null;
                                 }
+                                if (!String.IsNullOrEmpty(strTempFilePath) && System.IO.File.Exists(strTempFilePath))
+                                    System.IO.File.Delete(strTempFilePath);
                             }
                         }
                     }
