@@ -300,9 +300,12 @@ namespace PSTWriter
                                     {
                                         //To handle TRR-1045 exception                                   
                                         strTempFilePath = m_strTempFolderPath;
-                                        objAttach.FileName = objAttach.FileName.Replace("\0", "");
-                                        objAttach.FileName = objAttach.FileName.Replace("\r", "");
-                                        objAttach.FileName = objAttach.FileName.Replace("\n", "");
+                                        if (objAttach.FileName != null)
+                                        {
+                                            objAttach.FileName = objAttach.FileName.Replace("\0", "");
+                                            objAttach.FileName = objAttach.FileName.Replace("\r", "");
+                                            objAttach.FileName = objAttach.FileName.Replace("\n", "");
+                                        }
                                         string strAttachFileName = String.Empty;
 
                                         if (!String.IsNullOrEmpty(objAttach.FileName)) strAttachFileName = objAttach.FileName;
