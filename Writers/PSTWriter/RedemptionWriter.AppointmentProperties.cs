@@ -225,12 +225,12 @@ namespace PSTWriter
                        {
                            if (rdoAttachments != null)
                            {
-                               System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachments);
+                               Marshal.ReleaseComObject(rdoAttachments);
                                rdoAttachments = null;
                            }
                            if (rdoAttachment != null)
                            {
-                               System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachment);
+                               Marshal.ReleaseComObject(rdoAttachment);
                                rdoAttachment = null;
                            }
                            if (!string.IsNullOrEmpty(strPath) && System.IO.File.Exists(strPath))
@@ -240,7 +240,7 @@ namespace PSTWriter
 
                    if (rdoAttachment != null)
                    {
-                       System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachment);
+                       Marshal.ReleaseComObject(rdoAttachment);
                        rdoAttachment = null;
                    }
                }
@@ -800,7 +800,7 @@ namespace PSTWriter
                        }
                        if (rdoRecurPattern != null)
                        {
-                           System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoRecurPattern);
+                           Marshal.ReleaseComObject(rdoRecurPattern);
                            rdoRecurPattern = null;
                        }
                    }
@@ -869,12 +869,12 @@ namespace PSTWriter
            {
                if (rdoAppointmentItem != null)
                {
-                   System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAppointmentItem);
+                   Marshal.ReleaseComObject(rdoAppointmentItem);
                    rdoAppointmentItem = null;
                }
                if (rdoFolder != null)
                {
-                   System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoFolder);
+                   Marshal.ReleaseComObject(rdoFolder);
                    rdoFolder = null;
                }
 

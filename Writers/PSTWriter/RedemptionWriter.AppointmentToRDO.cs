@@ -64,9 +64,9 @@ namespace PSTWriter
 						finally
 						{
 							if (rdoAttachObj != null)
-								System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachObj);
+								Marshal.ReleaseComObject(rdoAttachObj);
 							if (rdoAttachments != null)
-								System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachments);
+								Marshal.ReleaseComObject(rdoAttachments);
 							rdoAttachments = null;
 							rdoAttachObj = null;
 							if (!string.IsNullOrEmpty(strAttachSavePath))
