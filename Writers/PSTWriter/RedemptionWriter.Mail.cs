@@ -60,7 +60,7 @@ namespace PSTWriter
                                 {
 
                                     l_strSubFodlerRet = (l_arrstrSourceFolderPath[l_intFolderCounter]).Replace("%2F", "/").Replace("%5C", "\\").Replace("%25", "%");
-                                    foreach (RDOFolder folderob in (IRDOFolders)l_objDestFolder.Folders)
+                                    foreach (RDOFolder folderob in (IRDOFolders)l_objSubFolders)
                                     {
                                         try
                                         {
@@ -71,6 +71,7 @@ namespace PSTWriter
                                                 l_objFolder = l_objDestFolder;
                                                 break;
                                             }
+                                            Marshal.ReleaseComObject(folderob);
                                         }
                                         catch (Exception)
                                         {
