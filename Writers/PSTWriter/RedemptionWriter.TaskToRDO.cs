@@ -249,7 +249,11 @@ namespace PSTWriter
                     if (!string.IsNullOrEmpty(taskItem.Recurrence))
                         rdoTaskObj.set_Fields("http://schemas.microsoft.com/mapi/id/{00062003-0000-0000-C000-000000000046}/81160102", taskItem.Recurrence);
                 }
-                catch (Exception) { }
+                catch (Exception ex)
+                {
+                    m_objLogFile.LogInformation(ex.Message);
+                    m_objLogFile.LogInformation(ex.StackTrace);
+                }
                 try
                 {
                     if (taskItem.TaskFCreator == true)
