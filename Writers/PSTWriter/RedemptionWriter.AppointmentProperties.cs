@@ -59,7 +59,7 @@ namespace PSTWriter
                    if (objAppoInfo.FlagDueBy != System.DateTime.MinValue && objAppoInfo.FlagDueBy != System.DateTime.MaxValue)
                        rdoAppointmentItem.FlagDueBy = objAppoInfo.FlagDueBy;
                    rdoAppointmentItem.FlagIcon = objAppoInfo.FlagIcon;
-                   objAppoInfo.FlagRequest = objAppoInfo.FlagRequest;
+                   rdoAppointmentItem.FlagRequest = objAppoInfo.FlagRequest;
                    rdoAppointmentItem.FlagStatus = objAppoInfo.FlagStatus;
                    rdoAppointmentItem.GlobalAppointmentID = objAppoInfo.GlobalAppointmentID;
                    rdoAppointmentItem.HidePaperClip = objAppoInfo.HidePaperClip;
@@ -101,10 +101,12 @@ namespace PSTWriter
                            rdoAppointmentItem.ReminderSet = objAppoInfo.ReminderSet;
                            rdoAppointmentItem.ReminderSoundFile = objAppoInfo.ReminderSoundFile;
                            if (objAppoInfo.ReminderTime != System.DateTime.MinValue && objAppoInfo.ReminderTime != System.DateTime.MaxValue)
-                               rdoAppointmentItem.ReminderMinutesBeforeStart = objAppoInfo.ReminderMinutesBeforeStart;
+                               rdoAppointmentItem.ReminderTime = objAppoInfo.ReminderTime;
                        }
                        catch (Exception ex)
-                       { }
+                       {
+                           m_objLogFile.LogError(CLASS_NAME, methodName, "error in setting reminder", ex);
+                       }
                    }
                    if (objAppoInfo.ReplyTime != System.DateTime.MinValue && objAppoInfo.ReplyTime != System.DateTime.MaxValue)
                        rdoAppointmentItem.ReplyTime = objAppoInfo.ReplyTime;
@@ -155,6 +157,7 @@ namespace PSTWriter
                {
                    RDOAttachment rdoAttachment = null;
                    RDOAttachments rdoAttachments = null;
+                   string strPath = null;
                    for (int i = 0; i < objAppoInfo.Attachments.Count; i++)
                    {
                        try
@@ -165,7 +168,7 @@ namespace PSTWriter
                                //Create file from attachment binary
                                if (!objAttLoc.IsEmbeded || objAttLoc.IsOLEObject)
                                {
-                                   string strPath = m_strTempFolderPath;
+                                   strPath = m_strTempFolderPath;
                                    if (objAttLoc.FileName != null)
                                    {
                                        // Change it to remove NULL, common characters.
@@ -222,15 +225,22 @@ namespace PSTWriter
                        {
                            if (rdoAttachments != null)
                            {
-                               System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachments);
+                               Marshal.ReleaseComObject(rdoAttachments);
                                rdoAttachments = null;
                            }
+                           if (rdoAttachment != null)
+                           {
+                               Marshal.ReleaseComObject(rdoAttachment);
+                               rdoAttachment = null;
+                           }
+                           if (!string.IsNullOrEmpty(strPath) && System.IO.File.Exists(strPath))
+                               System.IO.File.Delete(strPath);
                        }
                    }
 
                    if (rdoAttachment != null)
                    {
-                       System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachment);
+                       Marshal.ReleaseComObject(rdoAttachment);
                        rdoAttachment = null;
                    }
                }
@@ -346,6 +356,7 @@ namespace PSTWriter
                                }
                                catch (Exception ex2)
                                {
+                                   m_objLogFile.LogError(CLASS_NAME, methodName, " Exception(daily) :" + ex2);
                                }
                                while (DiskFullContinue)
                                {
@@ -577,25 +588,25 @@ namespace PSTWriter
                                                        switch (day_string)
                                                        {
                                                            case "1":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowMonday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowMonday;
                                                                break;
                                                            case "2":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowTuesday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowTuesday;
                                                                break;
                                                            case "3":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowWednesday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowWednesday;
                                                                break;
                                                            case "4":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowThursday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowThursday;
                                                                break;
                                                            case "5":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowFriday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowFriday;
                                                                break;
                                                            case "6":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowSaturday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowSaturday;
                                                                break;
                                                            case "0":
-                                                               rdoRecurPattern.DayOfWeekMask = (int)rdoDaysOfWeek.dowSunday;
+                                                               rdoRecurPattern.DayOfWeekMask |= (int)rdoDaysOfWeek.dowSunday;
                                                                break;
                                                        }
                                                    }
@@ -789,7 +800,7 @@ namespace PSTWriter
                        }
                        if (rdoRecurPattern != null)
                        {
-                           System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoRecurPattern);
+                           Marshal.ReleaseComObject(rdoRecurPattern);
                            rdoRecurPattern = null;
                        }
                    }
@@ -858,12 +869,12 @@ namespace PSTWriter
            {
                if (rdoAppointmentItem != null)
                {
-                   System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAppointmentItem);
+                   Marshal.ReleaseComObject(rdoAppointmentItem);
                    rdoAppointmentItem = null;
                }
                if (rdoFolder != null)
                {
-                   System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoFolder);
+                   Marshal.ReleaseComObject(rdoFolder);
                    rdoFolder = null;
                }
 

@@ -64,9 +64,9 @@ namespace PSTWriter
 						finally
 						{
 							if (rdoAttachObj != null)
-								System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachObj);
+								Marshal.ReleaseComObject(rdoAttachObj);
 							if (rdoAttachments != null)
-								System.Runtime.InteropServices.Marshal.ReleaseComObject(rdoAttachments);
+								Marshal.ReleaseComObject(rdoAttachments);
 							rdoAttachments = null;
 							rdoAttachObj = null;
 							if (!string.IsNullOrEmpty(strAttachSavePath))
@@ -237,6 +237,8 @@ namespace PSTWriter
 									reqType = 2;
 								else if (apptItem.Resources != null && apptItem.Resources.IndexOf(listItem.Name) != -1)
 									reqType = 3;
+								else
+									reqType = -1;
 								rdoAppObj.Recipients[iCount+1].set_Fields("http://schemas.microsoft.com/mapi/proptag/0x0C150003", reqType);
 								if (listItem.EmailID != null)
 									rdoAppObj.Recipients[iCount+1].set_Fields("http://schemas.microsoft.com/mapi/proptag/0x3003001E", listItem.EmailID);
@@ -503,6 +505,7 @@ namespace PSTWriter
 			{
 				m_objLogFile.LogInformation(Ex.Message);
 				m_objLogFile.LogInformation(Ex.StackTrace);
+				return false;
 			}
 		
 			return true;

@@ -60,7 +60,7 @@ namespace PSTWriter
                                 {
 
                                     l_strSubFodlerRet = (l_arrstrSourceFolderPath[l_intFolderCounter]).Replace("%2F", "/").Replace("%5C", "\\").Replace("%25", "%");
-                                    foreach (RDOFolder folderob in (IRDOFolders)l_objDestFolder.Folders)
+                                    foreach (RDOFolder folderob in (IRDOFolders)l_objSubFolders)
                                     {
                                         try
                                         {
@@ -71,6 +71,7 @@ namespace PSTWriter
                                                 l_objFolder = l_objDestFolder;
                                                 break;
                                             }
+                                            Marshal.ReleaseComObject(folderob);
                                         }
                                         catch (Exception)
                                         {
@@ -591,6 +592,10 @@ namespace PSTWriter
                     strFileName = attach.FileName;
                 else if (!string.IsNullOrEmpty(attach.DisplayName))
                     strFileName = attach.DisplayName;
+                else if (!string.IsNullOrEmpty(attach.Extension))
+                    strFileName = "Sys_Recovered" + attach.Extension;
+                else
+                    strFileName = "Sys_Recovered";
                 if (!string.IsNullOrEmpty(strFileName))
                     strFileName = removeInvalidChar(strFileName);
                 attachSavePath = Path.Combine(TempFile, strFileName);

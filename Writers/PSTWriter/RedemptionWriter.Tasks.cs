@@ -201,7 +201,7 @@ namespace PSTWriter
                         objRTask.FlagDueBy = objTask.FlagDueBy;
 
                     objRTask.FlagIcon = objTask.FlagIcon;
-                    objTask.FlagRequest = objTask.FlagRequest;
+                    objRTask.FlagRequest = objTask.FlagRequest;
                     objRTask.FlagStatus = objTask.FlagStatus;
                     objRTask.HidePaperClip = objTask.HidePaperClip;
                     if (!string.IsNullOrEmpty(objTask.HTMLBody) && boolBodySet == false)
@@ -288,6 +288,7 @@ namespace PSTWriter
                     if (objTask.Attachments != null && objTask.Attachments.Count > 0)
                     {
                         RDOAttachment objRAttach = null;
+                        string strTempFilePath = null;
                         for (int i = 0; i < objTask.Attachments.Count; i++)
                         {
                             try
@@ -298,10 +299,13 @@ namespace PSTWriter
                                     if (!objAttach.IsEmbeded || objAttach.IsOLEObject)
                                     {
                                         //To handle TRR-1045 exception                                   
-                                        string strTempFilePath = m_strTempFolderPath;
-                                        objAttach.FileName = objAttach.FileName.Replace("\0", "");
-                                        objAttach.FileName = objAttach.FileName.Replace("\r", "");
-                                        objAttach.FileName = objAttach.FileName.Replace("\n", "");
+                                        strTempFilePath = m_strTempFolderPath;
+                                        if (objAttach.FileName != null)
+                                        {
+                                            objAttach.FileName = objAttach.FileName.Replace("\0", "");
+                                            objAttach.FileName = objAttach.FileName.Replace("\r", "");
+                                            objAttach.FileName = objAttach.FileName.Replace("\n", "");
+                                        }
                                         string strAttachFileName = String.Empty;
 
                                         if (!String.IsNullOrEmpty(objAttach.FileName)) strAttachFileName = objAttach.FileName;
@@ -346,6 +350,8 @@ namespace PSTWriter
                                     Marshal.ReleaseComObject(objRAttach);
                                     objRAttach = null;
                                 }
+                                if (!String.IsNullOrEmpty(strTempFilePath) && System.IO.File.Exists(strTempFilePath))
+                                    System.IO.File.Delete(strTempFilePath);
                             }
                         }
                     }
@@ -399,8 +405,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
 
                                         }
                                         break;
@@ -475,8 +483,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
                                         }
                                         break;
 
@@ -523,8 +533,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
 
                                         }
                                         break;
@@ -578,8 +590,10 @@ namespace PSTWriter
                                                         objRecPattern.PatternEndDate = objRecurrence.RecurrenceEndDate;
                                                 }
                                             }
-                                            catch
-                                            {}
+                                            catch (Exception excep)
+                                            {
+                                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                                            }
                                         }
                                         break;
                                 }
@@ -594,7 +608,10 @@ namespace PSTWriter
                                     objRTask.set_Fields("http://schemas.microsoft.com/mapi/id/{00062003-0000-0000-C000-000000000046}/81160102",
                                         objTask.RecurrenceState);
                             }
-                            catch (Exception){}
+                            catch (Exception excep)
+                            {
+                                m_objLogFile.LogError(CLASS_NAME, strMethodName, excep);
+                            }
                         }
                     }
                 }
@@ -646,6 +663,11 @@ namespace PSTWriter
                 {
                     Marshal.ReleaseComObject(objRTask);
                     objRTask = null;
+                }
+                if (objRecPattern != null)
+                {
+                    Marshal.ReleaseComObject(objRecPattern);
+                    objRecPattern = null;
                 }
                 objTask = null;
             }
