@@ -858,7 +858,7 @@ namespace TORTEZA.MessagingHelper
                 {
                     if (ex.Message.Contains("Not a valid Win32 FileTime"))
                     {
-                        if ((l_mailMsg.Date.Year == 1 || l_mailMsg.Date.Year == 9999) && l_mailMsg.Date.Kind == DateTimeKind.Local)
+                        if (l_mapiMsg == null && (l_mailMsg.Date.Year == 1 || l_mailMsg.Date.Year == 9999) && l_mailMsg.Date.Kind == DateTimeKind.Local)
                         {
                             l_mailMsg.Date = DateTime.MinValue;
                             l_mapiMsg = Aspose.Email.Mapi.MapiMessage.FromMailMessage(l_mailMsg, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
