@@ -910,6 +910,12 @@ namespace TORTEZA.MessagingHelper
             catch (Exception ex)
             {
                 m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace);
+                if (l_mailMsg != null)
+                    l_mailMsg.Dispose();
+                if (l_mapiMsg != null)
+                    l_mapiMsg.Dispose();
+                if (l_Attachment != null)
+                    l_Attachment.Dispose();
             }
             finally
             {
