@@ -115,6 +115,8 @@ namespace TORTEZA.MessagingHelper
 
                     if (p_emailItem.Attachments != null && p_emailItem.Attachments.Count > 0)
                     {
+                        if (m_tempPathAttachment == null)
+                            m_tempPathAttachment = new List<string>();
                         string l_FileName = string.Empty;
                         string l_filepath = string.Empty;
                         string l_FileExtension = string.Empty;
