@@ -79,8 +79,10 @@ namespace PelneFen
 
                 return p_objResourceManager.GetString(p_strName, ci);
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                m_objLogFile.Error("ClassResourceManager->GetString::" + "Exception Message::" + exc.Message);
+                m_objLogFile.Error("ClassResourceManager->GetString::" + "Stack Trace::" + exc.StackTrace);
             }
 
             return "";
