@@ -148,8 +148,11 @@ namespace PelneFen
                     { }
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception exc)
+            {
+                m_objLogFile.Error("ClassResourceManager->ReadKeyCommnads::" + "Exception Message::" + exc.Message);
+                m_objLogFile.Error("ClassResourceManager->ReadKeyCommnads::" + "Stack Trace::" + exc.StackTrace);
+            }
 
         }
 
