@@ -110,6 +110,7 @@ namespace TORTEZA.MessagingHelper
             catch (Exception ex)
             {
                 m_objLogFile.Error(CLASS_NAME + "GetAttachment", ex);
+                l_objAttachment = null;
             }
             return l_objAttachment;
         }
