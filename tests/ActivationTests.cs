@@ -35,5 +35,15 @@ namespace MailBackup.Tests
                 new Claim("OrderId", "11"), new Claim("AccessCode", "22"), new Claim("OrderDetailId", "33"), new Claim("ProductId", "173") }));
             Assert.Contains("(403)", Activate(l_strCode));
         }
+
+        [Fact]
+        public void CodeLackingAClaimOrWithATextIdIsInvalid()
+        {
+            JwtSecurityTokenHandler l_objHandler = new JwtSecurityTokenHandler();
+            Assert.Equal("Invalid activation code", Activate(l_objHandler.WriteToken(new JwtSecurityToken(claims: new[] { new Claim("Order", "ORD-1"),
+                new Claim("ProductId", "173") }))));
+            Assert.Equal("Invalid activation code", Activate(l_objHandler.WriteToken(new JwtSecurityToken(claims: new[] { new Claim("Order", "ORD-1"),
+                new Claim("OrderId", "eleven"), new Claim("AccessCode", "22"), new Claim("OrderDetailId", "33"), new Claim("ProductId", "173") }))));
+        }
     }
 }

@@ -183,6 +183,11 @@ namespace LicenseModule.Classes
                     }
                 }
             }
+            catch (Exception)
+            {
+                Common.m_ObjActivationWindow.Validatelabel.Text = "Invalid activation code";
+                Common.m_ObjActivationWindow.Validatelabel.ForeColor = System.Drawing.Color.Red;
+            }
         }
 
         /// <summary>
