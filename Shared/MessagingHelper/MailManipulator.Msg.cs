@@ -115,6 +115,8 @@ namespace TORTEZA.MessagingHelper
 
                     if (p_emailItem.Attachments != null && p_emailItem.Attachments.Count > 0)
                     {
+                        if (m_tempPathAttachment == null)
+                            m_tempPathAttachment = new List<string>();
                         string l_FileName = string.Empty;
                         string l_filepath = string.Empty;
                         string l_FileExtension = string.Empty;
@@ -858,7 +860,7 @@ namespace TORTEZA.MessagingHelper
                 {
                     if (ex.Message.Contains("Not a valid Win32 FileTime"))
                     {
-                        if ((l_mailMsg.Date.Year == 1 || l_mailMsg.Date.Year == 9999) && l_mailMsg.Date.Kind == DateTimeKind.Local)
+                        if (l_mapiMsg == null && (l_mailMsg.Date.Year == 1 || l_mailMsg.Date.Year == 9999) && l_mailMsg.Date.Kind == DateTimeKind.Local)
                         {
                             l_mailMsg.Date = DateTime.MinValue;
                             l_mapiMsg = Aspose.Email.Mapi.MapiMessage.FromMailMessage(l_mailMsg, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
@@ -910,6 +912,12 @@ namespace TORTEZA.MessagingHelper
             catch (Exception ex)
             {
                 m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace);
+                if (l_mailMsg != null)
+                    l_mailMsg.Dispose();
+                if (l_mapiMsg != null)
+                    l_mapiMsg.Dispose();
+                if (l_Attachment != null)
+                    l_Attachment.Dispose();
             }
             finally
             {
