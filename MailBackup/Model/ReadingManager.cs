@@ -673,7 +673,7 @@ namespace MailBackup.Model
                                 {
                                     DocumentsListQuery oQuery = new DocumentsListQuery(entry.ParentFolders[parentIndex].HRef.Content);
                                     DocumentsFeed docFeed = m_objDocumentService.Query(oQuery);
-                                    DocumentEntry oEntry = (DocumentEntry)docFeed.Entries[parentIndex];
+                                    DocumentEntry oEntry = (DocumentEntry)docFeed.Entries[0];
 
                                     if (!folderEntries.ContainsKey(oEntry.SelfUri.Content) && !m_PrevFoldersExportedPath.ContainsKey(oEntry.SelfUri.Content))
                                     {
