@@ -684,6 +684,7 @@ namespace MailBackup.Model
                         }
                         catch (Exception exp)
                         {
+                            MessageConst.m_ExceptionLogger.LogError("ReadingManager", "ProcessTheFeedForFindingDocuments", exp);
                         }
                     }
                     listFolderEntries = new Dictionary<string, DocumentEntry>(folderEntries);
