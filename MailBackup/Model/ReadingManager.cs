@@ -1023,12 +1023,12 @@ namespace MailBackup.Model
                                     int bufferSize = 16384;
                                     byte[] buffer = new byte[bufferSize];
                                     int downloadCount = 0;
-                                    if (strmDownloadFile != null)
-                                    {
-                                        downloadCount = strmDownloadFile.Read(buffer, 0, bufferSize);
-                                    }
                                     try
                                     {
+                                        if (strmDownloadFile != null)
+                                        {
+                                            downloadCount = strmDownloadFile.Read(buffer, 0, bufferSize);
+                                        }
                                         while (downloadCount > 0)
                                         {
                                             fout.Write(buffer, 0, downloadCount);
