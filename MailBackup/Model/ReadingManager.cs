@@ -2789,7 +2789,7 @@ namespace MailBackup.Model
                             try
                             {
                                 DateTime BD = Convert.ToDateTime(dr["Birthday"]);
-                                p_Data += Environment.NewLine + "BDAY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + BD.Day;
+                                p_Data += Environment.NewLine + "BDAY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + (BD.Day.ToString().Length == 2 ? BD.Day + "" : "0" + BD.Day);
                             }
                             catch (Exception ex)
                             {
@@ -2802,7 +2802,7 @@ namespace MailBackup.Model
                             try
                             {
                                 DateTime BD = Convert.ToDateTime(dr["Anniversary"]);
-                                p_Data += Environment.NewLine + "X-MS-ANNIVERSARY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + BD.Day;
+                                p_Data += Environment.NewLine + "X-MS-ANNIVERSARY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + (BD.Day.ToString().Length == 2 ? BD.Day + "" : "0" + BD.Day);
                             }
                             catch (Exception ex)
                             {
