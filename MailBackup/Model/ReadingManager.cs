@@ -1995,6 +1995,7 @@ namespace MailBackup.Model
                 dt.Columns.Add("IM Address");
                 dt.Columns.Add("RelationType");
                 dt.Columns.Add("RelationWith");
+                dt.Columns.Add("Children");
                 dt.Columns.Add("Other Phone");
                 dt.Columns.Add("Other Fax");
                 dt.Columns.Add("Assistant Phone");
@@ -2783,6 +2784,10 @@ namespace MailBackup.Model
                             strMultipleSeperator = dr["RelationType"].ToString().TrimEnd(new char[] { '\0' });
                             string strRelationValue = dr["RelationWith"].ToString().TrimEnd(new char[] { '\0' });
                             p_Data += Environment.NewLine + "X-MS-" + strMultipleSeperator + ":" + strRelationValue;
+                        }
+                        if (dr["Children"].ToString() != "")
+                        {
+                            p_Data += Environment.NewLine + "X-MS-CHILDREN:" + dr["Children"].ToString().TrimEnd(new char[] { '\0' });
                         }
                         if (dr["Birthday"].ToString() != "")
                         {
