@@ -3465,7 +3465,7 @@ namespace MailBackup.Model
                 {
                     strFileName = strDestPath + "\\" + "cal_Big_path.ics";
                 }
-                if (((strDestPath + "\\" + strFileName).Length > 244))
+                if (strFileName.Length > 244)
                 {
                     strFileName = strDestPath + "\\" + "cal_Big_path.ics";
                 }
@@ -3484,7 +3484,7 @@ namespace MailBackup.Model
                     {
                         strFileName = strDestPath + "\\" + "cal_Big_path.ics";
                     }
-                    if (((strDestPath + "\\" + strFileName).Length > 244))
+                    if (strFileName.Length > 244)
                     {
                         strFileName = strDestPath + "\\" + "cal_Big_path.ics";
                     }
