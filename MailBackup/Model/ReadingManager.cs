@@ -3482,11 +3482,11 @@ namespace MailBackup.Model
                     }
                     else
                     {
-                        strFileName = strDestPath + "\\" + "cal_Big_path.ics";
+                        strFileName = strDestPath + "\\" + "cal_Big_path_" + k + ".ics";
                     }
                     if (strFileName.Length > 244)
                     {
-                        strFileName = strDestPath + "\\" + "cal_Big_path.ics";
+                        strFileName = strDestPath + "\\" + "cal_Big_path_" + k + ".ics";
                     }
                 }
                 try
