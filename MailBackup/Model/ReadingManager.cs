@@ -2373,12 +2373,14 @@ namespace MailBackup.Model
 
                                     }
                                     MessageConst.m_ExceptionLogger.LogInformation("Contact log:- ReadingManager-->CreateVCard  Address done.");
+                                    Stream strmDownloadFile = null;
+                                    System.IO.FileStream fout = null;
                                     try
                                     {
                                         if (oEntry.PhotoEtag != null)
                                         {
-                                            Stream strmDownloadFile = contactsService.Query(oEntry.PhotoUri);
-                                            System.IO.FileStream fout = new FileStream("test.jpg", FileMode.Create, FileAccess.Write);
+                                            strmDownloadFile = contactsService.Query(oEntry.PhotoUri);
+                                            fout = new FileStream("test.jpg", FileMode.Create, FileAccess.Write);
                                             int bufferSize = 16384;
                                             byte[] buffer = new byte[bufferSize];
                                             int downloadCount = strmDownloadFile.Read(buffer, 0, bufferSize);
@@ -2398,6 +2400,17 @@ namespace MailBackup.Model
                                         MessageConst.m_ExceptionLogger.LogInformation("Contacts : photo addition : " + Ex.Message);
                                         //// Log the stack trace, if there is any exeception.
                                         MessageConst.m_ExceptionLogger.LogInformation("Contacts :  " + Ex.StackTrace);
+                                    }
+                                    finally
+                                    {
+                                        if (strmDownloadFile != null)
+                                        {
+                                            strmDownloadFile.Close();
+                                        }
+                                        if (fout != null)
+                                        {
+                                            fout.Close();
+                                        }
                                     }
 
                                     if (oEntry.ContactEntry.Relations.Count > 0)
