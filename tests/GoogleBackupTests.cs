@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using MailBackup.Common;
 using Xunit;
@@ -34,6 +35,37 @@ namespace MailBackup.Tests
                     Assert.Contains("FN;ENCODING=QUOTED-PRINTABLE:Alice Martin", File.ReadAllText(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")));
                     Assert.Single(File.ReadAllLines(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")), l => l.Contains("alice.martin@work.example"));
                     Assert.Contains("SUMMARY:Project kickoff", File.ReadAllText(Path.Combine(l_strUserDir, "Calendars", "Work.ics")));
+                    string l_strBruno = File.ReadAllText(Path.Combine(l_strUserDir, "Contacts", "bruno.costa@example.org.vcf"));
+                    Assert.Contains("BDAY:1990-07-05", l_strBruno);
+                    Assert.Contains("X-MS-ANNIVERSARY:2015-09-03", l_strBruno);
+                    Assert.Contains("X-MS-CHILDREN:Ana Costa", l_strBruno);
+                });
+            }
+            finally
+            {
+                Settings.SetSettingValue("Product", l_strProduct);
+            }
+        }
+
+        [Theory]
+        [InlineData(150, "Family.ics", "Work.ics")]
+        [InlineData(240, "cal_Big_path.ics", "cal_Big_path_1.ics")]
+        public void CalendarsInADeepDestinationAreEachWritten(int p_iCalendarsLength, string p_strFirst, string p_strSecond)
+        {
+            // p_iCalendarsLength: the length of <destination>\testuser@gmail.com\Calendars; past 244 with a title, the
+            // generic long-path name
+            string l_strProduct = Settings.GetSettingValue("Product");
+            Settings.SetSettingValue("Product", "Gmail Backup");
+            try
+            {
+                BackupTests.OnBackupOptions("testuser@gmail.com", (l_objMain, l_objView) =>
+                {
+                    StartTests.Find<CheckBox>(l_objView, "btnCalendars").Checked = true;
+                    string l_strCalendars = Path.Combine(BackupTests.Start(l_objView, "btnEML", true,
+                        p_iCalendarsLength - "\\testuser@gmail.com\\Calendars".Length), "testuser@gmail.com", "Calendars");
+                    Assert.True(BackupTests.WaitForCompletion(l_objMain));
+                    Assert.True(StartTests.WaitFor(() => Directory.Exists(l_strCalendars) && Directory.GetFiles(l_strCalendars, "*.ics").Length == 2, 30));
+                    Assert.Equal(new[] { p_strFirst, p_strSecond }, Directory.GetFiles(l_strCalendars, "*.ics").Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
                 });
             }
             finally
