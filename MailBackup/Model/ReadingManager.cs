@@ -3608,13 +3608,13 @@ namespace MailBackup.Model
 
                 sReader = new System.IO.StreamReader(p_Path);
                 swriterTemp = new StreamWriter(strPath);
-                tempLine += sReader.ReadLine().ToUpper();
+                tempLine += sReader.ReadLine();
                 while (!tempLine.Equals("END:VEVENT"))
                 {
                     try
                     {
                         str = str + tempLine + Environment.NewLine;
-                        tempLine = sReader.ReadLine().ToUpper();
+                        tempLine = sReader.ReadLine();
                     }
                     catch (Exception Ex)
                     {
@@ -3644,13 +3644,13 @@ namespace MailBackup.Model
                         str = str + "BEGIN:VCALENDAR" + Environment.NewLine;
                         str = str + "VERSION:2.0" + Environment.NewLine;
                         str = str + "PRODID:-//ddaysoftware.com//NONSGML DDay.iCal 1.0//EN)" + Environment.NewLine;
-                        tempLine += sReader.ReadLine().ToUpper();
+                        tempLine += sReader.ReadLine();
                         if (tempLine.Equals("END:VCALENDAR"))
                             break;
                         while (!tempLine.Equals("END:VEVENT") && !tempLine.Equals("END:VCALENDAR"))
                         {
                             str = str + tempLine + Environment.NewLine;
-                            tempLine = sReader.ReadLine().ToUpper();
+                            tempLine = sReader.ReadLine();
                         }
                         str = str + "END:VEVENT" + Environment.NewLine;
                         str = str + "END:VCALENDAR" + Environment.NewLine;
