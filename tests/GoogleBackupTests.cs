@@ -47,6 +47,29 @@ namespace MailBackup.Tests
             }
         }
 
+        [Fact]
+        public void GoogleCalendarsInAPstKeepTheirText()
+        {
+            string l_strProduct = Settings.GetSettingValue("Product");
+            Settings.SetSettingValue("Product", "Gmail Backup");
+            try
+            {
+                BackupTests.OnBackupOptions("testuser@gmail.com", (l_objMain, l_objView) =>
+                {
+                    StartTests.Find<CheckBox>(l_objView, "btnCalendars").Checked = true;
+                    string l_strDest = BackupTests.Start(l_objView, "btnPst");
+                    Assert.True(BackupTests.WaitForCompletion(l_objMain));
+                    Func<string> l_fnText = () => string.Concat(Directory.GetFiles(l_strDest, "*.pst", SearchOption.AllDirectories).Select(File.ReadAllText));
+                    Assert.True(StartTests.WaitFor(() => l_fnText().Contains("Weekly sync"), 30));
+                    Assert.Contains("Project kickoff", l_fnText());
+                });
+            }
+            finally
+            {
+                Settings.SetSettingValue("Product", l_strProduct);
+            }
+        }
+
         [Theory]
         [InlineData(150, "Family.ics", "Work.ics")]
         [InlineData(240, "cal_Big_path.ics", "cal_Big_path_1.ics")]
