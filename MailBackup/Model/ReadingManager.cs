@@ -673,7 +673,7 @@ namespace MailBackup.Model
                                 {
                                     DocumentsListQuery oQuery = new DocumentsListQuery(entry.ParentFolders[parentIndex].HRef.Content);
                                     DocumentsFeed docFeed = m_objDocumentService.Query(oQuery);
-                                    DocumentEntry oEntry = (DocumentEntry)docFeed.Entries[parentIndex];
+                                    DocumentEntry oEntry = (DocumentEntry)docFeed.Entries[0];
 
                                     if (!folderEntries.ContainsKey(oEntry.SelfUri.Content) && !m_PrevFoldersExportedPath.ContainsKey(oEntry.SelfUri.Content))
                                     {
@@ -684,6 +684,7 @@ namespace MailBackup.Model
                         }
                         catch (Exception exp)
                         {
+                            MessageConst.m_ExceptionLogger.LogError("ReadingManager", "ProcessTheFeedForFindingDocuments", exp);
                         }
                     }
                     listFolderEntries = new Dictionary<string, DocumentEntry>(folderEntries);
@@ -1022,12 +1023,12 @@ namespace MailBackup.Model
                                     int bufferSize = 16384;
                                     byte[] buffer = new byte[bufferSize];
                                     int downloadCount = 0;
-                                    if (strmDownloadFile != null)
-                                    {
-                                        downloadCount = strmDownloadFile.Read(buffer, 0, bufferSize);
-                                    }
                                     try
                                     {
+                                        if (strmDownloadFile != null)
+                                        {
+                                            downloadCount = strmDownloadFile.Read(buffer, 0, bufferSize);
+                                        }
                                         while (downloadCount > 0)
                                         {
                                             fout.Write(buffer, 0, downloadCount);
@@ -1994,6 +1995,7 @@ namespace MailBackup.Model
                 dt.Columns.Add("IM Address");
                 dt.Columns.Add("RelationType");
                 dt.Columns.Add("RelationWith");
+                dt.Columns.Add("Children");
                 dt.Columns.Add("Other Phone");
                 dt.Columns.Add("Other Fax");
                 dt.Columns.Add("Assistant Phone");
@@ -2371,12 +2373,14 @@ namespace MailBackup.Model
 
                                     }
                                     MessageConst.m_ExceptionLogger.LogInformation("Contact log:- ReadingManager-->CreateVCard  Address done.");
+                                    Stream strmDownloadFile = null;
+                                    System.IO.FileStream fout = null;
                                     try
                                     {
                                         if (oEntry.PhotoEtag != null)
                                         {
-                                            Stream strmDownloadFile = contactsService.Query(oEntry.PhotoUri);
-                                            System.IO.FileStream fout = new FileStream("test.jpg", FileMode.Create, FileAccess.Write);
+                                            strmDownloadFile = contactsService.Query(oEntry.PhotoUri);
+                                            fout = new FileStream("test.jpg", FileMode.Create, FileAccess.Write);
                                             int bufferSize = 16384;
                                             byte[] buffer = new byte[bufferSize];
                                             int downloadCount = strmDownloadFile.Read(buffer, 0, bufferSize);
@@ -2396,6 +2400,17 @@ namespace MailBackup.Model
                                         MessageConst.m_ExceptionLogger.LogInformation("Contacts : photo addition : " + Ex.Message);
                                         //// Log the stack trace, if there is any exeception.
                                         MessageConst.m_ExceptionLogger.LogInformation("Contacts :  " + Ex.StackTrace);
+                                    }
+                                    finally
+                                    {
+                                        if (strmDownloadFile != null)
+                                        {
+                                            strmDownloadFile.Close();
+                                        }
+                                        if (fout != null)
+                                        {
+                                            fout.Close();
+                                        }
                                     }
 
                                     if (oEntry.ContactEntry.Relations.Count > 0)
@@ -2783,12 +2798,16 @@ namespace MailBackup.Model
                             string strRelationValue = dr["RelationWith"].ToString().TrimEnd(new char[] { '\0' });
                             p_Data += Environment.NewLine + "X-MS-" + strMultipleSeperator + ":" + strRelationValue;
                         }
+                        if (dr["Children"].ToString() != "")
+                        {
+                            p_Data += Environment.NewLine + "X-MS-CHILDREN:" + dr["Children"].ToString().TrimEnd(new char[] { '\0' });
+                        }
                         if (dr["Birthday"].ToString() != "")
                         {
                             try
                             {
                                 DateTime BD = Convert.ToDateTime(dr["Birthday"]);
-                                p_Data += Environment.NewLine + "BDAY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + BD.Day;
+                                p_Data += Environment.NewLine + "BDAY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + (BD.Day.ToString().Length == 2 ? BD.Day + "" : "0" + BD.Day);
                             }
                             catch (Exception ex)
                             {
@@ -2801,7 +2820,7 @@ namespace MailBackup.Model
                             try
                             {
                                 DateTime BD = Convert.ToDateTime(dr["Anniversary"]);
-                                p_Data += Environment.NewLine + "X-MS-ANNIVERSARY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + BD.Day;
+                                p_Data += Environment.NewLine + "X-MS-ANNIVERSARY:" + BD.Year + "-" + (BD.Month.ToString().Length == 2 ? BD.Month + "" : "0" + BD.Month) + "-" + (BD.Day.ToString().Length == 2 ? BD.Day + "" : "0" + BD.Day);
                             }
                             catch (Exception ex)
                             {
@@ -3459,7 +3478,7 @@ namespace MailBackup.Model
                 {
                     strFileName = strDestPath + "\\" + "cal_Big_path.ics";
                 }
-                if (((strDestPath + "\\" + strFileName).Length > 244))
+                if (strFileName.Length > 244)
                 {
                     strFileName = strDestPath + "\\" + "cal_Big_path.ics";
                 }
@@ -3476,11 +3495,11 @@ namespace MailBackup.Model
                     }
                     else
                     {
-                        strFileName = strDestPath + "\\" + "cal_Big_path.ics";
+                        strFileName = strDestPath + "\\" + "cal_Big_path_" + k + ".ics";
                     }
-                    if (((strDestPath + "\\" + strFileName).Length > 244))
+                    if (strFileName.Length > 244)
                     {
-                        strFileName = strDestPath + "\\" + "cal_Big_path.ics";
+                        strFileName = strDestPath + "\\" + "cal_Big_path_" + k + ".ics";
                     }
                 }
                 try
@@ -3589,13 +3608,13 @@ namespace MailBackup.Model
 
                 sReader = new System.IO.StreamReader(p_Path);
                 swriterTemp = new StreamWriter(strPath);
-                tempLine += sReader.ReadLine().ToUpper();
+                tempLine += sReader.ReadLine();
                 while (!tempLine.Equals("END:VEVENT"))
                 {
                     try
                     {
                         str = str + tempLine + Environment.NewLine;
-                        tempLine = sReader.ReadLine().ToUpper();
+                        tempLine = sReader.ReadLine();
                     }
                     catch (Exception Ex)
                     {
@@ -3625,13 +3644,13 @@ namespace MailBackup.Model
                         str = str + "BEGIN:VCALENDAR" + Environment.NewLine;
                         str = str + "VERSION:2.0" + Environment.NewLine;
                         str = str + "PRODID:-//ddaysoftware.com//NONSGML DDay.iCal 1.0//EN)" + Environment.NewLine;
-                        tempLine += sReader.ReadLine().ToUpper();
+                        tempLine += sReader.ReadLine();
                         if (tempLine.Equals("END:VCALENDAR"))
                             break;
                         while (!tempLine.Equals("END:VEVENT") && !tempLine.Equals("END:VCALENDAR"))
                         {
                             str = str + tempLine + Environment.NewLine;
-                            tempLine = sReader.ReadLine().ToUpper();
+                            tempLine = sReader.ReadLine();
                         }
                         str = str + "END:VEVENT" + Environment.NewLine;
                         str = str + "END:VCALENDAR" + Environment.NewLine;
