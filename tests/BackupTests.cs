@@ -192,6 +192,19 @@ namespace MailBackup.Tests
         }
 
         [Fact]
+        public void EmlPathLongerThanTheLimitKeepsItsFolderWithItsSubjectShortened()
+        {
+            OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>
+            {
+                // <destination>\testuser@aol.com has 227 characters: each <folder>\<subject>.eml passes 248 by less than its subject
+                string l_strUserDir = Path.Combine(Start(l_objView, "btnEML", true, 227 - "\\testuser@aol.com".Length), "testuser@aol.com");
+                Assert.True(WaitForCompletion(l_objMain));
+                Assert.True(StartTests.WaitFor(() => Directory.GetFiles(Path.Combine(l_strUserDir, "INBOX"), "*.eml").Length == 4
+                    && Directory.GetFiles(Path.Combine(l_strUserDir, "Work"), "*.eml").Length == 3, 30));
+            });
+        }
+
+        [Fact]
         public void ThrottlingTimeSlotReachesTheReader()
         {
             OnBackupOptions("testuser@aol.com", (l_objMain, l_objView) =>

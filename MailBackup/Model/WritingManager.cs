@@ -863,13 +863,14 @@ namespace MailBackup.Model
                 if (p_ObjMail.Subject.Length == 0)
                     p_ObjMail.Subject = "no subject";
                 String strTempSub = RemoveInvalidChar(p_ObjMail.Subject.Replace(':', '_').Replace('\\', '_'));
+                String strDestFolder = DestinationFolderPath;
                 DestinationFolderPath = DestinationFolderPath + "\\" + strTempSub + ".eml";
                 if (DestinationFolderPath.Length > 248)
                 {
-                    if (strTempSub.Length > DestinationFolderPath.Length - 248)
+                    if (strTempSub.Length > DestinationFolderPath.Length - 240)
                     {
-                        strTempSub = strTempSub.Substring(0, Math.Min(strTempSub.Length, DestinationFolderPath.Length - 240));
-                        DestinationFolderPath = p_strDestPath + "\\" + p_ObjMail.m_strFolderPath.Trim('\\') + "\\" + strTempSub + ".eml";
+                        strTempSub = strTempSub.Substring(0, strTempSub.Length - (DestinationFolderPath.Length - 240));
+                        DestinationFolderPath = strDestFolder + "\\" + strTempSub + ".eml";
                     }
                     else
                     {
