@@ -155,7 +155,7 @@ namespace MailBackup.Model
                         //For Eml No Object Apply Needed
                         break;
                 }
-                
+                blnResult = (p_ExportType == ExportType.EML || m_objWriter != null);
             }
             catch (Exception ex)
             {
