@@ -256,6 +256,10 @@ namespace MailBackup.Model
                         {
                             return 2013;
                         }
+                        else if (int.TryParse(ctVal, out int l_iVersion) && l_iVersion > 15)
+                        {
+                            return 2013;
+                        }
                     }
                 }
             }
