@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MailBackup.Common;
 using MailBackup.View;
@@ -81,6 +82,25 @@ namespace MailBackup.Tests
                     l_objLanguages.SelectedIndex = 0;
                 }
                 Assert.Equal(l_strEnglish, l_objLogin.Text);
+            }
+        }
+
+        [Fact]
+        public void LoginButtonRaisesMouseEnterAndLeave()
+        {
+            using (SysfrmMainView l_objMain = new SysfrmMainView("testuser@aol.com", "DEMO"))
+            {
+                l_objMain.Show();
+                Application.DoEvents();
+                Button l_objLogin = Find<Button>(l_objMain, "btnLogin");
+                int l_iEntered = 0, l_iLeft = 0;
+                l_objLogin.MouseEnter += (s, e) => l_iEntered++;
+                l_objLogin.MouseLeave += (s, e) => l_iLeft++;
+                // the pointer enters the button and leaves it
+                foreach (string l_strHandler in new[] { "OnMouseEnter", "OnMouseLeave" })
+                    typeof(Control).GetMethod(l_strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(l_objLogin, new object[] { System.EventArgs.Empty });
+                Assert.Equal(1, l_iEntered);
+                Assert.Equal(1, l_iLeft);
             }
         }
 

@@ -17,6 +17,7 @@ namespace MailBackup.SysControls
 
         protected override void OnMouseEnter(EventArgs e)
         {
+            base.OnMouseEnter(e);
             BackgroundImage = null;
             BackColor = Constants.ThemeColor;
             ForeColor = Color.White;
@@ -24,6 +25,7 @@ namespace MailBackup.SysControls
 
         protected override void OnMouseLeave(EventArgs e)
         {
+            base.OnMouseLeave(e);
             BackgroundImage = Constants.BtnBgImage;
             BackColor = ColorTranslator.FromHtml("#ffffff");
             ForeColor = ColorTranslator.FromHtml("#5c5c5c");
