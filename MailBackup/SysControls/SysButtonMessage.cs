@@ -17,6 +17,7 @@ namespace MailBackup.SysControls
 
         protected override void OnMouseEnter(EventArgs e)
         {     
+            base.OnMouseEnter(e);
             this.BackgroundImage = null;
             this.BackColor = Constants.ThemeColor;
             this.ForeColor = Color.White;           
@@ -24,6 +25,7 @@ namespace MailBackup.SysControls
 
         protected override void OnMouseLeave(EventArgs e)
         {
+            base.OnMouseLeave(e);
             if (Constants.ProductName == Product.GmailBackup || Constants.ProductName == Product.SingleUserGoogleApps || Constants.ProductName == Product.AolBackup)
             {
                 this.BackgroundImage = Resources.Ok_Button;
