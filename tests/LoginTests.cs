@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -54,6 +55,29 @@ namespace MailBackup.Tests
             finally
             {
                 Settings.SetSettingValue(p_strKey, l_strSaved);
+            }
+        }
+
+        /// <summary>
+        /// The established connections of this machine to the IMAP server's port 993
+        /// </summary>
+        private static int ImapConnections()
+        {
+            return new[] { "/proc/net/tcp", "/proc/net/tcp6" }.Where(File.Exists).SelectMany(File.ReadLines)
+                .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                .Count(f => f.Length > 3 && f[2].EndsWith(":03E1") && f[3] == "01");
+        }
+
+        [Fact]
+        public void WrongPasswordLeavesNoConnectionOpen()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            int l_iBefore = ImapConnections();
+            using (SysfrmMainView l_objMain = Login("testuser@aol.com", "wrong"))
+            {
+                Assert.Equal(Common.Common.MESSAGE_INVALID_CREDENTIALS, StartTests.Find<Label>(l_objMain, "lblError").Text);
+                Assert.Equal(l_iBefore, ImapConnections());
             }
         }
 

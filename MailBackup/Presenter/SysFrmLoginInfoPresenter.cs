@@ -536,6 +536,11 @@ namespace MailBackup.Presenter
             }
             finally
             {
+                if (imap != null)
+                {
+                    imap.Logout();
+                    imap.Disconnect();
+                }
                 imap = null;
             }
             return success;
