@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using MailBackup.Common;
+using MailBackup.Presenter;
+using MailBackup.View;
 using Xunit;
 
 namespace MailBackup.Tests
@@ -34,6 +38,33 @@ namespace MailBackup.Tests
                     Assert.Contains("FN;ENCODING=QUOTED-PRINTABLE:Alice Martin", File.ReadAllText(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")));
                     Assert.Single(File.ReadAllLines(Path.Combine(l_strUserDir, "Contacts", "alice@example.com.vcf")), l => l.Contains("alice.martin@work.example"));
                     Assert.Contains("SUMMARY:Project kickoff", File.ReadAllText(Path.Combine(l_strUserDir, "Calendars", "Work.ics")));
+                });
+            }
+            finally
+            {
+                Settings.SetSettingValue("Product", l_strProduct);
+            }
+        }
+
+        [Fact]
+        public void RateOfAContactsOnlyBackupCountsTheContacts()
+        {
+            string l_strProduct = Settings.GetSettingValue("Product");
+            Settings.SetSettingValue("Product", "Gmail Backup");
+            try
+            {
+                BackupTests.OnBackupOptions("testuser@gmail.com", (l_objMain, l_objView) =>
+                {
+                    StartTests.Find<CheckBox>(l_objView, "btnMails").Checked = false;
+                    StartTests.Find<CheckBox>(l_objView, "btnContacts").Checked = true;
+                    // each contact takes a second: the rate has a time to count in
+                    Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
+                    l_objManager.OnItemFound += p_objEntry => Thread.Sleep(1100);
+                    BackupTests.Start(l_objView, "btnEML", false);
+                    Assert.True(BackupTests.WaitForCompletion(l_objMain));
+                    Control l_objProgress = StartTests.HostedView(l_objMain);
+                    Assert.Equal("3", StartTests.Find<Label>(l_objProgress, "lblCountValue").Text);
+                    Assert.NotEqual("0", StartTests.Find<Label>(l_objProgress, "lblRateValue").Text);
                 });
             }
             finally

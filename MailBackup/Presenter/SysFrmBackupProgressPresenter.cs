@@ -240,10 +240,10 @@ namespace MailBackup.Presenter
 
         /// <summary>
         /// Calculates the Export Rate
-        /// Formula:Total exported (mail) items/minute
+        /// Formula:Total exported items/minute
         /// </summary>
         /// <param name="p_StartTime">Start time of folder export</param>
-        /// <param name="p_TotalExportExportedItem">Total exported (mail) items</param>
+        /// <param name="p_TotalExportExportedItem">Total exported items</param>
         /// <returns></returns>
         internal string CalculateRate(DateTime p_StartTime, int p_TotalExportExportedItem)
         {

@@ -48,7 +48,8 @@ namespace MailBackup.View
         {
             InitializeComponent();
             m_ObjViewDTO = p_ObjViewDTO;
-            m_ObjPresenter = new SysFrmBackupProgressPresenter(p_ObjNavigator, p_ObjManager, this, p_ObjViewDTO.m_ObjCurrentRecord.EmailCount);
+            History l_ObjRecord = p_ObjViewDTO.m_ObjCurrentRecord;
+            m_ObjPresenter = new SysFrmBackupProgressPresenter(p_ObjNavigator, p_ObjManager, this, l_ObjRecord.EmailCount + l_ObjRecord.CalendarCount + l_ObjRecord.ContactCount + l_ObjRecord.DocumentCount);
             m_ObjPresenter.OnFolderObjectFound += Presenter_OnFolderObjectFound;
             m_ObjPresenter.OnItemFound += Presenter_OnItemFound;
             m_ObjPresenter.OnDownloadedFolder += Presenter_OnDownloadedFolder;
@@ -92,7 +93,7 @@ namespace MailBackup.View
         {
             History l_ObjRecord = m_ObjViewDTO.m_ObjCurrentRecord;
             lblCountValue.Text = (l_ObjRecord.EmailCount + l_ObjRecord.CalendarCount + l_ObjRecord.ContactCount + l_ObjRecord.DocumentCount).ToString();
-            lblRateValue.Text = m_ObjPresenter.CalculateRate(m_DtStartTime, l_ObjRecord.EmailCount);
+            lblRateValue.Text = m_ObjPresenter.CalculateRate(m_DtStartTime, l_ObjRecord.EmailCount + l_ObjRecord.CalendarCount + l_ObjRecord.ContactCount + l_ObjRecord.DocumentCount);
             pbProgress.Value = l_ObjRecord.Percentage;
             lblPercentage.Text = l_ObjRecord.Percentage + " %";
         }
