@@ -174,7 +174,7 @@ namespace MailBackup.Model
 
                 try
                 {
-                    oCmd.ExecuteReader();
+                    oCmd.ExecuteNonQuery();
                     blnRet = true;
                 }
                 catch (SQLiteException soe)
@@ -185,6 +185,10 @@ namespace MailBackup.Model
             catch (Exception Ex)
             {
                 MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "ExecuteQuery", Ex);
+            }
+            finally
+            {
+                if (oCmd != null) oCmd.Dispose();
             }
             return blnRet;
         }
@@ -211,6 +215,11 @@ namespace MailBackup.Model
             catch (Exception)
             {
  
+            }
+            finally
+            {
+                if (objDataReader != null) objDataReader.Dispose();
+                if (oCmd != null) oCmd.Dispose();
             }
             return strUserDetails;
         }
@@ -240,6 +249,11 @@ namespace MailBackup.Model
             catch (Exception)
             {
                 
+            }
+            finally
+            {
+                if (objDataReader != null) objDataReader.Dispose();
+                if (oCmd != null) oCmd.Dispose();
             }
 
             return strUserDetails;
@@ -283,6 +297,11 @@ namespace MailBackup.Model
             catch (Exception Ex)
             {
                 MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "GetRecentHistory", Ex);
+            }
+            finally
+            {
+                if (objDataReader != null) objDataReader.Dispose();
+                if (oCmd != null) oCmd.Dispose();
             }
 
             if (lstHistoryDetails != null) lstHistoryDetails.Reverse();
@@ -333,6 +352,11 @@ namespace MailBackup.Model
             catch (Exception Ex)
             {
                 MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "GetFolderIdFromDB", Ex);
+            }
+            finally
+            {
+                if (objDataReader != null) objDataReader.Dispose();
+                if (Cmd != null) Cmd.Dispose();
             }
 
             return lstFolders;
@@ -385,6 +409,11 @@ namespace MailBackup.Model
             {
                 MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "GetSerialisePath", Ex);
             }
+            finally
+            {
+                if (objDataReader != null) objDataReader.Dispose();
+                if (oCmd != null) oCmd.Dispose();
+            }
             return objHistoryDetails;
         }
 
@@ -397,13 +426,17 @@ namespace MailBackup.Model
                 oCmd = this.m_oSQLiteConnection.CreateCommand();
                 oCmd.CommandText = p_UpdateQuery;
 
-                oCmd.ExecuteReader();
+                oCmd.ExecuteNonQuery();
 
             }
             catch (Exception Ex)
             {
                 MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "UpdateDateTime", Ex);
             }            
+            finally
+            {
+                if (oCmd != null) oCmd.Dispose();
+            }
         }
     }
 
