@@ -212,9 +212,9 @@ namespace MailBackup.Model
                 }
 
             }
-            catch (Exception)
+            catch (Exception Ex)
             {
- 
+                MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "GetUserNames", Ex);
             }
             finally
             {
@@ -246,9 +246,9 @@ namespace MailBackup.Model
                 objDataReader.Close();
 
             }
-            catch (Exception)
+            catch (Exception Ex)
             {
-                
+                MessageConst.m_ExceptionLogger.LogError("SqlLiteDataBase", "GetUserNamePass", Ex);
             }
             finally
             {
