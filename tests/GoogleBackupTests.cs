@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using MailBackup.Common;
+using MailBackup.Presenter;
+using MailBackup.View;
 using Xunit;
 
 namespace MailBackup.Tests
@@ -89,6 +93,33 @@ namespace MailBackup.Tests
                     Assert.True(BackupTests.WaitForCompletion(l_objMain));
                     Assert.True(StartTests.WaitFor(() => Directory.Exists(l_strCalendars) && Directory.GetFiles(l_strCalendars, "*.ics").Length == 2, 30));
                     Assert.Equal(new[] { p_strFirst, p_strSecond }, Directory.GetFiles(l_strCalendars, "*.ics").Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+                });
+            }
+            finally
+            {
+                Settings.SetSettingValue("Product", l_strProduct);
+            }
+        }
+
+        [Fact]
+        public void RateOfAContactsOnlyBackupCountsTheContacts()
+        {
+            string l_strProduct = Settings.GetSettingValue("Product");
+            Settings.SetSettingValue("Product", "Gmail Backup");
+            try
+            {
+                BackupTests.OnBackupOptions("testuser@gmail.com", (l_objMain, l_objView) =>
+                {
+                    StartTests.Find<CheckBox>(l_objView, "btnMails").Checked = false;
+                    StartTests.Find<CheckBox>(l_objView, "btnContacts").Checked = true;
+                    // each contact takes a second: the rate has a time to count in
+                    Manager l_objManager = (Manager)typeof(SysfrmMainView).GetField("m_ObjManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_objMain);
+                    l_objManager.OnItemFound += p_objEntry => Thread.Sleep(1100);
+                    BackupTests.Start(l_objView, "btnEML", false);
+                    Assert.True(BackupTests.WaitForCompletion(l_objMain));
+                    Control l_objProgress = StartTests.HostedView(l_objMain);
+                    Assert.Equal("3", StartTests.Find<Label>(l_objProgress, "lblCountValue").Text);
+                    Assert.NotEqual("0", StartTests.Find<Label>(l_objProgress, "lblRateValue").Text);
                 });
             }
             finally

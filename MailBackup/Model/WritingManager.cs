@@ -155,7 +155,7 @@ namespace MailBackup.Model
                         //For Eml No Object Apply Needed
                         break;
                 }
-                
+                blnResult = (p_ExportType == ExportType.EML || m_objWriter != null);
             }
             catch (Exception ex)
             {
@@ -253,6 +253,10 @@ namespace MailBackup.Model
                             return 2010;
                         }
                         else if (ctVal.Equals("15"))
+                        {
+                            return 2013;
+                        }
+                        else if (int.TryParse(ctVal, out int l_iVersion) && l_iVersion > 15)
                         {
                             return 2013;
                         }
@@ -863,13 +867,14 @@ namespace MailBackup.Model
                 if (p_ObjMail.Subject.Length == 0)
                     p_ObjMail.Subject = "no subject";
                 String strTempSub = RemoveInvalidChar(p_ObjMail.Subject.Replace(':', '_').Replace('\\', '_'));
+                String strDestFolder = DestinationFolderPath;
                 DestinationFolderPath = DestinationFolderPath + "\\" + strTempSub + ".eml";
                 if (DestinationFolderPath.Length > 248)
                 {
-                    if (strTempSub.Length > DestinationFolderPath.Length - 248)
+                    if (strTempSub.Length > DestinationFolderPath.Length - 240)
                     {
-                        strTempSub = strTempSub.Substring(0, Math.Min(strTempSub.Length, DestinationFolderPath.Length - 240));
-                        DestinationFolderPath = p_strDestPath + "\\" + p_ObjMail.m_strFolderPath.Trim('\\') + "\\" + strTempSub + ".eml";
+                        strTempSub = strTempSub.Substring(0, strTempSub.Length - (DestinationFolderPath.Length - 240));
+                        DestinationFolderPath = strDestFolder + "\\" + strTempSub + ".eml";
                     }
                     else
                     {

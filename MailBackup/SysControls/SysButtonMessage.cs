@@ -10,13 +10,14 @@ namespace MailBackup.SysControls
     {
         public SysButtonMessage()
         {
-            this.BackgroundImage = Resources.Ok_Button;
+            this.BackgroundImage = Constants.ProductName == Product.YahooBackup ? Resources.yahoo_Ok_Button : Constants.ProductName == Product.HotMailBackup ? Resources.hotmail_Ok_Button : Resources.Ok_Button;
             this.BackColor = ColorTranslator.FromHtml("#d9d9d9"); ;
             this.ForeColor = Constants.ThemeColor;            
         }
 
         protected override void OnMouseEnter(EventArgs e)
         {     
+            base.OnMouseEnter(e);
             this.BackgroundImage = null;
             this.BackColor = Constants.ThemeColor;
             this.ForeColor = Color.White;           
@@ -24,6 +25,7 @@ namespace MailBackup.SysControls
 
         protected override void OnMouseLeave(EventArgs e)
         {
+            base.OnMouseLeave(e);
             if (Constants.ProductName == Product.GmailBackup || Constants.ProductName == Product.SingleUserGoogleApps || Constants.ProductName == Product.AolBackup)
             {
                 this.BackgroundImage = Resources.Ok_Button;
