@@ -337,7 +337,7 @@ namespace TORTEZA.WebMailReader
         {
             if (!string.IsNullOrEmpty(response))
             {
-                if (response.Contains("$ OK") || response.Contains("OK") || (response.Contains("Success") || response.Contains("$ OK AUTHENTICATE")) || response.ToLower().EndsWith("logged in\r\n"))
+                if (response.Contains("$ OK") || (response.Contains("Success") || response.Contains("$ OK AUTHENTICATE")) || response.ToLower().EndsWith("logged in\r\n"))
                     return true;
                 else
                     return false;
