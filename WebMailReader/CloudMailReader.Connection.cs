@@ -366,6 +366,7 @@ namespace TORTEZA.WebMailReader
                 if (AttemptToAuthenticateCnt <= 4)
                 {
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                    this.closeTCPConnection();
                     this.m_tcpClient = new TcpClient(this.m_hostName, this.PortNumber) { ReceiveTimeout = 120000 };
                     sslStream = new SslStream(this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
                     sslStream.AuthenticateAsClient(this.m_hostName, new X509CertificateCollection(), SslProtocols.Tls12, false);
