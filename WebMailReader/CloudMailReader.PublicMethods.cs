@@ -572,11 +572,14 @@ namespace TORTEZA.WebMailReader
                     {
                         imapChilkatCommon.imap = objImap;
                     }
+                    else
+                        objImap.Disconnect();
                 }
             }
             catch (System.Exception)
             {
-                return success;
+                objImap.Disconnect();
+                return false;
             }
             return success;
         }
