@@ -631,7 +631,8 @@ namespace TORTEZA.WebMailReader
             string strMethodName = "Scan";
             try
             {
-                LoginChilkat();
+                if (!LoginChilkat())
+                    return false;
                 ReadConfigValue();
                 m_downLoadParams = (DownloadParams)p_objScanParams;
                 CalcualteThrottling();
