@@ -609,8 +609,9 @@ namespace TORTEZA.WebMailReader
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.LogError("CloudMailReader", "GetSettingValue", ex);
             }
             finally
             {
