@@ -317,6 +317,20 @@ namespace TORTEZA.WebMailReader
             {
                 m_objLogFile.LogError(CLASS_NAME, "DeleteServerMails", ee);
             }
+            finally
+            {
+                if (sslGlobalStream == null)
+                {
+                    logout(sslStream, 1);
+                    if (sslStream != null)
+                    {
+                        sslStream.Close();
+                        sslStream.Dispose();
+                        sslStream = null;
+                    }
+                    closeTCPConnection();
+                }
+            }
             m_objLogFile.LogInformation(CLASS_NAME + " DeleteServerMails Out DeleteServerMails Method.");
         }
 
