@@ -457,8 +457,15 @@ namespace TORTEZA.WebMailReader
                 lRawqData.ssl = sslStream;
                 lRawqData.bAppendDataTofile = false;
                 receiveResponse(lRawqData);
+                if (!lRawqData.result)
+                {
+                    lRawqData.result = true;
+                    lRawqData.command = "$ SELECT \"[Gmail]/Bin\"\r\n";
+                    receiveResponse(lRawqData);
+                }
                 if (lRawqData.DownloadingString.Equals("$ NO [TRYCREATE] SELECT error - Folder does not exist or server encountered an error\r\n"))
                 {
+                    lRawqData.result = true;
                     lRawqData.command = "$ SELECT \"Trash\"\r\n";
                     receiveResponse(lRawqData);
                 }
