@@ -532,10 +532,9 @@ namespace TORTEZA.WebMailReader
                         lRawqData.command = "$ EXPUNGE\r\n";
                         lRawqData.ssl = sslStream;
                         lRawqData.bAppendDataTofile = false;
-                        responseString = receiveResponse(lRawqData);
                         if (checkState)
                         {
-                            receiveResponse(lRawqData);
+                            responseString = receiveResponse(lRawqData);
                             
                         }
                     }
