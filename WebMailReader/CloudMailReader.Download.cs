@@ -737,7 +737,7 @@ namespace TORTEZA.WebMailReader
                         if (ltrimedStr.Contains("[Gmail]"))
                         {
                             ltrimedStr = ltrimedStr.Replace("\\[Gmail]", "");
-                            ltrimedStr.Trim(' ');
+                            ltrimedStr = ltrimedStr.Trim(' ');
                         }
                     }
                     catch (Exception)
