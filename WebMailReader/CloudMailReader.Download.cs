@@ -903,7 +903,7 @@ namespace TORTEZA.WebMailReader
                             downloadInvalidMails(ref lRawqData, p_folderId, folderName, folderPath, ResumeDownloading);
                             if (m_InvalidMailList.Count > 0 && icount <= m_MaxTriedCount)
                             {
-                                if ((!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound ||
+                                if ((!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound &&
                                       LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.NetConnectionDisconnected)))
                                 {
                                     if (m_bInternetConnection)
@@ -917,12 +917,12 @@ namespace TORTEZA.WebMailReader
                         icount++;
                     }
 
-                    if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound ||
+                    if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound &&
                                   LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.NetConnectionDisconnected))
                         if (m_bInternetConnection)
                             m_InvalidMailList.Clear();
                 }
-                if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound ||
+                if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound &&
                                   LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.NetConnectionDisconnected))
                     if (m_bInternetConnection)
                     {
