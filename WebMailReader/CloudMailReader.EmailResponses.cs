@@ -34,7 +34,7 @@ namespace TORTEZA.WebMailReader
                             try
                             {
                                 count = Encoding.UTF8.GetByteCount("$ OK Success\r\n*  FETCH (UID  BODY[] {}\r\n");
-                                count = count + Encoding.UTF8.GetByteCount(size.ToString() + Encoding.UTF8.GetByteCount(f_uid).ToString());
+                                count = count + Encoding.UTF8.GetByteCount(size.ToString()) + Encoding.UTF8.GetByteCount(f_uid);
                             }
                             catch (Exception ex)
                             {
