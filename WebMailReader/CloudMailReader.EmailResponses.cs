@@ -294,7 +294,7 @@ namespace TORTEZA.WebMailReader
                         if (replyString.EndsWith("$ OK FETCH completed.\r\n"))
                             sb.Replace("$ OK FETCH completed.\r\n", "");
                         if (replyString.Contains("$ OK Fetch completed "))
-                            replyString.Replace("$ OK Fetch completed", "");
+                            replyString = replyString.Replace("$ OK Fetch completed", "");
 
                         if (replyString.Contains("FLAGS (\\Seen))"))
                             stringAfterFilterTokens = sb.ToString().Substring(0, sb.ToString().IndexOf("UID"));
