@@ -388,6 +388,12 @@ namespace TORTEZA.WebMailReader
             {
                 m_objLogFile.LogError(CLASS_NAME, " SaveEmailToFile", ex);
             }
+            finally
+            {
+                if (f_writer != null)
+                    f_writer.Dispose();
+                f_writer = null;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
