@@ -628,6 +628,8 @@ namespace TORTEZA.WebMailReader
                 sb = null;
                 buffer = null;
                 replyString = null;
+                if (writer != null)
+                    writer.Dispose();
                 writer = null;
             }
         }
