@@ -48,7 +48,11 @@ namespace TORTEZA.WebMailReader
                     try
                     {
                         ImproperMailInfo iMailInfo = new ImproperMailInfo();
-                        iMailInfo = m_InvalidMailList[str];
+                        lock (m_InvalidMailList)
+                        {
+                            if (!m_InvalidMailList.TryGetValue(str, out iMailInfo))
+                                continue;
+                        }
                         if (m_IsDemo)
                             if (m_DemoMailCount >= 100)
                             {
