@@ -103,8 +103,8 @@ namespace TORTEZA.WebMailReader
                             if (folders.Contains("$ OK"))
                                 folders = folders.Replace("$ OK", "").Trim();
 
-                            if (folders.Contains("OK"))
-                                folders = folders.Replace("OK", "").Trim();
+                            if (Regex.IsMatch(folders, @"\sOK$"))
+                                folders = Regex.Replace(folders, @"\s+OK$", "").Trim();
 
 
                             if (folders.EndsWith(@""""))
