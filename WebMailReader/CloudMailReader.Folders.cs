@@ -307,7 +307,7 @@ namespace TORTEZA.WebMailReader
 
                                     string strMime = mail.GetMime();
                                     string strUID = mail.GetHeaderField("ckx-imap-uid");
-                                    Byte[] arrBytes = System.Text.Encoding.ASCII.GetBytes(strMime);
+                                    Byte[] arrBytes = System.Text.Encoding.UTF8.GetBytes(strMime);
                                     MailManipulator objMail = new MailManipulator();
                                     objMail.m_objMail.MimeContent = arrBytes;
                                     objMail.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;
