@@ -337,7 +337,7 @@ namespace TORTEZA.WebMailReader
         {
             if (!string.IsNullOrEmpty(response))
             {
-                if (response.Contains("$ OK") || response.Contains("OK") || (response.Contains("Success") || response.Contains("$ OK AUTHENTICATE")) || response.ToLower().EndsWith("logged in\r\n"))
+                if (response.Contains("$ OK") || (response.Contains("Success") || response.Contains("$ OK AUTHENTICATE")) || response.ToLower().EndsWith("logged in\r\n"))
                     return true;
                 else
                     return false;
@@ -366,6 +366,7 @@ namespace TORTEZA.WebMailReader
                 if (AttemptToAuthenticateCnt <= 4)
                 {
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                    this.closeTCPConnection();
                     this.m_tcpClient = new TcpClient(this.m_hostName, this.PortNumber) { ReceiveTimeout = 120000 };
                     sslStream = new SslStream(this.m_tcpClient.GetStream()) { ReadTimeout = 120000 };
                     sslStream.AuthenticateAsClient(this.m_hostName, new X509CertificateCollection(), SslProtocols.Tls12, false);

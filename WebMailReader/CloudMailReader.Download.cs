@@ -317,6 +317,20 @@ namespace TORTEZA.WebMailReader
             {
                 m_objLogFile.LogError(CLASS_NAME, "DeleteServerMails", ee);
             }
+            finally
+            {
+                if (sslGlobalStream == null)
+                {
+                    logout(sslStream, 1);
+                    if (sslStream != null)
+                    {
+                        sslStream.Close();
+                        sslStream.Dispose();
+                        sslStream = null;
+                    }
+                    closeTCPConnection();
+                }
+            }
             m_objLogFile.LogInformation(CLASS_NAME + " DeleteServerMails Out DeleteServerMails Method.");
         }
 
@@ -443,8 +457,15 @@ namespace TORTEZA.WebMailReader
                 lRawqData.ssl = sslStream;
                 lRawqData.bAppendDataTofile = false;
                 receiveResponse(lRawqData);
+                if (!lRawqData.result)
+                {
+                    lRawqData.result = true;
+                    lRawqData.command = "$ SELECT \"[Gmail]/Bin\"\r\n";
+                    receiveResponse(lRawqData);
+                }
                 if (lRawqData.DownloadingString.Equals("$ NO [TRYCREATE] SELECT error - Folder does not exist or server encountered an error\r\n"))
                 {
+                    lRawqData.result = true;
                     lRawqData.command = "$ SELECT \"Trash\"\r\n";
                     receiveResponse(lRawqData);
                 }
@@ -511,10 +532,9 @@ namespace TORTEZA.WebMailReader
                         lRawqData.command = "$ EXPUNGE\r\n";
                         lRawqData.ssl = sslStream;
                         lRawqData.bAppendDataTofile = false;
-                        responseString = receiveResponse(lRawqData);
                         if (checkState)
                         {
-                            receiveResponse(lRawqData);
+                            responseString = receiveResponse(lRawqData);
                             
                         }
                     }
@@ -717,7 +737,7 @@ namespace TORTEZA.WebMailReader
                         if (ltrimedStr.Contains("[Gmail]"))
                         {
                             ltrimedStr = ltrimedStr.Replace("\\[Gmail]", "");
-                            ltrimedStr.Trim(' ');
+                            ltrimedStr = ltrimedStr.Trim(' ');
                         }
                     }
                     catch (Exception)
@@ -883,7 +903,7 @@ namespace TORTEZA.WebMailReader
                             downloadInvalidMails(ref lRawqData, p_folderId, folderName, folderPath, ResumeDownloading);
                             if (m_InvalidMailList.Count > 0 && icount <= m_MaxTriedCount)
                             {
-                                if ((!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound ||
+                                if ((!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound &&
                                       LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.NetConnectionDisconnected)))
                                 {
                                     if (m_bInternetConnection)
@@ -897,12 +917,12 @@ namespace TORTEZA.WebMailReader
                         icount++;
                     }
 
-                    if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound ||
+                    if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound &&
                                   LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.NetConnectionDisconnected))
                         if (m_bInternetConnection)
                             m_InvalidMailList.Clear();
                 }
-                if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound ||
+                if (!m_bStopProcess && (LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.InternetConnectionNotFound &&
                                   LastErrorCode != Reader2.ICloudReader.ErrorCode_Messages.NetConnectionDisconnected))
                     if (m_bInternetConnection)
                     {

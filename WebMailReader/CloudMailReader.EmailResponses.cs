@@ -34,7 +34,7 @@ namespace TORTEZA.WebMailReader
                             try
                             {
                                 count = Encoding.UTF8.GetByteCount("$ OK Success\r\n*  FETCH (UID  BODY[] {}\r\n");
-                                count = count + Encoding.UTF8.GetByteCount(size.ToString() + Encoding.UTF8.GetByteCount(f_uid).ToString());
+                                count = count + Encoding.UTF8.GetByteCount(size.ToString()) + Encoding.UTF8.GetByteCount(f_uid);
                             }
                             catch (Exception ex)
                             {
@@ -294,7 +294,7 @@ namespace TORTEZA.WebMailReader
                         if (replyString.EndsWith("$ OK FETCH completed.\r\n"))
                             sb.Replace("$ OK FETCH completed.\r\n", "");
                         if (replyString.Contains("$ OK Fetch completed "))
-                            replyString.Replace("$ OK Fetch completed", "");
+                            replyString = replyString.Replace("$ OK Fetch completed", "");
 
                         if (replyString.Contains("FLAGS (\\Seen))"))
                             stringAfterFilterTokens = sb.ToString().Substring(0, sb.ToString().IndexOf("UID"));
@@ -387,6 +387,12 @@ namespace TORTEZA.WebMailReader
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, " SaveEmailToFile", ex);
+            }
+            finally
+            {
+                if (f_writer != null)
+                    f_writer.Dispose();
+                f_writer = null;
             }
         }
 
@@ -622,6 +628,8 @@ namespace TORTEZA.WebMailReader
                 sb = null;
                 buffer = null;
                 replyString = null;
+                if (writer != null)
+                    writer.Dispose();
                 writer = null;
             }
         }

@@ -103,8 +103,8 @@ namespace TORTEZA.WebMailReader
                             if (folders.Contains("$ OK"))
                                 folders = folders.Replace("$ OK", "").Trim();
 
-                            if (folders.Contains("OK"))
-                                folders = folders.Replace("OK", "").Trim();
+                            if (Regex.IsMatch(folders, @"\sOK$"))
+                                folders = Regex.Replace(folders, @"\s+OK$", "").Trim();
 
 
                             if (folders.EndsWith(@""""))
@@ -307,7 +307,7 @@ namespace TORTEZA.WebMailReader
 
                                     string strMime = mail.GetMime();
                                     string strUID = mail.GetHeaderField("ckx-imap-uid");
-                                    Byte[] arrBytes = System.Text.Encoding.ASCII.GetBytes(strMime);
+                                    Byte[] arrBytes = System.Text.Encoding.UTF8.GetBytes(strMime);
                                     MailManipulator objMail = new MailManipulator();
                                     objMail.m_objMail.MimeContent = arrBytes;
                                     objMail.m_objMail.m_objIPMClassType = IPMClassType.IPM_EMAIL;

@@ -572,11 +572,14 @@ namespace TORTEZA.WebMailReader
                     {
                         imapChilkatCommon.imap = objImap;
                     }
+                    else
+                        objImap.Disconnect();
                 }
             }
             catch (System.Exception)
             {
-                return success;
+                objImap.Disconnect();
+                return false;
             }
             return success;
         }
@@ -606,8 +609,9 @@ namespace TORTEZA.WebMailReader
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.LogError("CloudMailReader", "GetSettingValue", ex);
             }
             finally
             {
@@ -628,7 +632,8 @@ namespace TORTEZA.WebMailReader
             string strMethodName = "Scan";
             try
             {
-                LoginChilkat();
+                if (!LoginChilkat())
+                    return false;
                 ReadConfigValue();
                 m_downLoadParams = (DownloadParams)p_objScanParams;
                 CalcualteThrottling();
