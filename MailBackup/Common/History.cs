@@ -25,5 +25,13 @@ namespace MailBackup.Common
         internal bool IsDocumentSelect;
         internal float IncrementVal;
         internal bool IsDeleteAfterDownload;
+
+        /// <summary>
+        /// The items of every kind backed up so far
+        /// </summary>
+        internal int TotalCount
+        {
+            get { return EmailCount + CalendarCount + ContactCount + DocumentCount; }
+        }
     }
 }

@@ -48,8 +48,7 @@ namespace MailBackup.View
         {
             InitializeComponent();
             m_ObjViewDTO = p_ObjViewDTO;
-            History l_ObjRecord = p_ObjViewDTO.m_ObjCurrentRecord;
-            m_ObjPresenter = new SysFrmBackupProgressPresenter(p_ObjNavigator, p_ObjManager, this, l_ObjRecord.EmailCount + l_ObjRecord.CalendarCount + l_ObjRecord.ContactCount + l_ObjRecord.DocumentCount);
+            m_ObjPresenter = new SysFrmBackupProgressPresenter(p_ObjNavigator, p_ObjManager, this, p_ObjViewDTO.m_ObjCurrentRecord.TotalCount);
             m_ObjPresenter.OnFolderObjectFound += Presenter_OnFolderObjectFound;
             m_ObjPresenter.OnItemFound += Presenter_OnItemFound;
             m_ObjPresenter.OnDownloadedFolder += Presenter_OnDownloadedFolder;
@@ -92,8 +91,8 @@ namespace MailBackup.View
         private void ShowCounts()
         {
             History l_ObjRecord = m_ObjViewDTO.m_ObjCurrentRecord;
-            lblCountValue.Text = (l_ObjRecord.EmailCount + l_ObjRecord.CalendarCount + l_ObjRecord.ContactCount + l_ObjRecord.DocumentCount).ToString();
-            lblRateValue.Text = m_ObjPresenter.CalculateRate(m_DtStartTime, l_ObjRecord.EmailCount + l_ObjRecord.CalendarCount + l_ObjRecord.ContactCount + l_ObjRecord.DocumentCount);
+            lblCountValue.Text = l_ObjRecord.TotalCount.ToString();
+            lblRateValue.Text = m_ObjPresenter.CalculateRate(m_DtStartTime, l_ObjRecord.TotalCount);
             pbProgress.Value = l_ObjRecord.Percentage;
             lblPercentage.Text = l_ObjRecord.Percentage + " %";
         }
